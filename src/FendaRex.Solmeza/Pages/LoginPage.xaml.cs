@@ -1,0 +1,152 @@
+using FendaRex.Solmeza.ComponentModels;
+using FendaRex.Solmeza.Configuration;
+using FendaRex.Solmeza.Helpers;
+using FendaRex.Solmeza.PageModels;
+using System.Threading.Tasks;
+using Com.OneSignal;
+using Plugin.FilePicker;
+using Plugin.Media;
+using Plugin.Media.Abstractions;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace FendaRex.Solmeza.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class LoginPage : ContentPage
+    {
+        public LoginPage()
+        {
+            InitializeComponent();
+            #region User Feature Enable/Disable
+            if (ApplicationConfiguration.Instance.usernameSelectionEnabled == false)
+            {
+                usernameCheckbox.IsChecked = false;
+                usernameCheckbox.IsVisible = false;
+                UsernamePromptLabel.IsEnabled = false;
+                UsernamePromptLabel.IsVisible = false;
+                UsernameEntry.Keyboard = Keyboard.Text;
+                UsernameEntry.Placeholder = "Enter 8-digit participant id";
+            }
+            else
+            {
+                if (ApplicationConfiguration.Instance.mobileSelectionEnabled == false)
+                {
+                    mobilecheck.IsChecked = false;
+                    mobilecheck.IsVisible = false;
+                }
+                if (ApplicationConfiguration.Instance.emailSelectionEnabled == false)
+                {
+                    EmailCheck.IsChecked = false;
+                    EmailCheck.IsVisible = false;
+                }
+                if (ApplicationConfiguration.Instance.usernameSelectionDefault == true)
+                {
+                    usernameCheckbox.IsChecked = true;
+                }
+                else
+                {
+                    if (ApplicationConfiguration.Instance.mobileSelectionDefault == true)
+                    {
+                        mobilecheck.IsChecked = true;
+                    }
+                    else
+                    {
+                        EmailCheck.IsChecked = true;
+                    }
+                }
+            }
+            #endregion
+
+        }
+
+        #region Checkbox event handlers
+        private void usernameCheckbox_CheckedChanged(object sender, CheckedChangedEventArgs e)
+        {
+            if (e.Value)
+            {
+                mobilecheck.IsChecked = false;
+                EmailCheck.IsChecked = false;
+            }
+        }
+        private void mobilecheck_CheckedChanged(object sender, CheckedChangedEventArgs e)
+        {
+            if (e.Value)
+            {
+                EmailCheck.IsChecked = false;
+                usernameCheckbox.IsChecked = false;
+            }
+        }
+        private void EmailCheck_CheckedChanged(object sender, CheckedChangedEventArgs e)
+        {
+            if (e.Value)
+            {
+                mobilecheck.IsChecked = false;
+                usernameCheckbox.IsChecked = false;
+            }
+        }
+        #endregion
+        #region View Password event handlers
+        public async void PasswordIconTapGestureRecognizer_Tapped(object sender, System.EventArgs e)
+        {
+            var vm = BindingContext as LoginPageModel;
+            vm.HidePassword = !vm.HidePassword;
+            if (vm.HidePassword)
+            {
+                PasswordIcon.ResourceId = "FendaRex.Solmeza.Images.icon_eye.svg";
+            }
+            else
+            {
+                PasswordIcon.ResourceId = "FendaRex.Solmeza.Images.icon_eye_slash.svg";
+                await Task.Delay(10000);
+                vm.HidePassword = true;
+            }
+            await PasswordEntry.FadeTo(0, 500, Easing.SpringIn);
+            PasswordEntry.IsPassword = vm.HidePassword;
+            await PasswordEntry.FadeTo(1, 500, Easing.SpringIn);
+        }
+        #endregion
+        #region LoginButton handler
+        async void LoginButton_Clicked(object sender, System.EventArgs e)
+        {
+            await LoginButton.FadeTo(0, 100, Easing.SpringIn);
+            
+            await LoginButton.FadeTo(1, 100, Easing.SpringIn);
+        }
+        #endregion
+        #region RegenerateOTP Button handler
+        async void RegenerateOTP_Clicked(object sender, System.EventArgs e)
+        {
+            await RegenerateOTP.FadeTo(0, 100, Easing.SpringIn);
+            await RegenerateOTP.FadeTo(1, 100, Easing.SpringIn);
+        }
+        #endregion
+        private async void TapGestureRecognizer_Tapped(object sender, System.EventArgs e)
+        {
+            await CrossFilePicker.Current.PickFile();
+        }
+        private void OTPCheck_CheckedChanged(object sender, CheckedChangedEventArgs e)
+        {
+            var vm = BindingContext as LoginPageModel;
+            vm.Password = string.Empty;
+        }
+        void TermsAndConditions_Tapped(object sender, System.EventArgs e)
+        {
+            var vm = BindingContext as LoginPageModel;
+            vm.OpenTermsAndConditions();
+        }
+        void ContactUs_Tapped(object sender, System.EventArgs e)
+        {
+            var vm = BindingContext as LoginPageModel;
+            vm.OpenContactUs();
+        }
+        #region CustomerCareCall Button handler
+        async void btnCustomerCareCall_Clicked(object sender, System.EventArgs e)
+        {
+            await btnCustomerCareCall.FadeTo(0, 100, Easing.SpringIn);
+            await btnCustomerCareCall.FadeTo(1, 100, Easing.SpringIn);
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,13 @@
+using Xamarin.Forms.Xaml;
+
+namespace FendaRex.Solmeza.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CarouselPerformanceTemplate
+    {
+        public CarouselPerformanceTemplate()
+        {
+            InitializeComponent();
+        }
+    }
+}

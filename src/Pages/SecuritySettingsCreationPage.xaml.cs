@@ -1,0 +1,21 @@
+using FendaRex.Solmeza.Constants;
+using FendaRex.Solmeza.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace FendaRex.Solmeza.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class SecuritySettingsCreationPage : ContentPage
+    {
+        public SecuritySettingsCreationPage()
+        {
+            InitializeComponent();
+
+            PasswordSubSectionTitleLabel.Text = AppStrings.SecuritySettingsCreation.PasswordSectionTitle;
+            Password1PromptLabel.Text = AppStrings.SecuritySettingsCreation.PasswordPrompt;
+            Password2PromptLabel.Text = AppStrings.SecuritySettingsCreation.ConfirmPasswordPrompt;
+            SecQuestionSubSectionTitleLabel.Text = AppStrings.SecuritySettingsCreation.SecQuestionSectionTitle;
+        }
+    }
+}
