@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Text;
 using FendaRex.Solmeza.Constants;
 using FendaRex.Solmeza.Helpers;
-using FendaRex.Solmeza.Resources;
 using Microcharts;
 using Microcharts.Forms;
 using Newtonsoft.Json;

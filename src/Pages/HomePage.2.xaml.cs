@@ -1,16 +1,7 @@
 #pragma warning disable CS0108 // Member hides inherited member; missing new keyword
 using System.Web;
 using FendaRex.Solmeza.Constants;
-using FendaRex.Solmeza.Entities;
-using FendaRex.Solmeza.Entities.Request;
-using FendaRex.Solmeza.Entities.Sales;
-using FendaRex.Solmeza.Entities.Sales.ApproveDelegateData;
-using FendaRex.Solmeza.Entities.Sales.Coach;
-using FendaRex.Solmeza.Entities.Sales.PersonalSummary;
-using FendaRex.Solmeza.Factories;
-using FendaRex.Solmeza.Helpers;
 using FendaRex.Solmeza.Models;
-using FendaRex.Solmeza.Services;
 using CarouselView.FormsPlugin.Abstractions;
 using Com.OneSignal;
 using FreshMvvm;
@@ -24,8 +15,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Xamarin.Forms.Xaml;
-using static FendaRex.Solmeza.Constants.PermissionConstants;
-using static FendaRex.Solmeza.Helpers.Settings;
 
 namespace FendaRex.Solmeza.Pages
 {

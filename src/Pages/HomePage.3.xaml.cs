@@ -1,6 +1,5 @@
 using System.ComponentModel;
 
-using FendaRex.Solmeza.Helpers;
 using FendaRex.Solmeza.Models;
 using Newtonsoft.Json;
 using Plugin.Connectivity;

@@ -2,19 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using FendaRex.Solmeza.BI;
-using FendaRex.Solmeza.MobileObjects;
-using FendaRex.Solmeza.Sessions;
+using FendaRex.Solmeza.Models;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
-using FendaRex.Solmeza.ViewModels;
-using static FendaRex.Solmeza.BI.HomePageViewModel;
 
 namespace FendaRex.Solmeza.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : ContentPage, INotifyPropertyChanged
     {
         List<BarChartEntry> chartEntries = new List<BarChartEntry>()

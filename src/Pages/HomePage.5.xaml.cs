@@ -1,7 +1,3 @@
-using FendaRex.Solmeza.APIs;
-using FendaRex.Solmeza.APIs.Models;
-using FendaRex.Solmeza.APIs.Repositories;
-using FendaRex.Solmeza.Helpers;
 using FendaRex.Solmeza.Models;
 using System;
 using System.ComponentModel;
@@ -131,6 +127,11 @@ namespace FendaRex.Solmeza.Pages
             };
 
             return new ViewCell { View = container };
+        }
+
+        private object CreateSalesListItemCell()
+        {
+            return new ce.cf { root = this }.LoadDataTemplate();
         }
     }
 }

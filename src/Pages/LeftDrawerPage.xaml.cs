@@ -57,7 +57,7 @@ namespace FendaRex.Solmeza.Pages
         public async Task LaunchMyProfile()
         {
             IsPresented = false;
-            var page = new NavigationPage(new MyProfilePage())
+            var page = new NavigationPage(new EditProfilePage())
             {
                 BarBackgroundColor = Color.FromHex("#000000"),
                 BarTextColor = Color.White

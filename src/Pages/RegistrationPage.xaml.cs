@@ -10,8 +10,6 @@ using System.Net.Http;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static FendaRex.Solmeza.Constants.ApiUrl;
-using static FendaRex.Solmeza.Constants.Configuration;
 
 namespace FendaRex.Solmeza.Pages
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using FendaRex.Solmeza.Models;
-using FendaRex.Solmeza.Services;
 using Microcharts;
 using SkiaSharp;
 using Xamarin.Essentials;

@@ -1,5 +1,4 @@
 using FendaRex.Solmeza.Constants;
-using FendaRex.Solmeza.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,7 +1,4 @@
-using FendaRex.Solmeza.Global;
-using FendaRex.Solmeza.Service;
 using FreshMvvm;
-using FendaRex.Solmeza.ViewModels;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;

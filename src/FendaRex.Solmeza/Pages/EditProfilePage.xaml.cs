@@ -17,12 +17,9 @@ using Plugin.Media.Abstractions;
 
 
 using Plugin.Permissions.Abstractions;
-using FendaRex.Solmeza.CustomControls;
-using FendaRex.Solmeza.Services.AzureStorageService;
 using Plugin.FilePicker;
 using Plugin.FilePicker.Abstractions;
 using Plugin.Multilingual;
-using FendaRex.Solmeza.Popups;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using System.Collections.ObjectModel;
@@ -45,6 +42,8 @@ namespace FendaRex.Solmeza.Pages
         public EditProfilePage()
         {
             InitializeComponent();
+            GenderPicker.ItemsSource = Constants.AppStrings.General.Gender;
+            MaritalStatusPicker.ItemsSource = Constants.AppStrings.General.MaritalStatus;
         }
 
         IList<Country> allCountries;
@@ -94,7 +93,7 @@ namespace FendaRex.Solmeza.Pages
 
                         allCountries = newAllCountries;
 
-                        var RID = Preferences.Get(Constants.RIDKey, default(int));
+                        var RID = Preferences.Get(Constants.AppConstants.RIDKey, default(int));
                         var userCountry = allCountries.Where(s => s.ID == RID).First();
 
                         CountryPicker.ItemsSource = newAllCountries;
@@ -163,7 +162,7 @@ namespace FendaRex.Solmeza.Pages
                         newAllStates.Sort((a, b) => String.Compare(a.Name, b.Name));
                         allStates = newAllStates;
 
-                        var RID = Preferences.Get(Constants.RIDKey, default(int));
+                        var RID = Preferences.Get(Constants.AppConstants.RIDKey, default(int));
                         var userState = allStates.Where(s => s.ID == RID).First();
 
                         StatesPicker.ItemsSource = newAllStates;
@@ -225,7 +224,7 @@ namespace FendaRex.Solmeza.Pages
 
 
                         DistrictPicker.ItemsSource = newAllDistricts;
-                        var RID = Preferences.Get(Constants.RIDKey, default(int));
+                        var RID = Preferences.Get(Constants.AppConstants.RIDKey, default(int));
                         var selectedDistrict = allDistrict.Where(s => s.ID == RID).FirstOrDefault();
                         DistrictPicker.SelectedItem = selectedDistrict;
                     }
@@ -290,7 +289,7 @@ namespace FendaRex.Solmeza.Pages
                         newAllCities.Sort((a, b) => String.Compare(a.CityName, b.CityName));
                         allCities = newAllCities;
 
-                        var RID = Preferences.Get(Constants.RIDKey, default(int));
+                        var RID = Preferences.Get(Constants.AppConstants.RIDKey, default(int));
                         var selectedCity = allCities.Where(s => s.ID == RID).First();
                         CityPicker.ItemsSource = newAllCities;
                         CityPicker.SelectedItem = selectedCity;

@@ -1,15 +1,11 @@
 using System;
 using Xamarin.Forms;
 using FendaRex.Solmeza.Models;
-using FendaRex.Solmeza.ViewModels;
-using FendaRex.Solmeza.Helpers;
-using FendaRex.Solmeza.Services;
 using System.ComponentModel;
 using Microcharts;
 using Microcharts.Forms;
 using drawing = System.Drawing;
 using SkiaSharp;
-using AppResources = FendaRex.Solmeza.Helpers.AppStrings;
 using Plugin.FilePicker;
 using Xamarin.Essentials;
 using Plugin.LatestVersion;
@@ -21,28 +17,6 @@ namespace FendaRex.Solmeza.Pages
     public partial class HomePage : INotifyPropertyChanged
     {
         #region Constructors
-
-        public HomePage()
-        {
-            try
-            {
-                
-                BindingContext = new HomePageViewModel();
-
-                InitializeComponent();
-
-                if (DeviceInfo.Platform == DevicePlatform.iOS)
-                {
-                    serviceDelivery.IsVisible = false;
-                    RewardsDelivery.Margin = new Thickness(8, -8, 8, 8);
-                    Chart_Frame.IsVisible = false;
-                }
-            }
-            catch (Exception ex)
-            {
-                AppLogger.RecordAppMethodError(this.GetType().Name, nameof(HomePage), ex.StackTrace, ex.Message);
-            }
-        }
 
         #endregion
 

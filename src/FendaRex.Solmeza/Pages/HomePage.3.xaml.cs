@@ -4,11 +4,8 @@ using System.ComponentModel;
 using System.Net.NetworkInformation;
 using Xamarin.Forms;
 using Xamarin.Essentials;
-using FendaRex.Solmeza.Extensions;
-using FendaRex.Solmeza.Interfaces;
 using FendaRex.Solmeza.Models;
 using System.Net.Http;
-using FendaRex.Solmeza.Data;
 using FreshMvvm;
 using Plugin.LatestVersion;
 using Plugin.Connectivity;
@@ -16,98 +13,8 @@ using Xamarin.Forms.Xaml;
 
 namespace FendaRex.Solmeza.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : ContentPage, INotifyPropertyChanged
     {
-        public HomePage()
-        {
-            InitializeComponent();
-
-            BindingContext = new HomePageModel();
-        }
-
-        public void GoalQuestList_ItemSelected(object sender, SelectedItemChangedEventArgs e)
-        {
-            GoalQuest selected = e.SelectedItem as GoalQuest;
-
-            GoalQuestPopupPage popuppage = new GoalQuestPopupPage(selected);
-            Navigation.PushModalAsync(popuppage);
-        }
-
-        public void MyAwardsListComponentTapped(object sender, EventArgs e)
-        {
-            if (BindingContext.GetType() == typeof(HomePageModel))
-            {
-                HomePageModel mydata = (HomePageModel)BindingContext;
-
-                mydata.ChangeListViewResults();
-            }
-
-        }
-
-        public void ChartView_BindingContextChanged_1(object sender, EventArgs e)
-        {
-            if(BindingContext.GetType() == typeof(HomePageModel))
-            {
-                HomePageModel mydata = (HomePageModel)BindingContext;
-
-                if(mydata.CurrentMinQualScore != null)
-                {
-                    ChartView mychart = (ChartView)sender;
-
-                    if (mychart.ChartView_BindingContextChangedCalled == false)
-                    {
-                        mychart.ChartView_BindingContextChangedCalled = true;
-                        mychart.Node = mydata.CurrentMinQualScore;
-                    }
-
-                    mychart.InvalidateSurface();
-                }
-            }
-        }
-
-        public void ChartView_BindingContextChanged_2(object sender, EventArgs e)
-        {
-            if (BindingContext.GetType() == typeof(HomePageModel))
-            {
-                HomePageModel mydata = (HomePageModel)BindingContext;
-
-                if(mydata.CurrentGoalQuest != null)
-                {
-                    ChartView mychart = (ChartView)sender;
-
-                    if (mychart.ChartView_BindingContextChangedCalled == false)
-                    {
-                        mychart.ChartView_BindingContextChangedCalled = true;
-                        mychart.Node = mydata.CurrentGoalQuest;
-                    }
-
-                    mychart.InvalidateSurface();
-                }
-            }
-        }
-
-        public void ChartView_BindingContextChanged_3(object sender, EventArgs e)
-        {
-            if (BindingContext.GetType() == typeof(HomePageModel))
-            {
-                HomePageModel mydata = (HomePageModel)BindingContext;
-
-                if(mydata.CurrentMQ != null)
-                {
-                    ChartView mychart = (ChartView)sender;
-
-                    if (mychart.ChartView_BindingContextChangedCalled == false)
-                    {
-                        mychart.ChartView_BindingContextChangedCalled = true;
-                        mychart.Node = mydata.CurrentMQ;
-                    }
-
-                    mychart.InvalidateSurface();
-                }
-            }
-        }
-
         private object FindResource(string key)
         {
             if (Resources != null && Resources.TryGetValue(key, out object value))
@@ -300,6 +207,11 @@ namespace FendaRex.Solmeza.Pages
             };
 
             return new ViewCell { View = componentView };
+        }
+
+        private object CreateGoalQuestRowCell()
+        {
+            return CreateTargetLevelTemplate().CreateContent();
         }
 
     }

@@ -1,4 +1,4 @@
-using FendaRex.Solmeza.ComponentModels;
+using FendaRex.Solmeza.Constants;
 using FendaRex.Solmeza.Configuration;
 using FendaRex.Solmeza.Helpers;
 using FendaRex.Solmeza.PageModels;
@@ -19,6 +19,9 @@ namespace FendaRex.Solmeza.Pages
         public LoginPage()
         {
             InitializeComponent();
+            UsernamePromptLabel.Text = AppStrings.Login.UsernamePrompt;
+            PasswordPromptLabel.Text = AppStrings.Login.PasswordPrompt;
+            AppConstants.Settings.LoginType = "username";
             #region User Feature Enable/Disable
             if (ApplicationConfiguration.Instance.usernameSelectionEnabled == false)
             {
@@ -61,32 +64,6 @@ namespace FendaRex.Solmeza.Pages
 
         }
 
-        #region Checkbox event handlers
-        private void usernameCheckbox_CheckedChanged(object sender, CheckedChangedEventArgs e)
-        {
-            if (e.Value)
-            {
-                mobilecheck.IsChecked = false;
-                EmailCheck.IsChecked = false;
-            }
-        }
-        private void mobilecheck_CheckedChanged(object sender, CheckedChangedEventArgs e)
-        {
-            if (e.Value)
-            {
-                EmailCheck.IsChecked = false;
-                usernameCheckbox.IsChecked = false;
-            }
-        }
-        private void EmailCheck_CheckedChanged(object sender, CheckedChangedEventArgs e)
-        {
-            if (e.Value)
-            {
-                mobilecheck.IsChecked = false;
-                usernameCheckbox.IsChecked = false;
-            }
-        }
-        #endregion
         #region View Password event handlers
         public async void PasswordIconTapGestureRecognizer_Tapped(object sender, System.EventArgs e)
         {
@@ -105,47 +82,6 @@ namespace FendaRex.Solmeza.Pages
             await PasswordEntry.FadeTo(0, 500, Easing.SpringIn);
             PasswordEntry.IsPassword = vm.HidePassword;
             await PasswordEntry.FadeTo(1, 500, Easing.SpringIn);
-        }
-        #endregion
-        #region LoginButton handler
-        async void LoginButton_Clicked(object sender, System.EventArgs e)
-        {
-            await LoginButton.FadeTo(0, 100, Easing.SpringIn);
-            
-            await LoginButton.FadeTo(1, 100, Easing.SpringIn);
-        }
-        #endregion
-        #region RegenerateOTP Button handler
-        async void RegenerateOTP_Clicked(object sender, System.EventArgs e)
-        {
-            await RegenerateOTP.FadeTo(0, 100, Easing.SpringIn);
-            await RegenerateOTP.FadeTo(1, 100, Easing.SpringIn);
-        }
-        #endregion
-        private async void TapGestureRecognizer_Tapped(object sender, System.EventArgs e)
-        {
-            await CrossFilePicker.Current.PickFile();
-        }
-        private void OTPCheck_CheckedChanged(object sender, CheckedChangedEventArgs e)
-        {
-            var vm = BindingContext as LoginPageModel;
-            vm.Password = string.Empty;
-        }
-        void TermsAndConditions_Tapped(object sender, System.EventArgs e)
-        {
-            var vm = BindingContext as LoginPageModel;
-            vm.OpenTermsAndConditions();
-        }
-        void ContactUs_Tapped(object sender, System.EventArgs e)
-        {
-            var vm = BindingContext as LoginPageModel;
-            vm.OpenContactUs();
-        }
-        #region CustomerCareCall Button handler
-        async void btnCustomerCareCall_Clicked(object sender, System.EventArgs e)
-        {
-            await btnCustomerCareCall.FadeTo(0, 100, Easing.SpringIn);
-            await btnCustomerCareCall.FadeTo(1, 100, Easing.SpringIn);
         }
         #endregion
     }

@@ -243,5 +243,29 @@ namespace FendaRex.Solmeza.Pages
 
             Content = rootGrid;
         }
+
+        private void __InitComponentRuntime()
+        {
+            Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(MyAwardsPage));
+        }
+
+        private sealed class eb
+        {
+            internal object[] parentValues;
+            internal MyAwardsPage root;
+
+            internal object LoadDataTemplate()
+            {
+                var rowGrid = new Grid();
+                foreach (var bindingPath in new[] { "Product", "DateOfSale_OnlyDateAsString", "Points" })
+                {
+                    var label = new Label { HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center };
+                    label.SetBinding(Label.TextProperty, bindingPath);
+                    Grid.SetColumn(label, rowGrid.Children.Count);
+                    rowGrid.Children.Add(label);
+                }
+                return new ViewCell { View = rowGrid };
+            }
+        }
     }
 }

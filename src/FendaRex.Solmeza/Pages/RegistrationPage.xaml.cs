@@ -1,9 +1,7 @@
 using Acr.UserDialogs;
 using FendaRex.Solmeza.Constants;
 using FendaRex.Solmeza.Models;
-using FendaRex.Solmeza.Pages.Popups;
 using FendaRex.Solmeza.PageModels;
-using FendaRex.Solmeza.Services;
 using FendaRex.Solmeza.Util;
 using FreshMvvm;
 using Newtonsoft.Json;
@@ -28,6 +26,26 @@ namespace FendaRex.Solmeza.Pages
 {
     public partial class RegistrationPage : ContentPage
     {
+        public RegistrationPageModel pageModel;
+        Networking.IServicesClient servicesClient = App.servicesClient;
+        bool IsFirstLoad = true, IsLoadFromUnsubmittedDataCity, IsLoadFromUnsubmittedDataDistrict, IsLoadFromUnsubmittedDataShopCity, IsLoadFromUnsubmittedDataShopDistrict, CheckBoxClickedStatus;
+
+        public RegistrationPage()
+        {
+            InitializeComponent();
+            GenderPicker.ItemsSource = AppStrings.General.Gender;
+            MaritalStatusPicker.ItemsSource = AppStrings.General.MaritalStatus;
+            IdentityTypePicker.ItemsSource = AppStrings.General.IdentityType;
+        }
+
+        protected override async void OnAppearing()
+        {
+            base.OnAppearing();
+            await LoadJobRolesAsync();
+            await LoadCountriesAsync();
+            await LoadUnsubmittedData();
+        }
+
         private async void JobRolePicker_SelectedIndexChanged(object sender, EventArgs e)
         {
             pageModel.RoleValidityMessage = string.Empty;

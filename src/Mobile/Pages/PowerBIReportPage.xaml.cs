@@ -2,7 +2,6 @@ using System;
 using System.Net;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using FendaRex.Solmeza.Pages.Popups;
 using FendaRex.Solmeza.Constants;
 using FendaRex.Solmeza.DataLayer;
 using Plugin.Multilingual;

@@ -3,7 +3,6 @@ using System.Net;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using FendaRex.Solmeza.Pages.Popups;
 using FendaRex.Solmeza.Constants;
 using FendaRex.Solmeza.DataLayer;
 using Plugin.Multilingual;

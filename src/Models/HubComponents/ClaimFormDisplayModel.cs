@@ -2,7 +2,6 @@ using System;
 using Microcharts;
 using SkiaSharp;
 using FendaRex.Solmeza.Constants;
-using FendaRex.Solmeza.Services;
 using System.Collections.ObjectModel;
 using Newtonsoft.Json;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Microcharts;
 using SkiaSharp;
 using FendaRex.Solmeza.Constants;
-using FendaRex.Solmeza.Services;
 using Newtonsoft.Json;
 
 namespace FendaRex.Solmeza.Models

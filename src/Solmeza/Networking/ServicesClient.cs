@@ -4,6 +4,7 @@ using FendaRex.Solmeza.DataLayer;
 using FendaRex.Solmeza.Models;
 using Newtonsoft.Json;
 using System.Net;
+using FileWebResponse = FendaRex.Solmeza.Models.FileWebResponse;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;

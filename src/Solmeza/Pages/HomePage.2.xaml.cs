@@ -2,11 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using FendaRex.Solmeza.Droid.Services;
-using FendaRex.Solmeza.Helpers;
 using FendaRex.Solmeza.Models;
-using FendaRex.Solmeza.Resx;
-using FendaRex.Solmeza.Services;
 using FreshMvvm;
 using Microcharts;
 using Microcharts.Forms;
@@ -14,44 +10,15 @@ using SkiaSharp;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using static Microcharts.ChartEntry;
-using PlatformType = FendaRex.Solmeza.Models.PlatformType;
 
 namespace FendaRex.Solmeza.Pages
 {
 	public partial class HomePage : ContentPage, INotifyPropertyChanged
 	{
 		#region Constructors
-		public HomePage ()
-		{
-			InitializeComponent();
-            base.BindingContext = this;
-            BindingContext = new HomePageModel();
-            ViewModel = ( HomePageModel ) BindingContext;
-		}
 		#endregion
 
 		#region Methods
-
-		private void ChartView_BindingContextChanged_2( object sender, EventArgs e )
-		{
-			if (ViewModel.Entries != null && ViewModel.Entries.Any() && ViewModel.Entries.Count == 12)
-			{
-				radialChart.Chart = new RadialGaugeChart() { Entries = ViewModel.Entries };
-			}
-		}
-
-		private object FindStaticResource( string key )
-		{
-			if (Resources != null && Resources.TryGetValue(key, out var value))
-			{
-				return value;
-			}
-			if (Application.Current?.Resources != null && Application.Current.Resources.TryGetValue(key, out value))
-			{
-				return value;
-			}
-			return null;
-		}
 
 		private DataTemplate CreateRankingItemTemplate()
 		{

@@ -4,6 +4,7 @@ using FendaRex.Solmeza.Models;
 using Microcharts.Forms;
 using Newtonsoft.Json;
 using System;
+using System.Collections.Generic;
 using System.Net;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
@@ -210,6 +211,37 @@ namespace FendaRex.Solmeza.Pages
         private async void PointStatementLink_Tapped(object sender, EventArgs e)
         {
             await LeftDrawerPage.Current.LaunchPointstatement();
+        }
+
+        // Template of each hub component in ComponentListView, picked by its display model.
+        private sealed class ComponentTemplateSelector : DataTemplateSelector
+        {
+            readonly Dictionary<Type, DataTemplate> templates;
+            readonly DataTemplate empty = new DataTemplate(typeof(ViewCell));
+
+            public ComponentTemplateSelector(HomePage root)
+            {
+                templates = new Dictionary<Type, DataTemplate>
+                {
+                    { typeof(PointsSummaryDisplayModel), new DataTemplate(root.LoadDataTemplate) },
+                    { typeof(CmsPageDisplayModel), root.CreateCmsContentTemplate() },
+                    { typeof(MessagePageDisplayModel), root.CreateMessageTemplate() },
+                    { typeof(LeagueDisplayModel), new DataTemplate(root.CreateLeagueCell) },
+                    { typeof(MyPerformancePieChartDisplayModel), root.CreatePerformanceSummaryTemplate() },
+                    { typeof(MyPerformanceInfographicDisplayModel), root.CreatePerformanceInfographicTemplate() },
+                    { typeof(GoalQuestDisplayModel), new DataTemplate(root.CreateGoalQuestComponentCell) },
+                    { typeof(ManagerViewDisplayModel), new DataTemplate(new ManagerViewTemplate { root = root, parentValues = new object[0] }.LoadDataTemplate) },
+                    { typeof(MyAwardsListDisplayModel), new DataTemplate(new cc { root = root, parentValues = new object[0] }.LoadDataTemplate) },
+                    { typeof(ClaimFormDisplayModel), new DataTemplate(root.CreateClaimFormsCell) },
+                    { typeof(LinksDisplayModel), new DataTemplate(new cg { root = root }.LoadDataTemplate) }
+                };
+            }
+
+            protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
+            {
+                DataTemplate template;
+                return item != null && templates.TryGetValue(item.GetType(), out template) ? template : empty;
+            }
         }
     }
 }

@@ -10,6 +10,7 @@ namespace FendaRex.Solmeza.Pages
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
+            pageModel = BindingContext as LoginPageModel;
 
             UsernameEntry.SetBinding(Entry.TextProperty, nameof(LoginPageModel.Username));
             UsernameValidityLabel.SetBinding(Label.TextProperty, nameof(LoginPageModel.UsernameValidityMessage));

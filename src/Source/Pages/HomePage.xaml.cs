@@ -1,6 +1,4 @@
 using System;
-using FendaRex.Solmeza.Controls;
-using FendaRex.Solmeza.Helpers;
 using FendaRex.Solmeza.Models;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -8,28 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace FendaRex.Solmeza.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : ContentPage
     {
-        private void LeaguePrevious_Clicked(object sender, EventArgs e)
-        {
-            _ = ShowPreviousLeagueData();
-        }
-
-        private void LeagueNext_Clicked(object sender, EventArgs e)
-        {
-            _ = ShowNextLeagueData();
-        }
-
-        private object FindStaticResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-            {
-                return value;
-            }
-            return Application.Current.Resources[key];
-        }
-
         private ViewCell CreateLeagueCell()
         {
             Label CreateHeaderLabel(string text, int column)
@@ -177,6 +155,11 @@ namespace FendaRex.Solmeza.Pages
             };
 
             return new ViewCell { View = container };
+        }
+
+        private object CreateParticipantCell()
+        {
+            return CreateRankingItemTemplate().CreateContent();
         }
     }
 }

@@ -85,8 +85,6 @@ namespace FendaRex.Solmeza.Pages
         // Properties
         //-----------------------------------------
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
         private string _pageTitle;
         public string PageTitle
         {
@@ -635,6 +633,7 @@ namespace FendaRex.Solmeza.Pages
                 ClaimCouponDescLabel.Text = AppStrings.Home.ClaimCoupon;
                 ClaimButton.Text = AppStrings.Home.Claim;
                 ScanCouponLabel.Text = AppStrings.Home.ScanCoupon;
+                ComponentListView.ItemTemplate = new ComponentTemplateSelector(this);
 
             }
             catch (Exception)

@@ -744,6 +744,10 @@ namespace FendaRex.Solmeza.Models
 
         [JsonProperty("isoCode2")]
         public string IsoCode2 { get; set; }
+
+        public string Name_EN { get; set; }
+
+        public int ID { get; set; }
     }
     public class State
     {

@@ -82,19 +82,39 @@ namespace FendaRex.Solmeza.Pages
             });
         }
 
-        private object FindStaticResource(string key)
+        private DataTemplate CreateArticleTemplate()
         {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
+            return new DataTemplate(() =>
             {
-                return value;
-            }
+                var grid = new Grid();
+                grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(3d, GridUnitType.Star) });
+                grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
 
-            if (Application.Current?.Resources != null && Application.Current.Resources.TryGetValue(key, out value))
-            {
-                return value;
-            }
+                var tap = new TapGestureRecognizer();
+                tap.Tapped += MessageArticle_Tapped;
+                grid.GestureRecognizers.Add(tap);
 
-            return null;
+                var teaserImage = new Image { Aspect = Aspect.AspectFit, HorizontalOptions = LayoutOptions.Fill, VerticalOptions = LayoutOptions.Fill };
+                Grid.SetRow(teaserImage, 0);
+                teaserImage.SetBinding(Image.SourceProperty, "TeaserImage");
+                grid.Children.Add(teaserImage);
+
+                var titleLabel = new Label { Style = (Style)FindStaticResource("messagePageHubComponentTitleLabelStyle") };
+                titleLabel.SetBinding(Label.TextProperty, "Title");
+                titleLabel.SetBinding(VisualElement.IsVisibleProperty, "ShowTitle");
+
+                var teaserLabel = new Label { Style = (Style)FindStaticResource("messagePageHubComponentTeaserLabelStyle") };
+                teaserLabel.SetBinding(Label.TextProperty, "TeaserText");
+                teaserLabel.SetBinding(VisualElement.IsVisibleProperty, "ShowTeaserText");
+
+                var textStack = new StackLayout { BackgroundColor = Color.FromHex("#77FFFFFF") };
+                Grid.SetRow(textStack, 1);
+                textStack.Children.Add(titleLabel);
+                textStack.Children.Add(teaserLabel);
+                grid.Children.Add(textStack);
+
+                return grid;
+            });
         }
     }
 }

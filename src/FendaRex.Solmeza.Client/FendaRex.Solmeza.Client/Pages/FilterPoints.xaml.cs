@@ -6,7 +6,6 @@ using System.Net;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static FendaRex.Solmeza.Pages.FilterClaims;
 
 namespace FendaRex.Solmeza.Pages
 {

@@ -17,6 +17,8 @@ namespace FendaRex.Solmeza.PageModels
         public string Username { get { return _userName; } set { _userName = value; RaisePropertyChanged("Username"); } }
         private string _usernameValidityMessage;
         public string UsernameValidityMessage { get { return _usernameValidityMessage; } set { _usernameValidityMessage = value; RaisePropertyChanged("UsernameValidityMessage"); } }
+        private string _orgcode;
+        public string Orgcode { get { return _orgcode; } set { _orgcode = value; RaisePropertyChanged("Orgcode"); } }
         private string _orgcodeValidityMessage;
         public string OrgcodeValidityMessage { get { return _orgcodeValidityMessage; } set { _orgcodeValidityMessage = value; RaisePropertyChanged("OrgcodeValidityMessage"); } }
         private string _resetPasswordButtonText;

@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using FendaRex.Solmeza.Controls;
 using FendaRex.Solmeza.Pages;
 using FreshMvvm;
 using Xamarin.Essentials;

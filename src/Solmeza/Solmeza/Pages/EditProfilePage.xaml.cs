@@ -10,13 +10,31 @@ using Xamarin.Forms.Xaml;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using ImageCircle.Forms.Plugin.Abstractions;
-using FendaRex.Solmeza.Environment;
 using Newtonsoft.Json.Serialization;
 
 namespace FendaRex.Solmeza.Pages
 {
     public partial class EditProfilePage : ContentPage
     {
+        Participant participant = new Participant();
+        Networking.IServicesClient servicesClient = App.servicesClient;
+        string bearerToken, userCountry, userState, userDistrict, userCity;
+        LanguageResponse languageResponse;
+        bool isProfilePictureUpdated, isPANProofUploaded, isGSTProofUploaded;
+        byte[] imgByteData, panByteData, gstByteData;
+
+        protected override async void OnAppearing()
+        {
+            base.OnAppearing();
+            bearerToken = Data.userBearerToken;
+            await LoadAsync();
+        }
+
+        private void Loading(bool isLoading)
+        {
+            ShowHideActivityIndicator(isLoading);
+        }
+
         public async Task LoadAsync()
         {
             try

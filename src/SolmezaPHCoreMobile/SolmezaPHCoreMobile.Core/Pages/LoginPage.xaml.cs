@@ -15,25 +15,10 @@ using System.Text.RegularExpressions;
 
 namespace FendaRex.Solmeza.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class LoginPage : ContentPage
     {
         public LoginPageModel pageModel;
        
-		public LoginPage ()
-        {
-            InitializeComponent();
-            UsernamePromptLabel.Text = AppStrings.Login.UsernamePrompt;
-            PasswordPromptLabel.Text = AppStrings.Login.PasswordPrompt;
-            pageModel = new LoginPageModel();
-            BindingContext = pageModel;
-            pageModel.PasswordViewHide(true);
-            usernameCheckbox.IsChecked = true;
-            AppConstants.Settings.LoginType = "username";
-            UsernamePromptLabel.Text = "Username";
-            EmailCheck.IsChecked = false;
-            mobilecheck.IsChecked = false;
-        }
         private void btnCustomerCareCall_Clicked(object sender, EventArgs e)
         {
             PhoneDialer.Open("5550100100");
@@ -64,16 +49,6 @@ namespace FendaRex.Solmeza.Pages
             AppConstants.Settings.isOTPLogin = false;
         }
 
-        /// <summary>
-        /// Method to Show and hide the password on tapping the password icon
-        /// </summary>
-        private void PasswordIconTapGestureRecognizer_Tapped(object sender, EventArgs e)
-        {
-            try
-            {
-                PasswordEntry.IsPassword = !PasswordEntry.IsPassword;
-               
-            }
             catch (Exception)
             {
 

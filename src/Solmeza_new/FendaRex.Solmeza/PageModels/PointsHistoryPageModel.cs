@@ -5,7 +5,6 @@ using FendaRex.Solmeza.DataLayer;
 using FendaRex.Solmeza.Models;
 using FendaRex.Solmeza.Pages;
 using Rg.Plugins.Popup;
-using Rg.Plugins.Popup.Popups;
 using Rg.Plugins.Popup.Services;
 using Entry = Microcharts.Entry;
 using Microcharts;

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace FendaRex.Solmeza.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : ContentPage, INotifyPropertyChanged
     {
         private static DataTemplate CreateUserTargetTemplate()

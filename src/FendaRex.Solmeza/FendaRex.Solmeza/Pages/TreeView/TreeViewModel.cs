@@ -1,7 +1,7 @@
 using FendaRex.Solmeza.Models;
 using System.Collections.Generic;
 
-namespace FendaRex.Solmeza.Pages.TreeView
+namespace FendaRex.Solmeza.Pages
 {
     public class TreeViewModel
     {

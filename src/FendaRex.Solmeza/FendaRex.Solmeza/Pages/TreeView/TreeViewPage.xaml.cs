@@ -3,7 +3,7 @@ using FendaRex.Solmeza.DataLayer;
 using FendaRex.Solmeza.Models;
 using FendaRex.Solmeza.Networking;
 using FendaRex.Solmeza.Pages;
-using FendaRex.Solmeza.Pages.TreeView;
+using static FendaRex.Solmeza.Pages.TreeView;
 using FendaRex.Solmeza.Util;
 using ImageCircle.Forms.Plugin.Abstractions;
 using Newtonsoft.Json;
@@ -17,7 +17,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using MenuItem = FendaRex.Solmeza.Models.MenuItem;
 
-namespace FendaRex.Solmeza
+namespace FendaRex.Solmeza.PageModels
 {
     public class TreeModelViewPage : ContentPage
     {

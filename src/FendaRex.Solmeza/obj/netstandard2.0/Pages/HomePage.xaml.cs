@@ -7,6 +7,10 @@ namespace FendaRex.Solmeza.Pages
     {
         private sealed partial class ManagerViewTemplate
         {
+            internal object[] parentValues;
+
+            internal HomePage root;
+
             internal object LoadDataTemplate()
             {
                 var cell = new ViewCell();
@@ -220,6 +224,41 @@ namespace FendaRex.Solmeza.Pages
                 listView.SetBinding(ItemsView<Cell>.ItemsSourceProperty, itemsSourcePath);
                 return listView;
             }
+        }
+
+        // Row templates of the lists above; the hand-ported Create*Template methods draw the rows.
+        private abstract class RowTemplate
+        {
+            internal object[] parentValues;
+
+            internal HomePage root;
+
+            protected abstract DataTemplate Template { get; }
+
+            internal object LoadDataTemplate()
+            {
+                return Template.CreateContent();
+            }
+        }
+
+        private sealed class GoalSelectionTemplate : RowTemplate
+        {
+            protected override DataTemplate Template => CreateUserTargetMQItemTemplate();
+        }
+
+        private sealed class GoalSelectionWithoutQualifierTemplate : RowTemplate
+        {
+            protected override DataTemplate Template => CreateUserTargetItemTemplate();
+        }
+
+        private sealed class GoalProgressTemplate : RowTemplate
+        {
+            protected override DataTemplate Template => CreateMinimumQualifierTemplate();
+        }
+
+        private sealed class GoalProgressWithoutQualifierTemplate : RowTemplate
+        {
+            protected override DataTemplate Template => CreateUserTargetTemplate();
         }
     }
 }

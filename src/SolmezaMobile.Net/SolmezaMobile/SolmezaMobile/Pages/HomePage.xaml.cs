@@ -1,9 +1,4 @@
-using FendaRex.Solmeza.Helpers;
-using FendaRex.Solmeza.Methods;
 using FendaRex.Solmeza.Models;
-using FendaRex.Solmeza.Strings;
-using FendaRex.Solmeza.Translations;
-using FendaRex.Solmeza.ViewModels;
 using Plugin.Connectivity;
 using System.ComponentModel;
 using System.Linq;
@@ -18,6 +13,10 @@ namespace FendaRex.Solmeza.Pages
     {
         private sealed partial class cc
         {
+            internal object[] parentValues;
+
+            internal HomePage root;
+
             internal object LoadDataTemplate()
             {
                 var cell = new ViewCell();
@@ -157,6 +156,12 @@ namespace FendaRex.Solmeza.Pages
                     return value;
                 return Application.Current.Resources[key];
             }
+        }
+
+        // Row of the My Awards sales list: drawn by CreateSaleRowTemplate.
+        private sealed class cd : RowTemplate
+        {
+            protected override DataTemplate Template => root.CreateSaleRowTemplate();
         }
     }
 }

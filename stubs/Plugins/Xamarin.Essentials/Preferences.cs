@@ -1,0 +1,20 @@
+// Stand-in for Xamarin.Essentials: Preferences, read from {HostBridge.AppDataDirectory}/preferences.json.
+using System.Globalization;
+
+namespace Xamarin.Essentials
+{
+    public static class Preferences
+    {
+        static readonly JsonStore Store = new JsonStore("preferences.json");
+
+        public static int Get(string key, int defaultValue)
+        {
+            string value;
+            if (Store.Read().TryGetValue(key, out value))
+            {
+                return int.Parse(value, CultureInfo.InvariantCulture);
+            }
+            return defaultValue;
+        }
+    }
+}
