@@ -16,5 +16,18 @@ namespace Xamarin.Essentials
             }
             return defaultValue;
         }
+
+        public static string Get(string key, string defaultValue)
+        {
+            string value;
+            return Store.Read().TryGetValue(key, out value) ? value : defaultValue;
+        }
+
+        public static void Set(string key, string value)
+        {
+            var values = Store.Read();
+            values[key] = value;
+            Store.Write(values);
+        }
     }
 }

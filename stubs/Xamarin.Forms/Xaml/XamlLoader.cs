@@ -1106,6 +1106,7 @@ namespace Xamarin.Forms.Xaml.Internals
                     return type;
                 }
             }
+            typeCache[fullName] = null;
             return null;
         }
     }

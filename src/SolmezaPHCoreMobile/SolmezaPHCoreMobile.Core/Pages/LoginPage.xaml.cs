@@ -49,12 +49,6 @@ namespace FendaRex.Solmeza.Pages
             AppConstants.Settings.isOTPLogin = false;
         }
 
-            catch (Exception)
-            {
-
-            }
-        }
-
         /// <summary>
         /// Method to Open Terms and Conditions URL on tap event
         /// </summary>
