@@ -135,11 +135,7 @@ namespace Xamarin.Forms
                     binding = null;
                 }
             }
-            bool changed = SetValueCore(property, value, false);
-            if (changed && binding != null)
-            {
-                binding.PushBack();
-            }
+            SetValueCore(property, value, false, binding);
         }
 
         // Sets a value as a binding does: keeps the binding, does not push back.
@@ -148,7 +144,8 @@ namespace Xamarin.Forms
             SetValueCore(property, value, false);
         }
 
-        internal bool SetValueCore(BindableProperty property, object value, bool fromStyle)
+        // As in Xamarin.Forms, a two-way binding's source is updated before the change is announced.
+        internal bool SetValueCore(BindableProperty property, object value, bool fromStyle, BindingExpression pushBack = null)
         {
             value = ValueConverter.ConvertTo(value, property.ReturnType);
             if (property.ValidateValue != null && !property.ValidateValue(this, value))
@@ -181,6 +178,7 @@ namespace Xamarin.Forms
             property.PropertyChanging?.Invoke(this, oldValue, value);
             OnPropertyChanging(property.PropertyName);
             slot.Value = value;
+            pushBack?.PushBack();
             property.PropertyChanged?.Invoke(this, oldValue, value);
             OnPropertyChanged(property.PropertyName);
             return true;
