@@ -574,6 +574,13 @@ namespace Solmeza.Host
             return text.Length > max ? text.Substring(0, max) + "..." : text;
         }
 
+        // An <img> of a web view's HTML: its URL, or for inline data the type and size.
+        static string ImageRef(string src)
+        {
+            var data = Regex.Match(src, "^data:([^;,]*);base64,(.*)$");
+            return data.Success ? data.Groups[1].Value + ", " + Convert.FromBase64String(data.Groups[2].Value).Length + " bytes" : src;
+        }
+
         static string ImageName(ImageSource source)
         {
             if (source is FileImageSource)
@@ -647,7 +654,7 @@ namespace Solmeza.Host
                     return;
                 case WebView web:
                 {
-                    string text = web.Source is UrlWebViewSource ? ((UrlWebViewSource)web.Source).Url : web.Source is HtmlWebViewSource ? OneLine(Regex.Replace(((HtmlWebViewSource)web.Source).Html ?? "", "<[^>]*>", " "), 500) : "(empty)";
+                    string text = web.Source is UrlWebViewSource ? ((UrlWebViewSource)web.Source).Url : web.Source is HtmlWebViewSource ? OneLine(Regex.Replace(Regex.Replace(((HtmlWebViewSource)web.Source).Html ?? "", "<img\\b[^>]*>", m => " [image: " + ImageRef(Regex.Match(m.Value, "\\ssrc=\"([^\"]*)\"").Groups[1].Value) + "] "), "<[^>]*?\\b(action|value)=['\"]([^'\"]*)['\"][^>]*>|<[^>]*>", m => m.Groups[1].Success ? " " + m.Groups[1].Value + "=" + m.Groups[2].Value + " " : " "), 500) : "(empty)";
                     Add(output, depth, element, "web: " + text + tap);
                     return;
                 }

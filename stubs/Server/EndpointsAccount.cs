@@ -334,6 +334,7 @@ namespace Solmeza.Server
                     if (!u.DeviceIds.Contains(device))
                     {
                         u.DeviceIds.Add(device);
+                        s.Print("Device id for " + u.Username + ": " + device);
                     }
                     return Http.Json(new { userId = u.Id, deviceIds = u.DeviceIds });
                 }

@@ -834,7 +834,7 @@ namespace Xamarin.Forms
             }
             var url = source as UrlWebViewSource;
             string address = url != null ? url.Url : "about:blank";
-            if (url != null && string.IsNullOrEmpty(address))
+            if (url == null || string.IsNullOrEmpty(address)) // HTML loads at the asset base URL, which Android's web view client doesn't report
             {
                 return;
             }

@@ -6,6 +6,8 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using FendaRex.Solmeza.Constants;
+using FendaRex.Solmeza.DataLayer;
+using FendaRex.Solmeza.Models;
 using Microsoft.AspNetCore.Builder;
 using Solmeza.Host;
 using Solmeza.Server;
@@ -31,7 +33,17 @@ namespace Solmeza.Tests
             AppConstants.Urls.TestServicesRoot = "http://localhost:" + port;
             ServerHost.Printed += OnPrinted;
             Server = ServerHost.Start(AppConstants.Urls.TestServicesRoot);
+            ClearSession();
             Host = HostSession.Start(DataDirectory);
+        }
+
+        // The app's static session state lives as long as its process: a new start begins without it.
+        static void ClearSession()
+        {
+            Data.userBearerToken = null;
+            Data.bearerToken = null;
+            Data.isUserLoggedIn = false;
+            Global.userdata = new UserData();
         }
 
         void OnPrinted(string line)
@@ -47,6 +59,7 @@ namespace Solmeza.Tests
         {
             Host.Run("quit");
             Host.Dispose();
+            ClearSession();
             Host = HostSession.Start(DataDirectory);
         }
 

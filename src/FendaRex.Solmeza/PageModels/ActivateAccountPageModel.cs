@@ -365,7 +365,7 @@ namespace FendaRex.Solmeza.PageModels
         }
         private void SetIsValidateButtonEnabled()
         {
-            IsValidateButtonEnabled = IsTermsConsentGiven && !IsActivationInProgress;
+            IsValidateButtonEnabled = IsTermsConsentGiven && !IsValidationInProgress;
         }
 
 

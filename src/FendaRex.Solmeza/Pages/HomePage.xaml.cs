@@ -384,7 +384,7 @@ namespace FendaRex.Solmeza.Pages
 
                                 //Calculating number of pages
                                 var leagueTotalRecords = Enumerable.Count(leagueData.Items);
-                                if (leagueTotalRecords % 2 == 0)
+                                if (leagueTotalRecords % LeagueRecordsPerPage == 0)
                                 {
                                     LeagueTotalPageNumber = leagueTotalRecords / LeagueRecordsPerPage;
                                 }

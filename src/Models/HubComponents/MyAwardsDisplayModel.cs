@@ -45,6 +45,7 @@ namespace FendaRex.Solmeza.Models
 
         public bool IsMyAwardsPreviousVisible { get; set; }
         public bool IsMyAwardsNextVisible { get; set; }
+        public bool ShowNodataAvailable { get { return ListData.Items == null || ListData.Items.Count == 0; } }
 
         public MyAwardsListDisplayModel()
         {

@@ -15,8 +15,6 @@ namespace FendaRex.Solmeza.Pages
             UsernameEntry.SetBinding(Entry.TextProperty, nameof(LoginPageModel.Username));
             UsernameValidityLabel.SetBinding(Label.TextProperty, nameof(LoginPageModel.UsernameValidityMessage));
 
-            OTPCheck.SetBinding(CheckBox.IsCheckedProperty, nameof(LoginPageModel.isOTPEnabled));
-            PasswordStack.SetBinding(VisualElement.IsVisibleProperty, nameof(LoginPageModel.isOTPEnabled));
 
             PasswordEntry.SetBinding(Entry.IsPasswordProperty, nameof(LoginPageModel.HidePassword));
             PasswordEntry.SetBinding(Entry.TextProperty, nameof(LoginPageModel.Password));

@@ -56,9 +56,9 @@ namespace FendaRex.Solmeza.Pages
         int LeagueRecordsPerPage = 5;
         int MyAwardsRecordsPerPage = 5;
         int ClaimFormsRecordsPerPage = 5;
-        int LeagueEnd;
-        int MyAwardsEnd;
-        int ClaimFormsEnd;
+        int LeagueEnd = 5;
+        int MyAwardsEnd = 5;
+        int ClaimFormsEnd = 5;
         int LeagueCurrentPageNumber = 1;
         int MyAwardsCurrentPageNumber = 1;
         int ClaimFormsCurrentPageNumber = 1;

@@ -295,7 +295,7 @@ namespace Xamarin.Forms.Xaml.Internals
             }
             foreach (var child in element.Elements())
             {
-                if (IsDirectiveOrIgnored(child.Name.NamespaceName))
+                if (child.Name.NamespaceName != X2009 && IsDirectiveOrIgnored(child.Name.NamespaceName)) // x:String etc. are types
                 {
                     continue;
                 }

@@ -134,8 +134,6 @@ namespace FendaRex.Solmeza.Pages
                 UsernameEntry.InputTransparent = true;
                 PasswordEntry.Text = string.Empty;
                
-                hideShowPassword();
-
                 
             }
             else
@@ -238,7 +236,6 @@ namespace FendaRex.Solmeza.Pages
                                     pageModel.LoginButtonTextMethod("Send OTP");
                                 });
                                 pageModel.LoginButtonText = "Send OTP";
-                                LoginButton.Text = "Send OTP";
                                 PasswordPromptLabel.Text = "Enter OTP";
                                 ShowhidePasswordField(false);
 

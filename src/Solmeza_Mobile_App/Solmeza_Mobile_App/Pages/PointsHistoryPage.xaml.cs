@@ -125,12 +125,6 @@ namespace FendaRex.Solmeza.Pages
                 {
                     if (pointEarnedApiResponse.StatusCode.Equals(HttpStatusCode.OK))
                     {
-                        string json;
-                        using (StreamReader reader = new StreamReader(Assembly.GetExecutingAssembly().GetManifestResourceStream("FendaRex.Solmeza.sampledata.json")))
-                        {
-                            json = reader.ReadToEnd();
-                        }
-
                         var earnHistoryResp = JsonConvert.DeserializeObject<GetEarnReport>(pointEarnedApiResponse.Content.ToString());
 
 

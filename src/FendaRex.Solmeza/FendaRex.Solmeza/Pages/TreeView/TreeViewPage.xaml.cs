@@ -317,6 +317,10 @@ namespace FendaRex.Solmeza.PageModels
                     {
                         await LeftDrawerPage.Current.LaunchRedeemPoints();
                     }
+                    else if (menu.Name.ToLower().Contains("report"))
+                    {
+                        await LeftDrawerPage.Current.LaunchReportPage();
+                    }
                 }                
                 else if (menu.MenuType.Equals(AppConstants.MenuType.Quizpage))
                 {
