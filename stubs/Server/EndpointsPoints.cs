@@ -197,7 +197,7 @@ namespace Solmeza.Server
                         }
                         rows.AddRange(s.EntriesOf(u).Where(e => e.Kind == "earn" && (from == null || e.Date >= from) && (to == null || e.Date < to)).Select(e => (e, u)));
                     }
-                    rows = rows.OrderByDescending(r => r.e.Date).ToList();
+                    rows = rows.OrderBy(r => r.u.Username).ThenByDescending(r => r.e.Date).ToList(); // the app groups consecutive rows by member
                     var per = Int(ctx.Q("itemsPerPage"), 0);
                     var pageNo = Math.Max(0, Int(ctx.Q("pageNumber"), 0));
                     var page = per > 0 ? rows.Skip(pageNo * per).Take(per) : rows;

@@ -1,6 +1,6 @@
 // Stand-in for Xamarin.Forms' XAML build step (XamlG): for each .xaml with an x:Class it writes InitializeComponent()
 // (LoadFromXaml, then the x:Name fields looked up by name) and the x:Name fields, skipping members the class already
-// declares in source.
+// declares in source; a class whose source names no base type gets the XAML root's type as its base.
 using System;
 using System.Collections.Generic;
 using System.Collections.Immutable;
@@ -37,6 +37,7 @@ namespace Xamarin.Forms.Build
             public string Path;
             public string Error;
             public string ClassName;
+            public string[] RootTypeNames;
             public List<NamedElement> Names = new List<NamedElement>();
         }
 
@@ -57,6 +58,7 @@ namespace Xamarin.Forms.Build
             {
                 var root = XDocument.Parse(text ?? "").Root;
                 file.ClassName = root.Attribute(XName.Get("Class", X2009))?.Value;
+                file.RootTypeNames = CandidateTypeNames(root.Name);
                 CollectNames(root, file.Names);
             }
             catch (XmlException e)
@@ -153,7 +155,8 @@ namespace Xamarin.Forms.Build
                 sb.AppendLine("{");
                 indent = "    ";
             }
-            sb.AppendLine(indent + "partial class " + className);
+            bool noBase = existing != null && existing.BaseType?.SpecialType == SpecialType.System_Object;
+            sb.AppendLine(indent + "partial class " + className + (noBase ? " : " + ResolveType(file.RootTypeNames, compilation) : ""));
             sb.AppendLine(indent + "{");
             foreach (var field in fields.Where(f => !Declared(f.Name)))
             {

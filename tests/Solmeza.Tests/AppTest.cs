@@ -44,6 +44,10 @@ namespace Solmeza.Tests
             Data.bearerToken = null;
             Data.isUserLoggedIn = false;
             Global.userdata = new UserData();
+            AppConstants.Settings.isOTPLogin = false;
+            AppConstants.Settings.isOTPActivate = false;
+            AppConstants.Settings.loginMode = "login";
+            AppConstants.Settings.LoginType = "username";
         }
 
         void OnPrinted(string line)

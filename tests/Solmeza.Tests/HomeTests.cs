@@ -1,4 +1,6 @@
-using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Solmeza.Tests
@@ -14,32 +16,121 @@ namespace Solmeza.Tests
         }
 
         [Fact]
-        public void Explore()
+        public void DashboardShowsTheLedgersPointsTheProfileAndEveryHubWidget()
         {
-            var all = LogIn("retailer1");
-            try {
-            all += "\n#####LEAGUE NEXT\n" + Run("tap " + Find("> (tap)"), "wait");
-            all += "\n#####LEAGUE PREV\n" + Run("tap " + Find("< (tap)"), "wait");
-            all += "\n#####GOAL\n" + Run("tap " + (Find("2000") - 1), "wait");
-            all += "\n#####GOAL OK\n" + Run("ok", "wait");
-            all += "\n#####LINK\n" + Run("tap " + Find("Programme rules"), "wait");
-            all += "\n#####CMS\n" + Run("type " + Find("web: Double") + " https://www.example.com/promo", "wait");
-            all += "\n#####ARTICLE\n" + Run("tap " + (Find("New products in the programme") - 2), "wait");
-            all += "\n#####BACK\n" + Run("back", "wait");
-            all += "\n#####NEWS\n" + Run("tap " + Find("News (tap)"), "wait");
-            all += "\n#####BACK\n" + Run("back", "wait");
-            all += "\n#####POINTS\n" + Run("tap " + (Find("Earned Points") - 1), "wait");
-            all += "\n#####BACK\n" + Run("back", "wait");
-            all += "\n#####CLAIM\n" + Run("tap " + Find("<Claim>"), "wait");
-            all += "\n#####BACK\n" + Run("back", "wait");
-            all += "\n#####SCAN\n" + Run("tap " + Find("Scan your Coupon"), "wait");
-            all += "\n#####BACK\n" + Run("back", "wait");
-            all += "\n#####PROFILE\n" + Run("tap 1", "wait");
-            all += "\n#####BACK\n" + Run("back", "wait");
-            all += "\n#####REFRESH\n" + Run("tap " + Find("<Refresh>"), "wait");
-            } finally {
-            lock (ServerLines) all += "\n#####SERVER\n" + string.Join("\n", ServerLines);
-            System.IO.File.WriteAllText("/tmp/h5/explore.txt", all); }
+            var home = LogIn("retailer1");
+            Assert.Contains("=== Home ===", home);
+            Assert.DoesNotContain("ALERT", home);
+            foreach (var text in new[] { "Ravi Sharma", "85%", "400 Points", "Earned Points\n  11. 700", "Redeemed Points\n13. 300", "Balance Points\n15. 400", "list (10 items)",
+                "Available balance\n    34. 400", "web: Double points week", "New products in the programme", "Top earners of the last 90 days", "chart: 1000, 450", "Goal Quest",
+                "Manager View", "My Awards", "Claim Form", "Programme rules" })
+            {
+                Assert.Contains(text, home);
+            }
+            Assert.Contains("Ravi Sharma", Run("tap " + Find("<Refresh>"), "wait"));
+        }
+
+        [Fact]
+        public void ParticipantWithNoPointsSeesZeroNotAnError()
+        {
+            var home = LogIn("nopoints1");
+            Assert.DoesNotContain("ALERT", home);
+            Assert.Contains("0 Points", home);
+            Assert.Contains("Balance Points\n15. 0\n", home);
+        }
+
+        [Fact]
+        public void TokenTheServerNoLongerAcceptsSendsRefreshToSignIn()
+        {
+            LogIn("retailer1");
+            Server.StopAsync().Wait();
+            var restarted = Solmeza.Server.ServerHost.Start(FendaRex.Solmeza.Constants.AppConstants.Urls.TestServicesRoot);
+            try
+            {
+                Assert.Contains("=== Sign In ===", Run("tap " + Find("<Refresh>"), "wait"));
+            }
+            finally
+            {
+                restarted.StopAsync().Wait();
+            }
+        }
+
+        [Fact]
+        public void LeagueAwardsAndClaimFormsWidgetsPage()
+        {
+            LogIn("retailer1");
+            Assert.Contains("Sunil Das\n        58. 0\n", Run("tap " + Find("> (tap)"), "wait"));
+            Assert.Contains("Ravi Sharma\n        58. 700", Run("tap " + Find("< (tap)"), "wait"));
+
+            Run("tap " + Find("<Claim>"), "wait", "type 2 SLM10007", "tap 3", "type 2 SLM10008", "tap 3", "tap " + Find("<Claim>"), "wait", "ok", "wait", "back", "wait");
+            var home = Run("tap " + Find("<Refresh>"), "wait");
+            File.WriteAllText("/tmp/h5/paging.txt", home);
+        }
+
+        [Fact]
+        public void PickedGoalQuestTargetIsRecordedAndShown()
+        {
+            LogIn("retailer1");
+            Assert.Contains("ALERT Goal Quest: Your selected Goal has been updated successfully", Run("tap " + (Find(" 2000") - 2), "wait"));
+            var home = Run("ok", "wait");
+            Assert.Contains("Ravi Sharma\n        113. 2000", home);
+        }
+
+        [Fact]
+        public void MessageArticleOpensWithItsContent()
+        {
+            LogIn("retailer1");
+            var page = Run("tap " + (Find("New products in the programme") - 2), "wait");
+            Assert.Contains("=== New products in the programme ===", page);
+            Assert.Contains("From this month air filters carry coupons too. [image: image/jpeg", page);
+        }
+
+        [Fact]
+        public void HubAndCmsLinksOpenTheBrowser()
+        {
+            LogIn("retailer1");
+            var printed = Run("tap " + (Find("Programme rules") - 1), "wait", "show");
+            printed += Run("type " + Find("web: Double") + " https://www.example.com/promo", "wait");
+            Assert.Contains("browser: https://www.example.com/solmeza/rules", printed);
+            Assert.Contains("browser: https://www.example.com/promo", printed);
+        }
+
+        [Fact]
+        public void TilesOpenTheirDetailsPages()
+        {
+            LogIn("retailer1");
+            Assert.Contains("=== News ===", Run("tap " + Find("News (tap)"), "wait"));
+            Run("back", "wait");
+            Assert.Contains("=== Technology ===", Run("tap " + Find("Technology (tap)"), "wait"));
+        }
+
+        [Fact]
+        public void DeviceIdIsSentForPushNotifications()
+        {
+            LogIn("retailer1");
+            var ids = JObject.Parse(File.ReadAllText(Path.Combine(DataDirectory, "onesignal.json")));
+            Assert.Equal((string)ids["playerId"], LastServerCode("Device id for retailer1:") + LastServerLine().Substring(LastServerLine().IndexOf('-')));
+        }
+
+        string LastServerLine()
+        {
+            lock (ServerLines)
+            {
+                return ServerLines.Last(l => l.StartsWith("Device id for retailer1:"));
+            }
+        }
+
+        [Fact]
+        public void HomeTapsOpenPointsHistoryClaimScanAndProfile()
+        {
+            LogIn("retailer1");
+            Assert.Contains("=== Points History ===", Run("tap " + (Find("Earned Points") - 1), "wait"));
+            Run("back", "wait");
+            Assert.Contains("=== Claim ===", Run("tap " + Find("<Claim>"), "wait"));
+            Run("back", "wait");
+            Assert.Contains("ASK scan code", Run("tap " + Find("Scan your Coupon"), "wait"));
+            Run("cancel", "wait", "back", "wait", "back", "wait");
+            Assert.Contains("=== My Profile ===", Run("tap 1", "wait"));
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -10,7 +11,7 @@ namespace Solmeza.Tests
         string Type(string label, string text)
         {
             var lines = Host.Show().Split('\n');
-            int i = System.Linq.Enumerable.First(System.Linq.Enumerable.Range(1, lines.Length - 1), n => Regex.IsMatch(lines[n - 1], @"^\s*\d+\. " + Regex.Escape(label) + "$") && Regex.IsMatch(lines[n], @"^\s*\d+\. \[(?![ x]\])"));
+            int i = Enumerable.Range(1, lines.Length - 1).First(n => Regex.IsMatch(lines[n - 1], @"^\s*\d+\. " + Regex.Escape(label) + "$") && Regex.IsMatch(lines[n], @"^\s*\d+\. \[(?![ x]\])"));
             return Run("type " + Regex.Match(lines[i], @"\d+").Value + " " + text);
         }
 
@@ -50,7 +51,7 @@ namespace Solmeza.Tests
             Assert.Contains("=== Sign In ===", Run("ok", "wait"));
             Type("Username", "newuser1");
             Type("Password", "NewPassw0rd!");
-            Assert.DoesNotContain("=== Sign In ===", Run("tap " + Find("<SIGN IN>"), "wait"));
+            Assert.Contains("=== Home ===", Run("tap " + Find("<SIGN IN>"), "wait"));
         }
 
         [Fact]
@@ -71,6 +72,56 @@ namespace Solmeza.Tests
             Type("Security Answer", "Rex");
             Assert.Contains("ALERT", Run("tap " + Find("<Save Settings>"), "wait"));
             Assert.Contains("=== StartUpPage ===", Run("ok", "wait"));
+        }
+
+        [Fact]
+        public void TheActivationTermsOpenInAPopupThatATapCloses()
+        {
+            Run("tap " + Find("Activate Account"), "wait");
+            Assert.Contains("=== ActivationTermsAndConditionPage ===", Run("tap " + Find("Terms and Conditions"), "wait"));
+            Assert.Contains("=== Account Activation ===", Run("tap " + Find("close.png"), "wait"));
+        }
+
+        [Fact]
+        public void RegisterANewAccountThenActivateIt()
+        {
+            Run("tap " + Find("Register Account"), "wait");
+            Assert.Contains("=== RegistrationInfoPage ===", Run("tap " + Find("toolbar: Help"), "wait"));
+            Run("back");
+            var empty = Run("tap " + Find("<Register>"), "wait");
+            Assert.Contains("Please check the entered data.", empty);
+            Assert.Contains("First name is required.", empty);
+            Run("ok");
+            Type("First Name", "Ravi");
+            Assert.Contains("Mobile number is already exists.", Type("Mobile Number", "9000000013") + Run("wait"));
+            Assert.Contains("Email is already exists.", Type("Email", "newuser1@solmeza.example") + Run("wait"));
+            Run("back", "wait");
+            Assert.Contains("[Ravi]", Run("tap " + Find("Register Account"), "wait"));
+
+            Type("Last Name", "Kumar");
+            Run("pick " + Find("pick Job Role") + " 0");
+            Run("date " + (Find("Date of Birth") + 1) + " 1990-01-01");
+            Type("Mobile Number", "9876500002");
+            Type("Email", "ravi@example.in");
+            Type("Aadhar Card", "123456781234");
+            var proof = Path.Combine(DataDirectory, "aadhar.jpg");
+            File.WriteAllBytes(proof, new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
+            Run("tap " + Find("icon_upload.png"), "answer Choose from Library", "wait", "answer " + proof, "wait");
+            foreach (var prefix in new[] { "", "Shop " })
+            {
+                Type(prefix + "Address 1", "7 Main Road");
+                Type(prefix + "Address 2", "Janpath");
+                Type(prefix + "Pincode", "110001");
+                Run("pick " + (Find(prefix + "State (tap)") + 1) + " 0", "wait");
+                Run("pick " + (Find(prefix + "District (tap)") + 1) + " 0", "wait");
+                Run("pick " + (Find(prefix + "City (tap)") + 1) + " 0", "wait");
+            }
+            Type("Shop Name", "Sharma Auto Parts");
+            Assert.Contains("User Registered Successfully", Run("tap " + Find("<Register>"), "wait"));
+            Assert.Contains("=== StartUpPage ===", Run("ok", "wait"));
+
+            OpenActivation("9876500002");
+            Assert.Contains("Ravi", Validate(LastServerCode("Activation code for 9876500002:")));
         }
     }
 }

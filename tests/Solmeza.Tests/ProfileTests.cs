@@ -12,6 +12,7 @@ namespace Solmeza.Tests
             foreach (var c in File.ReadAllLines("/tmp/p8-cmds.txt"))
             {
                 if (c.Trim().Length == 0) continue;
+                if (c.StartsWith("~")) { for (int i = 0; i < 20 && !Host.Show().Contains("=== " + c.Substring(1)); i++) Run("wait"); log.AppendLine("~" + Host.Show().Split('\n')[0]); continue; }
                 bool full = c.StartsWith("!"); string cmd = c.TrimStart('!');
                 if (cmd.Contains("#")) { var parts = cmd.Split('#'); cmd = parts[0] + Find(parts[1]) + parts[2]; }
                 log.AppendLine("> " + cmd);

@@ -326,6 +326,7 @@ namespace FendaRex.Solmeza.Pages
                 }
                 if (photo != null)
                 {
+                    isProfilePictureUpdated = true; // the lambda below runs only when the image is drawn, after the check
                     ProfilePicImage.Source = ImageSource.FromStream(() =>
                     {
                         isProfilePictureUpdated = true;

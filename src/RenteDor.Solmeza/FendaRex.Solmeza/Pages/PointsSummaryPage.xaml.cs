@@ -143,6 +143,11 @@ namespace FendaRex.Solmeza.Pages
             get { return _TempliateContent; }
         }
 
+        PointsSummaryDisplayModel summaryDisplay;
+        public bool displayContent => summaryDisplay != null && summaryDisplay.displayContent;
+        public bool pointsStatement => summaryDisplay != null && summaryDisplay.pointsStatement;
+        public string pointsStatementLink => summaryDisplay?.pointsStatementLink;
+
         public async Task fetchPointsSummary(string pageID)
         {
            
@@ -164,7 +169,10 @@ namespace FendaRex.Solmeza.Pages
             ServiceResponse pointsSummaryDisplayResponse = await App.servicesClient.GetUserPointsSummary(Data.userBearerToken.ToString(), pageID,Global.userdata.culture,Global.defaultPlatformLanguage);
             if (pointsSummaryDisplayResponse.StatusCode == HttpStatusCode.OK)
             {
-                PointsSummaryDisplayModel summaryDisplay = JsonConvert.DeserializeObject<PointsSummaryDisplayModel>(pointsSummaryDisplayResponse.Content);
+                summaryDisplay = JsonConvert.DeserializeObject<PointsSummaryDisplayModel>(pointsSummaryDisplayResponse.Content);
+                OnPropertyChanged(nameof(displayContent));
+                OnPropertyChanged(nameof(pointsStatement));
+                OnPropertyChanged(nameof(pointsStatementLink));
                 ShowAvailablePoints = summaryDisplay.IsToDisplayAvaliableBalance;
                 ShowRedeemedPoints = summaryDisplay.IsToDisplayRedemeedPoints;
                 ShowEarnedPoints = summaryDisplay.IsToDisplayEarnedPoints;
