@@ -43,6 +43,7 @@ namespace Solmeza.Tests
             Data.userBearerToken = null;
             Data.bearerToken = null;
             Data.isUserLoggedIn = false;
+            Data.EarnHistoryFilterPrefs = null;
             Global.userdata = new UserData();
             AppConstants.Settings.isOTPLogin = false;
             AppConstants.Settings.isOTPActivate = false;

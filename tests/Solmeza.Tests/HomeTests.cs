@@ -62,8 +62,10 @@ namespace Solmeza.Tests
             Assert.Contains("Sunil Das\n        58. 0\n", Run("tap " + Find("> (tap)"), "wait"));
             Assert.Contains("Ravi Sharma\n        58. 700", Run("tap " + Find("< (tap)"), "wait"));
 
-            Run("tap " + Find("<Claim>"), "wait", "type 2 SLM10007", "tap 3", "type 2 SLM10008", "tap 3", "tap " + Find("<Claim>"), "wait", "ok", "wait", "back", "wait");
-            var home = Run("tap " + Find("<Refresh>"), "wait");
+            var home = Run("tap " + Find("<Claim>"), "wait", "type 2 SLM10007", "tap 3", "type 2 SLM10008", "tap 3");
+            home += Run("tap " + Find("<Claim>"), "wait");
+            home += Run("ok", "wait", "back", "wait");
+            home += Run("tap " + Find("<Refresh>"), "wait");
             File.WriteAllText("/tmp/h5/paging.txt", home);
         }
 

@@ -1,16 +1,10 @@
 using System;
-using FendaRex.Solmeza.DataLayer;
 using Xunit;
 
 namespace Solmeza.Tests
 {
     public class PointsTests : AppTest
     {
-        public PointsTests()
-        {
-            Data.EarnHistoryFilterPrefs = null; // a fresh process starts without history filters (the static outlives an App)
-        }
-
         static string Day(int daysAgo)
         {
             return DateTime.Today.AddDays(-daysAgo).ToString("yyyy-MM-dd");

@@ -5,21 +5,125 @@ namespace Solmeza.Tests
 {
     public class ProfileTests : AppTest
     {
-        [Fact]
-        public void Scratch()
+        void LogIn(string password = "Passw0rd!")
         {
-            var log = new System.Text.StringBuilder(); Host.Show();
-            foreach (var c in File.ReadAllLines("/tmp/p8-cmds.txt"))
+            if (Host.Show().Contains("=== StartUpPage ==="))
             {
-                if (c.Trim().Length == 0) continue;
-                if (c.StartsWith("~")) { for (int i = 0; i < 20 && !Host.Show().Contains("=== " + c.Substring(1)); i++) Run("wait"); log.AppendLine("~" + Host.Show().Split('\n')[0]); continue; }
-                bool full = c.StartsWith("!"); string cmd = c.TrimStart('!');
-                if (cmd.Contains("#")) { var parts = cmd.Split('#'); cmd = parts[0] + Find(parts[1]) + parts[2]; }
-                log.AppendLine("> " + cmd);
-                try { var o = Run(cmd); log.AppendLine(full ? o : string.Join("\n", System.Linq.Enumerable.Where(o.Split('\n'), l => l.StartsWith("===") || !System.Text.RegularExpressions.Regex.IsMatch(l, @"^\s*\d+\.")))); } catch (System.Exception e) { log.AppendLine(e.ToString()); break; }
+                Run("tap " + Find("SIGN IN"), "wait");
             }
-            lock (ServerLines) { log.AppendLine("SERVER:\n" + string.Join("\n", ServerLines)); }
-            File.WriteAllText("/tmp/p8-scratch.txt", log.ToString());
+            Run("type " + Find("Username") + 1 + "", "");
+            Run("type " + (Find("Username") + 1) + " retailer1", "type " + (Find("Password") + 1) + " " + password, "tap " + Find("<SIGN IN>"));
+            for (int i = 0; i < 20 && !Host.Show().Contains("=== Home ===") && !Host.Show().Contains("ALERT"); i++)
+            {
+                Run("wait");
+            }
+        }
+
+        // Drawer items are a tappable row holding an image and the label.
+        string OpenFromMenu(string item)
+        {
+            Run("menu");
+            return Run("tap " + (Find(item) - 1), "wait");
+        }
+
+        string TempImage()
+        {
+            var path = Path.Combine(DataDirectory, "photo.png");
+            Directory.CreateDirectory(DataDirectory);
+            File.WriteAllBytes(path, new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0 });
+            return path;
+        }
+
+        [Fact]
+        public void EditProfileRefusesABadEmailThenSavesTheCascadedAddress()
+        {
+            LogIn();
+            var page = OpenFromMenu("My Profile");
+            Assert.Contains("pick State: Delhi", page);
+            Assert.Contains("pick City: Connaught Place", page);
+
+            Run("type " + (Find("Email") + 1) + " not-an-email", "type " + (Find("Address 2") + 1) + " Near Bus Stand");
+            Assert.Contains("Enter a Valid Email ID", Run("tap " + Find("<Update>"), "wait"));
+
+            Run("type " + (Find("Email") + 1) + " ravi@example.com");
+            Run("pick " + Find("pick State") + " 2", "wait", "pick " + Find("pick District") + " 0", "wait", "pick " + Find("pick City") + " 1");
+            Run("type " + (Find("Pincode") + 1) + " 560001");
+            Assert.Contains("ALERT Success: Profile Updated Successfully", Run("tap " + Find("<Update>"), "wait"));
+            Run("ok", "wait");
+
+            page = OpenFromMenu("My Profile");
+            Assert.Contains("[ravi@example.com]", page);
+            Assert.Contains("pick State: Karnataka", page);
+            Assert.Contains("pick District: Bengaluru Urban", page);
+            Assert.Contains("pick City: Whitefield", page);
+            Assert.Contains("[560001]", page);
+        }
+
+        [Fact]
+        public void ChangedProfilePictureComesBackOnHomeAndInTheDrawer()
+        {
+            LogIn();
+            OpenFromMenu("My Profile");
+            Assert.Contains("Choose from Library", Run("tap " + Find("image: default_profile.png")));
+            Assert.Contains("ASK", Run("answer Choose from Library"));
+            Assert.Contains("ALERT Success: Profile Picture Updated successfully", Run("answer " + TempImage(), "wait"));
+            Run("ok");
+
+            Assert.Contains("image: (stream)", OpenFromMenu("Home"));
+            Assert.StartsWith("=== Menu ===\n1. image: (stream)", Run("menu"));
+        }
+
+        [Fact]
+        public void UploadedPanAndGstProofsAreStoredWithTheProfile()
+        {
+            LogIn();
+            OpenFromMenu("My Profile");
+            var image = TempImage();
+            Run("type " + (Find("Address 2") + 1) + " Near Bus Stand");
+            Assert.Contains("ASK", Run("tap " + (Find("PAN Proof") + 2)));
+            Run("answer " + image);
+            Run("type " + (Find("GST No") + 1) + " 29ABCDE1234F1Z5");
+            Assert.Contains("ASK", Run("tap " + (Find("GST Proof") + 2)));
+            Assert.Contains("[photo.png]", Run("answer " + image));
+            Assert.Contains("ALERT Success: Profile Updated Successfully", Run("tap " + Find("<Update>"), "wait"));
+            Run("ok", "wait");
+
+            var page = OpenFromMenu("My Profile");
+            Assert.Matches(@"\[pan_[0-9a-f]+\.png\]", page);
+            Assert.Contains("[29ABCDE1234F1Z5]", page);
+        }
+
+        [Fact]
+        public void ChangedPasswordIsTheOnlyOneTheNextLoginTakes()
+        {
+            LogIn();
+            OpenFromMenu("Security Settings");
+            string Change(string old, string next, string confirm) =>
+                Run("type 3 " + old, "type 5 " + next, "type 7 " + confirm, "tap " + Find("<Change Password>"), "wait");
+
+            Assert.Contains("The old password is incorrect.", Change("Wrong123!", "NewPass1!", "NewPass1!"));
+            Run("ok");
+            Assert.Contains("The new password cannot be the same as the old password.", Change("Passw0rd!", "Passw0rd!", "Passw0rd!"));
+            Run("ok");
+            Assert.Contains("New password and confirm password is mismatching", Change("Passw0rd!", "NewPass1!", "NewPass2!"));
+            Assert.Contains("ALERT Success: Password has been changed Successfully", Change("Passw0rd!", "NewPass1!", "NewPass1!"));
+            Run("ok");
+
+            OpenFromMenu("Logout");
+            LogIn("Passw0rd!");
+            Assert.Contains("Please enter the valid credentials", Host.Show());
+            Run("ok");
+            LogIn("NewPass1!");
+            Assert.Contains("=== Home ===", Host.Show());
+        }
+
+        [Fact]
+        public void SecurityQuestionChangeIsAccepted()
+        {
+            LogIn();
+            OpenFromMenu("Security Settings");
+            Run("pick " + Find("pick :") + " 1", "type " + Find("(Security Answer)") + " Tommy");
+            Assert.Contains("ALERT Success: Security Question has been changed Successfully", Run("tap " + Find("<Update>"), "wait"));
         }
     }
 }
