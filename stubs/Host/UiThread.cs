@@ -9,14 +9,17 @@ using System.Threading.Tasks;
 namespace Solmeza.Host
 {
     // A queue pumped by one thread. Tracks async-void operations so the host can wait until the app is idle.
-    public sealed class UiThread : SynchronizationContext, IDisposable
+    // Also counts the app's HTTP requests in flight (through HttpClient's diagnostic events), so "idle" waits for the network too.
+    public sealed class UiThread : SynchronizationContext, IDisposable, IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object>>
     {
         readonly object gate = new object();
         readonly Queue<KeyValuePair<SendOrPostCallback, object>> queue = new Queue<KeyValuePair<SendOrPostCallback, object>>();
         readonly Thread thread;
         readonly Stopwatch clock = Stopwatch.StartNew();
         readonly Action<string> report;
+        readonly IDisposable httpSubscription;
         int outstanding;
+        int requestsInFlight;
         bool running;
         bool stopped;
         long lastActivity;
@@ -26,6 +29,44 @@ namespace Solmeza.Host
             this.report = report;
             thread = new Thread(Pump) { IsBackground = true, Name = "UI" };
             thread.Start();
+            httpSubscription = DiagnosticListener.AllListeners.Subscribe(this);
+        }
+
+        void IObserver<DiagnosticListener>.OnNext(DiagnosticListener listener)
+        {
+            if (listener.Name == "HttpHandlerDiagnosticListener")
+            {
+                listener.Subscribe(this);
+            }
+        }
+
+        void IObserver<KeyValuePair<string, object>>.OnNext(KeyValuePair<string, object> e)
+        {
+            if (e.Key == "System.Net.Http.HttpRequestOut.Start")
+            {
+                Interlocked.Increment(ref requestsInFlight);
+            }
+            else if (e.Key == "System.Net.Http.HttpRequestOut.Stop")
+            {
+                Interlocked.Decrement(ref requestsInFlight);
+            }
+            Touch();
+        }
+
+        void IObserver<DiagnosticListener>.OnCompleted()
+        {
+        }
+
+        void IObserver<DiagnosticListener>.OnError(Exception error)
+        {
+        }
+
+        void IObserver<KeyValuePair<string, object>>.OnCompleted()
+        {
+        }
+
+        void IObserver<KeyValuePair<string, object>>.OnError(Exception error)
+        {
         }
 
         public bool IsUiThread
@@ -115,7 +156,7 @@ namespace Solmeza.Host
                 {
                     idle = queue.Count == 0 && !running && clock.ElapsedMilliseconds - lastActivity >= 200;
                 }
-                if (idle && (Volatile.Read(ref outstanding) <= 0 || blockedOnUser()))
+                if (idle && Volatile.Read(ref requestsInFlight) <= 0 && (Volatile.Read(ref outstanding) <= 0 || blockedOnUser()))
                 {
                     return true;
                 }
@@ -166,6 +207,7 @@ namespace Solmeza.Host
 
         public void Dispose()
         {
+            httpSubscription.Dispose();
             lock (gate)
             {
                 stopped = true;

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -15,6 +16,13 @@ namespace Solmeza.Tests
             return Run("tap " + Find("<SIGN IN>"), "wait");
         }
 
+        // The number of the n-th (from 0) element whose line contains the text.
+        int Find(string text, int n)
+        {
+            return Host.Show().Split('\n').Where(l => l.Contains(text) && Regex.IsMatch(l, @"^\s*\d+\.")).Skip(n)
+                .Select(l => int.Parse(Regex.Match(l, @"^\s*(\d+)\.").Groups[1].Value)).First();
+        }
+
         [Fact]
         public void DashboardShowsTheLedgersPointsTheProfileAndEveryHubWidget()
         {
@@ -27,7 +35,9 @@ namespace Solmeza.Tests
             {
                 Assert.Contains(text, home);
             }
-            Assert.Contains("Ravi Sharma", Run("tap " + Find("<Refresh>"), "wait"));
+            var refreshed = Run("tap " + Find("<Refresh>"), "wait");
+            Assert.DoesNotContain("ALERT", refreshed);
+            Assert.Contains("list (10 items)", refreshed);
         }
 
         [Fact]
@@ -62,11 +72,14 @@ namespace Solmeza.Tests
             Assert.Contains("Sunil Das\n        58. 0\n", Run("tap " + Find("> (tap)"), "wait"));
             Assert.Contains("Ravi Sharma\n        58. 700", Run("tap " + Find("< (tap)"), "wait"));
 
-            var home = Run("tap " + Find("<Claim>"), "wait", "type 2 SLM10007", "tap 3", "type 2 SLM10008", "tap 3");
-            home += Run("tap " + Find("<Claim>"), "wait");
-            home += Run("ok", "wait", "back", "wait");
-            home += Run("tap " + Find("<Refresh>"), "wait");
-            File.WriteAllText("/tmp/h5/paging.txt", home);
+            // Two more claims give the awards and claim-forms widgets a second page (5 rows a page).
+            Run("tap " + Find("<Claim>"), "wait", "type 2 SLM10007", "tap 3", "type 2 SLM10008", "tap 3");
+            Run("tap " + Find("<Claim>"), "wait");
+            Run("tap " + Find("<Okay>"), "wait", "back", "wait");
+            var awards = Run("tap " + Find("> (tap)", 1), "wait");
+            Assert.Matches(@"Points\n +\d+\. list \(1 items\)\n +\d+\. item 0:\n +\d+\. Air Filter\n", awards);
+            var claims = Run("tap " + Find("> (tap)", 1), "wait");
+            Assert.Matches(@"Quantity\n +\d+\. list \(1 items\)\n +\d+\. item 0:\n +\d+\. \S+\n +\d+\. Air Filter\n", claims);
         }
 
         [Fact]
@@ -111,14 +124,9 @@ namespace Solmeza.Tests
         {
             LogIn("retailer1");
             var ids = JObject.Parse(File.ReadAllText(Path.Combine(DataDirectory, "onesignal.json")));
-            Assert.Equal((string)ids["playerId"], LastServerCode("Device id for retailer1:") + LastServerLine().Substring(LastServerLine().IndexOf('-')));
-        }
-
-        string LastServerLine()
-        {
             lock (ServerLines)
             {
-                return ServerLines.Last(l => l.StartsWith("Device id for retailer1:"));
+                Assert.Contains("Device id for retailer1: " + (string)ids["playerId"], ServerLines);
             }
         }
 

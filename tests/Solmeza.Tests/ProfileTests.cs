@@ -1,4 +1,6 @@
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Solmeza.Tests
@@ -11,19 +13,20 @@ namespace Solmeza.Tests
             {
                 Run("tap " + Find("SIGN IN"), "wait");
             }
-            Run("type " + Find("Username") + 1 + "", "");
-            Run("type " + (Find("Username") + 1) + " retailer1", "type " + (Find("Password") + 1) + " " + password, "tap " + Find("<SIGN IN>"));
+            // The sign-in page's first two text entries are the username and the password.
+            var entries = Regex.Matches(Host.Show(), @"(?m)^\s*(\d+)\. \[(?!x\]| \])").Select(m => m.Groups[1].Value).ToList();
+            Run("type " + entries[0] + " retailer1", "type " + entries[1] + " " + password, "tap " + Find("<SIGN IN>"));
             for (int i = 0; i < 20 && !Host.Show().Contains("=== Home ===") && !Host.Show().Contains("ALERT"); i++)
             {
                 Run("wait");
             }
         }
 
-        // Drawer items are a tappable row holding an image and the label.
+        // A drawer item is a tappable row holding an image, then the label.
         string OpenFromMenu(string item)
         {
             Run("menu");
-            return Run("tap " + (Find(item) - 1), "wait");
+            return Run("tap " + (Find(item) - 2), "wait");
         }
 
         string TempImage()
@@ -98,8 +101,11 @@ namespace Solmeza.Tests
         {
             LogIn();
             OpenFromMenu("Security Settings");
-            string Change(string old, string next, string confirm) =>
-                Run("type 3 " + old, "type 5 " + next, "type 7 " + confirm, "tap " + Find("<Change Password>"), "wait");
+            string Change(string old, string next, string confirm)
+            {
+                Run("type 3 " + old, "type 5 " + next, "type 7 " + confirm);
+                return Run("tap " + Find("<Change Password>"), "wait");
+            }
 
             Assert.Contains("The old password is incorrect.", Change("Wrong123!", "NewPass1!", "NewPass1!"));
             Run("ok");
