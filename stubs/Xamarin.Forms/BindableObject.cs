@@ -304,8 +304,6 @@ namespace Xamarin.Forms
 
     public sealed class Binding : BindingBase
     {
-        public const string SelfPath = ".";
-
         public Binding()
         {
         }
@@ -639,11 +637,6 @@ namespace Xamarin.Forms
 
     public abstract class TypeConverter
     {
-        public virtual bool CanConvertFrom(Type sourceType)
-        {
-            return sourceType == typeof(string);
-        }
-
         public virtual object ConvertFromInvariantString(string value)
         {
             throw new NotSupportedException();

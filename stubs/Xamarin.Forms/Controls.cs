@@ -179,7 +179,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty FontAttributesProperty = FontProperties.Attributes(typeof(Button));
         public static readonly BindableProperty FontFamilyProperty = FontProperties.Family(typeof(Button));
         public static readonly BindableProperty BorderColorProperty = BindableProperty.Create("BorderColor", typeof(Color), typeof(Button), Color.Default);
-        public static readonly BindableProperty BorderWidthProperty = BindableProperty.Create("BorderWidth", typeof(double), typeof(Button), -1d);
         public static readonly BindableProperty CornerRadiusProperty = BindableProperty.Create("CornerRadius", typeof(int), typeof(Button), -1);
         public static readonly BindableProperty ImageSourceProperty = BindableProperty.Create("ImageSource", typeof(ImageSource), typeof(Button), null);
 
@@ -230,12 +229,6 @@ namespace Xamarin.Forms
         {
             get { return (Color)GetValue(BorderColorProperty); }
             set { SetValue(BorderColorProperty, value); }
-        }
-
-        public double BorderWidth
-        {
-            get { return (double)GetValue(BorderWidthProperty); }
-            set { SetValue(BorderWidthProperty, value); }
         }
 
         public int CornerRadius
@@ -781,18 +774,11 @@ namespace Xamarin.Forms
     public class HtmlWebViewSource : WebViewSource
     {
         public static readonly BindableProperty HtmlProperty = BindableProperty.Create("Html", typeof(string), typeof(HtmlWebViewSource), null, propertyChanged: (b, o, n) => ((HtmlWebViewSource)b).OnSourceChanged());
-        public static readonly BindableProperty BaseUrlProperty = BindableProperty.Create("BaseUrl", typeof(string), typeof(HtmlWebViewSource), null, propertyChanged: (b, o, n) => ((HtmlWebViewSource)b).OnSourceChanged());
 
         public string Html
         {
             get { return (string)GetValue(HtmlProperty); }
             set { SetValue(HtmlProperty, value); }
-        }
-
-        public string BaseUrl
-        {
-            get { return (string)GetValue(BaseUrlProperty); }
-            set { SetValue(BaseUrlProperty, value); }
         }
     }
 
@@ -865,11 +851,6 @@ namespace Xamarin.Forms
             HostBridge.Print("javascript: " + script);
             return Task.FromResult<string>(null);
         }
-
-        public void Eval(string script)
-        {
-            HostBridge.Print("javascript: " + script);
-        }
     }
 
     public class MenuItem : Element
@@ -878,7 +859,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty IconProperty = BindableProperty.Create("Icon", typeof(FileImageSource), typeof(MenuItem), null);
         public static readonly BindableProperty CommandProperty = BindableProperty.Create("Command", typeof(ICommand), typeof(MenuItem), null);
         public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create("CommandParameter", typeof(object), typeof(MenuItem), null);
-        public static readonly BindableProperty IsDestructiveProperty = BindableProperty.Create("IsDestructive", typeof(bool), typeof(MenuItem), false);
 
         public string Text
         {
@@ -902,12 +882,6 @@ namespace Xamarin.Forms
         {
             get { return GetValue(CommandParameterProperty); }
             set { SetValue(CommandParameterProperty, value); }
-        }
-
-        public bool IsDestructive
-        {
-            get { return (bool)GetValue(IsDestructiveProperty); }
-            set { SetValue(IsDestructiveProperty, value); }
         }
 
         public event EventHandler Clicked;

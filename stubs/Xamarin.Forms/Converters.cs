@@ -171,24 +171,6 @@ namespace Xamarin.Forms
         }
     }
 
-    public class KeyboardTypeConverter : TypeConverter
-    {
-        public override object ConvertFromInvariantString(string value)
-        {
-            string name = value.Trim();
-            if (name.StartsWith("Keyboard.", StringComparison.Ordinal))
-            {
-                name = name.Substring(9);
-            }
-            var property = typeof(Keyboard).GetProperty(name, BindingFlags.Public | BindingFlags.Static);
-            if (property == null)
-            {
-                throw new InvalidOperationException("Cannot convert \"" + value + "\" into Xamarin.Forms.Keyboard");
-            }
-            return property.GetValue(null);
-        }
-    }
-
     public class WebViewSourceTypeConverter : TypeConverter
     {
         public override object ConvertFromInvariantString(string value)

@@ -107,9 +107,16 @@ namespace Xamarin.Forms
             return false;
         }
 
-        internal virtual ResourceDictionary ElementResources
+        // Set through the Resources property of visual elements and the application.
+        internal ResourceDictionary ElementResources { get; set; }
+
+        internal ResourceDictionary GetOrCreateResources()
         {
-            get { return null; }
+            if (ElementResources == null)
+            {
+                ElementResources = new ResourceDictionary();
+            }
+            return ElementResources;
         }
 
         public object FindByName(string name)
@@ -156,8 +163,6 @@ namespace Xamarin.Forms
                 ((Style)n).Apply(b);
             }
         });
-
-        ResourceDictionary resources;
 
         public bool IsVisible
         {
@@ -214,20 +219,8 @@ namespace Xamarin.Forms
 
         public ResourceDictionary Resources
         {
-            get
-            {
-                if (resources == null)
-                {
-                    resources = new ResourceDictionary();
-                }
-                return resources;
-            }
-            set { resources = value; }
-        }
-
-        internal override ResourceDictionary ElementResources
-        {
-            get { return resources; }
+            get { return GetOrCreateResources(); }
+            set { ElementResources = value; }
         }
 
         public event EventHandler<FocusEventArgs> Focused;
@@ -363,7 +356,6 @@ namespace Xamarin.Forms
     {
         public static readonly BindableProperty CommandProperty = BindableProperty.Create("Command", typeof(ICommand), typeof(TapGestureRecognizer), null);
         public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create("CommandParameter", typeof(object), typeof(TapGestureRecognizer), null);
-        public static readonly BindableProperty NumberOfTapsRequiredProperty = BindableProperty.Create("NumberOfTapsRequired", typeof(int), typeof(TapGestureRecognizer), 1);
 
         public ICommand Command
         {
@@ -375,12 +367,6 @@ namespace Xamarin.Forms
         {
             get { return GetValue(CommandParameterProperty); }
             set { SetValue(CommandParameterProperty, value); }
-        }
-
-        public int NumberOfTapsRequired
-        {
-            get { return (int)GetValue(NumberOfTapsRequiredProperty); }
-            set { SetValue(NumberOfTapsRequiredProperty, value); }
         }
 
         public event EventHandler Tapped;
@@ -495,7 +481,6 @@ namespace Xamarin.Forms
 
         public Type TargetType { get; }
         public Style BasedOn { get; set; }
-        public bool ApplyToDerivedTypes { get; set; }
         public IList<Setter> Setters { get; } = new List<Setter>();
 
         IEnumerable<Setter> AllSetters()

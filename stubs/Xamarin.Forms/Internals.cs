@@ -30,7 +30,6 @@ namespace Xamarin.Forms.Internals
     {
         object FindByName(string name);
         void RegisterName(string name, object scopedElement);
-        void UnregisterName(string name);
     }
 
     public class NameScope : INameScope
@@ -52,11 +51,6 @@ namespace Xamarin.Forms.Internals
                 throw new ArgumentException("An element with the name \"" + name + "\" already exists in this NameScope");
             }
             names[name] = scopedElement;
-        }
-
-        public void UnregisterName(string name)
-        {
-            names.Remove(name);
         }
 
         public static INameScope GetNameScope(BindableObject bindable)

@@ -8,18 +8,11 @@ namespace Xamarin.Forms
     public abstract class Layout : View
     {
         public static readonly BindableProperty PaddingProperty = BindableProperty.Create("Padding", typeof(Thickness), typeof(Layout), default(Thickness));
-        public static readonly BindableProperty IsClippedToBoundsProperty = BindableProperty.Create("IsClippedToBounds", typeof(bool), typeof(Layout), false);
 
         public Thickness Padding
         {
             get { return (Thickness)GetValue(PaddingProperty); }
             set { SetValue(PaddingProperty, value); }
-        }
-
-        public bool IsClippedToBounds
-        {
-            get { return (bool)GetValue(IsClippedToBoundsProperty); }
-            set { SetValue(IsClippedToBoundsProperty, value); }
         }
     }
 
@@ -66,8 +59,6 @@ namespace Xamarin.Forms
     {
         void Add(View view, int left, int top);
         void Add(View view, int left, int right, int top, int bottom);
-        void AddHorizontal(View view);
-        void AddVertical(View view);
     }
 
     public sealed class RowDefinition : BindableObject
@@ -173,18 +164,6 @@ namespace Xamarin.Forms
                 SetColumn(view, left);
                 SetRowSpan(view, Math.Max(1, bottom - top));
                 SetColumnSpan(view, Math.Max(1, right - left));
-                Add(view);
-            }
-
-            public void AddHorizontal(View view)
-            {
-                SetColumn(view, Count);
-                Add(view);
-            }
-
-            public void AddVertical(View view)
-            {
-                SetRow(view, Count);
                 Add(view);
             }
         }
@@ -396,7 +375,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty ContentProperty = BindableProperty.Create("Content", typeof(View), typeof(ScrollView), null, propertyChanged: (b, o, n) => ContentView.ContentChanged((Element)b, o, n));
         public static readonly BindableProperty OrientationProperty = BindableProperty.Create("Orientation", typeof(ScrollOrientation), typeof(ScrollView), ScrollOrientation.Vertical);
         public static readonly BindableProperty VerticalScrollBarVisibilityProperty = BindableProperty.Create("VerticalScrollBarVisibility", typeof(ScrollBarVisibility), typeof(ScrollView), ScrollBarVisibility.Default);
-        public static readonly BindableProperty HorizontalScrollBarVisibilityProperty = BindableProperty.Create("HorizontalScrollBarVisibility", typeof(ScrollBarVisibility), typeof(ScrollView), ScrollBarVisibility.Default);
 
         public View Content
         {
@@ -414,12 +392,6 @@ namespace Xamarin.Forms
         {
             get { return (ScrollBarVisibility)GetValue(VerticalScrollBarVisibilityProperty); }
             set { SetValue(VerticalScrollBarVisibilityProperty, value); }
-        }
-
-        public ScrollBarVisibility HorizontalScrollBarVisibility
-        {
-            get { return (ScrollBarVisibility)GetValue(HorizontalScrollBarVisibilityProperty); }
-            set { SetValue(HorizontalScrollBarVisibilityProperty, value); }
         }
     }
 }

@@ -238,7 +238,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty HasUnevenRowsProperty = BindableProperty.Create("HasUnevenRows", typeof(bool), typeof(ListView), false);
         public static readonly BindableProperty SeparatorVisibilityProperty = BindableProperty.Create("SeparatorVisibility", typeof(SeparatorVisibility), typeof(ListView), SeparatorVisibility.Default);
         public static readonly BindableProperty SeparatorColorProperty = BindableProperty.Create("SeparatorColor", typeof(Color), typeof(ListView), Color.Default);
-        public static readonly BindableProperty IsPullToRefreshEnabledProperty = BindableProperty.Create("IsPullToRefreshEnabled", typeof(bool), typeof(ListView), false);
         public static readonly BindableProperty IsRefreshingProperty = BindableProperty.Create("IsRefreshing", typeof(bool), typeof(ListView), false, BindingMode.TwoWay);
         public static readonly BindableProperty RefreshCommandProperty = BindableProperty.Create("RefreshCommand", typeof(ICommand), typeof(ListView), null);
 
@@ -314,12 +313,6 @@ namespace Xamarin.Forms
         {
             get { return (Color)GetValue(SeparatorColorProperty); }
             set { SetValue(SeparatorColorProperty, value); }
-        }
-
-        public bool IsPullToRefreshEnabled
-        {
-            get { return (bool)GetValue(IsPullToRefreshEnabledProperty); }
-            set { SetValue(IsPullToRefreshEnabledProperty, value); }
         }
 
         public bool IsRefreshing
@@ -459,21 +452,6 @@ namespace Xamarin.Forms
                 SelectedItem = item;
             }
             ItemTapped?.Invoke(this, new ItemTappedEventArgs(group, item, IndexOf(item)));
-        }
-
-        public void BeginRefresh()
-        {
-            IsRefreshing = true;
-            var command = RefreshCommand;
-            if (command != null && command.CanExecute(null))
-            {
-                command.Execute(null);
-            }
-        }
-
-        public void EndRefresh()
-        {
-            IsRefreshing = false;
         }
 
         int IndexOf(object item)

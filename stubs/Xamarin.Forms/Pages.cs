@@ -18,14 +18,10 @@ namespace Xamarin.Forms
         Task PushAsync(Page page, bool animated);
         Task<Page> PopAsync();
         Task<Page> PopAsync(bool animated);
-        Task PopToRootAsync();
-        Task PopToRootAsync(bool animated);
         Task PushModalAsync(Page page);
         Task PushModalAsync(Page page, bool animated);
         Task<Page> PopModalAsync();
         Task<Page> PopModalAsync(bool animated);
-        void InsertPageBefore(Page page, Page before);
-        void RemovePage(Page page);
     }
 
     // A page's Navigation: stack operations go to the nearest NavigationPage, modal ones to the application.
@@ -106,17 +102,6 @@ namespace Xamarin.Forms
             return navigationPage != null ? navigationPage.PopAsync(animated) : Task.FromResult<Page>(null);
         }
 
-        public Task PopToRootAsync()
-        {
-            return PopToRootAsync(true);
-        }
-
-        public Task PopToRootAsync(bool animated)
-        {
-            var navigationPage = FindNavigationPage();
-            return navigationPage != null ? navigationPage.PopToRootAsync(animated) : Task.CompletedTask;
-        }
-
         public Task PushModalAsync(Page page)
         {
             return PushModalAsync(page, true);
@@ -136,16 +121,6 @@ namespace Xamarin.Forms
         public Task<Page> PopModalAsync(bool animated)
         {
             return Task.FromResult(Application.Current.PopModal());
-        }
-
-        public void InsertPageBefore(Page page, Page before)
-        {
-            FindNavigationPage()?.InsertPageBefore(page, before);
-        }
-
-        public void RemovePage(Page page)
-        {
-            FindNavigationPage()?.RemovePage(page);
         }
     }
 
@@ -306,7 +281,6 @@ namespace Xamarin.Forms
     public class NavigationPage : Page
     {
         public static readonly BindableProperty HasNavigationBarProperty = BindableProperty.CreateAttached("HasNavigationBar", typeof(bool), typeof(NavigationPage), true);
-        public static readonly BindableProperty HasBackButtonProperty = BindableProperty.CreateAttached("HasBackButton", typeof(bool), typeof(NavigationPage), true);
         public static readonly BindableProperty BarBackgroundColorProperty = BindableProperty.Create("BarBackgroundColor", typeof(Color), typeof(NavigationPage), Color.Default);
         public static readonly BindableProperty BarTextColorProperty = BindableProperty.Create("BarTextColor", typeof(Color), typeof(NavigationPage), Color.Default);
 
@@ -338,14 +312,8 @@ namespace Xamarin.Forms
             get { return Stack.Count > 0 ? Stack[Stack.Count - 1] : null; }
         }
 
-        public Page RootPage
-        {
-            get { return Stack.Count > 0 ? Stack[0] : null; }
-        }
-
         public event EventHandler<NavigationEventArgs> Pushed;
         public event EventHandler<NavigationEventArgs> Popped;
-        public event EventHandler<NavigationEventArgs> PoppedToRoot;
 
         internal override IEnumerable<Page> VisibleChildPages
         {
@@ -360,16 +328,6 @@ namespace Xamarin.Forms
         public static void SetHasNavigationBar(BindableObject page, bool value)
         {
             page.SetValue(HasNavigationBarProperty, value);
-        }
-
-        public static bool GetHasBackButton(Page page)
-        {
-            return (bool)page.GetValue(HasBackButtonProperty);
-        }
-
-        public static void SetHasBackButton(Page page, bool value)
-        {
-            page.SetValue(HasBackButtonProperty, value);
         }
 
         void Push(Page page)
@@ -433,61 +391,6 @@ namespace Xamarin.Forms
             return Task.FromResult(page);
         }
 
-        public Task PopToRootAsync()
-        {
-            return PopToRootAsync(true);
-        }
-
-        public Task PopToRootAsync(bool animated)
-        {
-            if (Stack.Count <= 1)
-            {
-                return Task.CompletedTask;
-            }
-            bool visible = HasAppeared;
-            if (visible)
-            {
-                CurrentPage.SendDisappearing();
-            }
-            while (Stack.Count > 1)
-            {
-                var page = Stack[Stack.Count - 1];
-                Stack.RemoveAt(Stack.Count - 1);
-                page.Parent = null;
-            }
-            OnPropertyChanged("CurrentPage");
-            PoppedToRoot?.Invoke(this, new NavigationEventArgs(RootPage));
-            if (visible)
-            {
-                CurrentPage.SendAppearing();
-            }
-            return Task.CompletedTask;
-        }
-
-        internal void InsertPageBefore(Page page, Page before)
-        {
-            int index = Stack.IndexOf(before);
-            if (index < 0)
-            {
-                throw new ArgumentException("before must be a child of the NavigationPage", "before");
-            }
-            Stack.Insert(index, page);
-            page.Parent = this;
-        }
-
-        internal void RemovePage(Page page)
-        {
-            if (page == CurrentPage)
-            {
-                PopAsync();
-                return;
-            }
-            if (Stack.Remove(page))
-            {
-                page.Parent = null;
-            }
-        }
-
         protected override bool OnBackButtonPressed()
         {
             var current = CurrentPage;
@@ -506,8 +409,7 @@ namespace Xamarin.Forms
 
     public class MasterDetailPage : Page
     {
-        public static readonly BindableProperty IsPresentedProperty = BindableProperty.Create("IsPresented", typeof(bool), typeof(MasterDetailPage), false, propertyChanged: (b, o, n) => ((MasterDetailPage)b).IsPresentedChanged?.Invoke(b, EventArgs.Empty));
-        public static readonly BindableProperty IsGestureEnabledProperty = BindableProperty.Create("IsGestureEnabled", typeof(bool), typeof(MasterDetailPage), true);
+        public static readonly BindableProperty IsPresentedProperty = BindableProperty.Create("IsPresented", typeof(bool), typeof(MasterDetailPage), false);
         public static readonly BindableProperty MasterBehaviorProperty = BindableProperty.Create("MasterBehavior", typeof(MasterBehavior), typeof(MasterDetailPage), MasterBehavior.Default);
 
         Page master;
@@ -539,19 +441,11 @@ namespace Xamarin.Forms
             set { SetValue(IsPresentedProperty, value); }
         }
 
-        public bool IsGestureEnabled
-        {
-            get { return (bool)GetValue(IsGestureEnabledProperty); }
-            set { SetValue(IsGestureEnabledProperty, value); }
-        }
-
         public MasterBehavior MasterBehavior
         {
             get { return (MasterBehavior)GetValue(MasterBehaviorProperty); }
             set { SetValue(MasterBehaviorProperty, value); }
         }
-
-        public event EventHandler IsPresentedChanged;
 
         internal override IEnumerable<Page> VisibleChildPages
         {
@@ -599,7 +493,6 @@ namespace Xamarin.Forms
         static Application current;
         Page mainPage;
         bool started;
-        ResourceDictionary resources;
         internal readonly List<Page> ModalPages = new List<Page>();
 
         public Application()
@@ -647,20 +540,8 @@ namespace Xamarin.Forms
 
         public ResourceDictionary Resources
         {
-            get
-            {
-                if (resources == null)
-                {
-                    resources = new ResourceDictionary();
-                }
-                return resources;
-            }
-            set { resources = value; }
-        }
-
-        internal override ResourceDictionary ElementResources
-        {
-            get { return resources; }
+            get { return GetOrCreateResources(); }
+            set { ElementResources = value; }
         }
 
         public IDictionary<string, object> Properties { get; }
@@ -694,11 +575,6 @@ namespace Xamarin.Forms
         }
 
         // For the host: the app came back to the foreground.
-        public void SendResume()
-        {
-            OnResume();
-        }
-
         internal void PushModal(Page page)
         {
             Page below = ModalPages.Count > 0 ? ModalPages[ModalPages.Count - 1] : mainPage;

@@ -10,7 +10,6 @@ namespace Xamarin.Forms
     {
         public const string iOS = "iOS";
         public const string Android = "Android";
-        public const string UWP = "UWP";
 
         public static string RuntimePlatform
         {
@@ -20,11 +19,6 @@ namespace Xamarin.Forms
         public static TargetPlatform OS
         {
             get { return TargetPlatform.Android; }
-        }
-
-        public static TargetIdiom Idiom
-        {
-            get { return TargetIdiom.Phone; }
         }
 
         public static void BeginInvokeOnMainThread(Action action)
@@ -110,16 +104,6 @@ namespace Xamarin.Forms
             Add(subscriber, message, typeof(TSender), typeof(TArgs), source, (s, a) => callback((TSender)s, (TArgs)a));
         }
 
-        public static void Unsubscribe<TSender>(object subscriber, string message) where TSender : class
-        {
-            subscriptions.RemoveAll(s => s.Subscriber == subscriber && s.Message == message && s.SenderType == typeof(TSender) && s.ArgsType == null);
-        }
-
-        public static void Unsubscribe<TSender, TArgs>(object subscriber, string message) where TSender : class
-        {
-            subscriptions.RemoveAll(s => s.Subscriber == subscriber && s.Message == message && s.SenderType == typeof(TSender) && s.ArgsType == typeof(TArgs));
-        }
-
         static void Add(object subscriber, string message, Type senderType, Type argsType, object source, Action<object, object> callback)
         {
             if (subscriber == null)
@@ -182,11 +166,6 @@ namespace Xamarin.Forms
         public void Execute(object parameter)
         {
             execute(parameter);
-        }
-
-        public void ChangeCanExecute()
-        {
-            CanExecuteChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 

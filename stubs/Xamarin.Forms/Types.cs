@@ -43,11 +43,6 @@ namespace Xamarin.Forms
         public double B { get; }
         public double A { get; }
 
-        public bool IsDefault
-        {
-            get { return isDefault; }
-        }
-
         public static Color Default
         {
             get { return new Color(true); }
@@ -103,12 +98,7 @@ namespace Xamarin.Forms
         public static readonly Color White = FromRgb(255, 255, 255);
         public static readonly Color Gray = FromRgb(128, 128, 128);
         public static readonly Color LightGray = FromRgb(211, 211, 211);
-        public static readonly Color DarkGray = FromRgb(169, 169, 169);
         public static readonly Color Red = FromRgb(255, 0, 0);
-        public static readonly Color Green = FromRgb(0, 128, 0);
-        public static readonly Color Blue = FromRgb(0, 0, 255);
-        public static readonly Color Yellow = FromRgb(255, 255, 0);
-        public static readonly Color Orange = FromRgb(255, 165, 0);
 
         public bool Equals(Color other)
         {
@@ -242,21 +232,6 @@ namespace Xamarin.Forms
 
         public double Value { get; }
         public GridUnitType GridUnitType { get; }
-
-        public bool IsAbsolute
-        {
-            get { return GridUnitType == GridUnitType.Absolute; }
-        }
-
-        public bool IsAuto
-        {
-            get { return GridUnitType == GridUnitType.Auto; }
-        }
-
-        public bool IsStar
-        {
-            get { return GridUnitType == GridUnitType.Star; }
-        }
 
         public static readonly GridLength Auto = new GridLength(1, GridUnitType.Auto);
         public static readonly GridLength Star = new GridLength(1, GridUnitType.Star);
@@ -435,16 +410,6 @@ namespace Xamarin.Forms
         Windows
     }
 
-    public enum TargetIdiom
-    {
-        Unsupported,
-        Phone,
-        Tablet,
-        Desktop,
-        TV,
-        Watch
-    }
-
     public enum ListViewCachingStrategy
     {
         RetainElement = 0,
@@ -490,7 +455,6 @@ namespace Xamarin.Forms
         Failure = 4
     }
 
-    [TypeConverter(typeof(KeyboardTypeConverter))]
     public class Keyboard
     {
         readonly string name;
@@ -501,13 +465,7 @@ namespace Xamarin.Forms
         }
 
         public static Keyboard Default { get; } = new Keyboard("Default");
-        public static Keyboard Plain { get; } = new Keyboard("Plain");
-        public static Keyboard Chat { get; } = new Keyboard("Chat");
-        public static Keyboard Email { get; } = new Keyboard("Email");
-        public static Keyboard Numeric { get; } = new Keyboard("Numeric");
-        public static Keyboard Telephone { get; } = new Keyboard("Telephone");
         public static Keyboard Text { get; } = new Keyboard("Text");
-        public static Keyboard Url { get; } = new Keyboard("Url");
 
         public static Keyboard Create(KeyboardFlags flags)
         {
@@ -535,17 +493,9 @@ namespace Xamarin.Forms
             return function(v);
         }
 
-        public static readonly Easing Linear = new Easing(x => x);
         public static readonly Easing SinOut = new Easing(x => Math.Sin(x * Math.PI * 0.5));
         public static readonly Easing SinIn = new Easing(x => 1.0 - Math.Cos(x * Math.PI * 0.5));
-        public static readonly Easing SinInOut = new Easing(x => -Math.Cos(Math.PI * x) / 2.0 + 0.5);
-        public static readonly Easing CubicIn = new Easing(x => x * x * x);
-        public static readonly Easing CubicOut = new Easing(x => Math.Pow(x - 1.0, 3.0) + 1.0);
-        public static readonly Easing CubicInOut = new Easing(x => x < 0.5 ? Math.Pow(x * 2.0, 3.0) / 2.0 : (Math.Pow((x - 1) * 2.0, 3.0) + 2.0) / 2.0);
-        public static readonly Easing BounceOut = new Easing(x => x);
-        public static readonly Easing BounceIn = new Easing(x => x);
         public static readonly Easing SpringIn = new Easing(x => x * x * ((1.70158 + 1) * x - 1.70158));
-        public static readonly Easing SpringOut = new Easing(x => (x - 1) * (x - 1) * ((1.70158 + 1) * (x - 1) + 1.70158) + 1);
     }
 
     public class SelectedItemChangedEventArgs : EventArgs
