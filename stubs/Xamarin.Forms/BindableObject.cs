@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using System.Reflection;
+using System.Threading;
+using Xamarin.Forms.Internals;
 using System.Runtime.CompilerServices;
 
 namespace Xamarin.Forms
@@ -437,7 +439,15 @@ namespace Xamarin.Forms
                 {
                     if (!applying && (string.IsNullOrEmpty(e.PropertyName) || e.PropertyName == name))
                     {
-                        Apply();
+                        // As in Xamarin.Forms, a change raised off the main thread is applied on it.
+                        if (HostBridge.MainThread != null && SynchronizationContext.Current != HostBridge.MainThread)
+                        {
+                            Device.BeginInvokeOnMainThread(Apply);
+                        }
+                        else
+                        {
+                            Apply();
+                        }
                     }
                 };
                 notifier.PropertyChanged += handler;
