@@ -483,16 +483,7 @@ namespace Xamarin.Forms
 
         void ItemsSourceChanged(IList oldValue, IList newValue)
         {
-            var oldNotifier = oldValue as INotifyCollectionChanged;
-            if (oldNotifier != null)
-            {
-                oldNotifier.CollectionChanged -= OnCollectionChanged;
-            }
-            var newNotifier = newValue as INotifyCollectionChanged;
-            if (newNotifier != null)
-            {
-                newNotifier.CollectionChanged += OnCollectionChanged;
-            }
+            CollectionNotifications.Move(oldValue, newValue, OnCollectionChanged);
             ResetItems();
         }
 

@@ -108,16 +108,6 @@ namespace Xamarin.Forms.PlatformConfiguration.iOSSpecific
     public static class Page
     {
         public static readonly BindableProperty UseSafeAreaProperty = BindableProperty.CreateAttached("UseSafeArea", typeof(bool), typeof(Page), false);
-
-        public static bool GetUseSafeArea(BindableObject element)
-        {
-            return (bool)element.GetValue(UseSafeAreaProperty);
-        }
-
-        public static void SetUseSafeArea(BindableObject element, bool value)
-        {
-            element.SetValue(UseSafeAreaProperty, value);
-        }
     }
 }
 

@@ -58,7 +58,6 @@ namespace Xamarin.Forms
     public interface IGridList<T> : IList<T> where T : View
     {
         void Add(View view, int left, int top);
-        void Add(View view, int left, int right, int top, int bottom);
     }
 
     public sealed class RowDefinition : BindableObject
@@ -157,15 +156,6 @@ namespace Xamarin.Forms
                 SetColumn(view, left);
                 Add(view);
             }
-
-            public void Add(View view, int left, int right, int top, int bottom)
-            {
-                SetRow(view, top);
-                SetColumn(view, left);
-                SetRowSpan(view, Math.Max(1, bottom - top));
-                SetColumnSpan(view, Math.Max(1, right - left));
-                Add(view);
-            }
         }
 
         internal override ElementCollection<View> CreateChildren()
@@ -202,19 +192,9 @@ namespace Xamarin.Forms
             set { SetValue(ColumnSpacingProperty, value); }
         }
 
-        public static int GetRow(BindableObject bindable)
-        {
-            return (int)bindable.GetValue(RowProperty);
-        }
-
         public static void SetRow(BindableObject bindable, int value)
         {
             bindable.SetValue(RowProperty, value);
-        }
-
-        public static int GetColumn(BindableObject bindable)
-        {
-            return (int)bindable.GetValue(ColumnProperty);
         }
 
         public static void SetColumn(BindableObject bindable, int value)
@@ -222,31 +202,15 @@ namespace Xamarin.Forms
             bindable.SetValue(ColumnProperty, value);
         }
 
-        public static int GetRowSpan(BindableObject bindable)
-        {
-            return (int)bindable.GetValue(RowSpanProperty);
-        }
-
         public static void SetRowSpan(BindableObject bindable, int value)
         {
             bindable.SetValue(RowSpanProperty, value);
-        }
-
-        public static int GetColumnSpan(BindableObject bindable)
-        {
-            return (int)bindable.GetValue(ColumnSpanProperty);
-        }
-
-        public static void SetColumnSpan(BindableObject bindable, int value)
-        {
-            bindable.SetValue(ColumnSpanProperty, value);
         }
     }
 
     public interface IAbsoluteList<T> : IList<T> where T : View
     {
         void Add(View view, Rectangle bounds, AbsoluteLayoutFlags flags = AbsoluteLayoutFlags.None);
-        void Add(View view, Point position);
     }
 
     public class AbsoluteLayout : Layout<View>
@@ -262,14 +226,8 @@ namespace Xamarin.Forms
 
             public void Add(View view, Rectangle bounds, AbsoluteLayoutFlags flags = AbsoluteLayoutFlags.None)
             {
-                SetLayoutBounds(view, bounds);
-                SetLayoutFlags(view, flags);
-                Add(view);
-            }
-
-            public void Add(View view, Point position)
-            {
-                SetLayoutBounds(view, new Rectangle(position.X, position.Y, -1, -1));
+                view.SetValue(LayoutBoundsProperty, bounds);
+                view.SetValue(LayoutFlagsProperty, flags);
                 Add(view);
             }
         }
@@ -282,26 +240,6 @@ namespace Xamarin.Forms
         public new IAbsoluteList<View> Children
         {
             get { return (IAbsoluteList<View>)base.Children; }
-        }
-
-        public static Rectangle GetLayoutBounds(BindableObject bindable)
-        {
-            return (Rectangle)bindable.GetValue(LayoutBoundsProperty);
-        }
-
-        public static void SetLayoutBounds(BindableObject bindable, Rectangle bounds)
-        {
-            bindable.SetValue(LayoutBoundsProperty, bounds);
-        }
-
-        public static AbsoluteLayoutFlags GetLayoutFlags(BindableObject bindable)
-        {
-            return (AbsoluteLayoutFlags)bindable.GetValue(LayoutFlagsProperty);
-        }
-
-        public static void SetLayoutFlags(BindableObject bindable, AbsoluteLayoutFlags flags)
-        {
-            bindable.SetValue(LayoutFlagsProperty, flags);
         }
     }
 

@@ -203,16 +203,7 @@ namespace Xamarin.Forms
 
         void OnItemsSourceChanged(IEnumerable oldValue, IEnumerable newValue)
         {
-            var oldNotifier = oldValue as INotifyCollectionChanged;
-            if (oldNotifier != null)
-            {
-                oldNotifier.CollectionChanged -= OnCollectionChanged;
-            }
-            var newNotifier = newValue as INotifyCollectionChanged;
-            if (newNotifier != null)
-            {
-                newNotifier.CollectionChanged += OnCollectionChanged;
-            }
+            CollectionNotifications.Move(oldValue, newValue, OnCollectionChanged);
             OnItemsChanged();
         }
 
@@ -469,6 +460,24 @@ namespace Xamarin.Forms
                 }
             }
             return -1;
+        }
+    }
+
+    // Moves a list's collection-change handler from the old items source to the new one.
+    static class CollectionNotifications
+    {
+        public static void Move(object oldValue, object newValue, NotifyCollectionChangedEventHandler handler)
+        {
+            var oldNotifier = oldValue as INotifyCollectionChanged;
+            if (oldNotifier != null)
+            {
+                oldNotifier.CollectionChanged -= handler;
+            }
+            var newNotifier = newValue as INotifyCollectionChanged;
+            if (newNotifier != null)
+            {
+                newNotifier.CollectionChanged += handler;
+            }
         }
     }
 }

@@ -320,16 +320,6 @@ namespace Xamarin.Forms
             get { return CurrentPage != null ? new[] { CurrentPage } : Enumerable.Empty<Page>(); }
         }
 
-        public static bool GetHasNavigationBar(BindableObject page)
-        {
-            return (bool)page.GetValue(HasNavigationBarProperty);
-        }
-
-        public static void SetHasNavigationBar(BindableObject page, bool value)
-        {
-            page.SetValue(HasNavigationBarProperty, value);
-        }
-
         void Push(Page page)
         {
             if (Stack.Contains(page))

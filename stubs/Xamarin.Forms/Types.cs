@@ -279,30 +279,6 @@ namespace Xamarin.Forms
         public double Height { get; set; }
     }
 
-    public struct Point
-    {
-        public Point(double x, double y)
-        {
-            X = x;
-            Y = y;
-        }
-
-        public double X { get; set; }
-        public double Y { get; set; }
-    }
-
-    public struct Size
-    {
-        public Size(double width, double height)
-        {
-            Width = width;
-            Height = height;
-        }
-
-        public double Width { get; set; }
-        public double Height { get; set; }
-    }
-
     [Flags]
     public enum AbsoluteLayoutFlags
     {
