@@ -362,7 +362,7 @@ namespace Solmeza.Server
                     if (!string.IsNullOrWhiteSpace(primary))
                     {
                         org = s.Seed.Organisations.FirstOrDefault(o => ServerState.Same(o.Name, primary) || ServerState.Same(o.Id, primary));
-                        if (org == null)
+                        if (org == null && !ServerState.Same(primary, f.Get("OrgName")))
                         {
                             return Http.ModelState(("participantRegistrationFormErrorSubDistrubutorNotExist", "The sub-distributor does not exist."));
                         }

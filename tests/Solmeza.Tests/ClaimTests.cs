@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 namespace Solmeza.Tests
@@ -68,6 +69,16 @@ namespace Solmeza.Tests
             Assert.DoesNotContain("Spark Plug", page);
             Run("tap " + Find("icon_filters"), "wait");
             Assert.Contains("No sales matched your current filters.", Run("type " + Find("[Air]") + " zzz", "tap " + Find("<Update>"), "wait"));
+
+            // A claim date range filters; once removed, the list grows back.
+            Run("tap " + Find("icon_filters"), "wait");
+            Run("type " + Find("[zzz]"));
+            int claimFrom = Find("Date of Claim") + 3;
+            Run("date " + claimFrom + " " + DateTime.Today.AddDays(-9).ToString("yyyy-MM-dd"), "date " + (claimFrom + 1) + " " + DateTime.Today.AddDays(-2).ToString("yyyy-MM-dd"));
+            Assert.Contains("list (1 items)", Run("tap " + Find("<Update>"), "wait"));
+            Run("tap " + Find("icon_filters"), "wait");
+            Run("tap " + (Find("Date of Claim") + 5));
+            Assert.Contains("list (4 items)", Run("tap " + Find("<Update>"), "wait"));
         }
 
         [Fact]

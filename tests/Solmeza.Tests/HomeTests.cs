@@ -69,8 +69,8 @@ namespace Solmeza.Tests
         public void LeagueAwardsAndClaimFormsWidgetsPage()
         {
             LogIn("retailer1");
-            Assert.Contains("Sunil Das\n        58. 0\n", Run("tap " + Find("> (tap)"), "wait"));
-            Assert.Contains("Ravi Sharma\n        58. 700", Run("tap " + Find("< (tap)"), "wait"));
+            Assert.Contains("Sunil Das\n        60. 0\n", Run("tap " + Find("> (tap)"), "wait"));
+            Assert.Contains("Ravi Sharma\n        60. 700", Run("tap " + Find("< (tap)"), "wait"));
 
             // Two more claims give the awards and claim-forms widgets a second page (5 rows a page).
             Run("tap " + Find("<Claim>"), "wait", "type 2 SLM10007", "tap 3", "type 2 SLM10008", "tap 3");
@@ -88,16 +88,19 @@ namespace Solmeza.Tests
             LogIn("retailer1");
             Assert.Contains("ALERT Goal Quest: Your selected Goal has been updated successfully", Run("tap " + (Find(" 2000") - 2), "wait"));
             var home = Run("ok", "wait");
-            Assert.Contains("Ravi Sharma\n        113. 2000", home);
+            Assert.Contains("Ravi Sharma\n        115. 2000", home);
         }
 
         [Fact]
         public void MessageArticleOpensWithItsContent()
         {
             LogIn("retailer1");
-            var page = Run("tap " + (Find("New products in the programme") - 2), "wait");
-            Assert.Contains("=== New products in the programme ===", page);
-            Assert.Contains("From this month air filters carry coupons too. [image: image/jpeg", page);
+            Assert.Contains("Top retailers of the quarter", Run("tap " + Find("\u203a (tap)")));
+            Assert.Contains("New products in the programme", Run("tap " + Find("\u2039 (tap)")));
+            Run("tap " + Find("\u203a (tap)"));
+            var page = Run("tap " + (Find("Top retailers of the quarter") - 2), "wait");
+            Assert.Contains("=== Top retailers of the quarter ===", page);
+            Assert.Contains("Congratulations to the top retailers of the quarter.", page);
         }
 
         [Fact]

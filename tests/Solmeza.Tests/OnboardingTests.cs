@@ -116,12 +116,14 @@ namespace Solmeza.Tests
                 Run("pick " + (Find(prefix + "District (tap)") + 1) + " 0", "wait");
                 Run("pick " + (Find(prefix + "City (tap)") + 1) + " 0", "wait");
             }
-            Type("Shop Name", "Sharma Auto Parts");
+            Type("Shop Name", "Verma Auto Spares");
             Assert.Contains("User Registered Successfully", Run("tap " + Find("<Register>"), "wait"));
             Assert.Contains("=== StartUpPage ===", Run("ok", "wait"));
 
             OpenActivation("9876500002");
-            Assert.Contains("Ravi", Validate(LastServerCode("Activation code for 9876500002:")));
+            var activated = Validate(LastServerCode("Activation code for 9876500002:"));
+            Assert.Contains("Ravi", activated);
+            Assert.Contains("Verma Auto Spares", activated);
         }
     }
 }

@@ -594,9 +594,9 @@ namespace FendaRex.Solmeza.Networking
             {
                 client = new HttpClient();
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, Data.userBearerToken);
-                var uri = new System.Uri(FendaRex.Solmeza.Constants.AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.MyAwardsFilterServiceTemplate, hardcodedMyAwardsIdForMyAwardsData, prefs.ClaimEndDate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"),
-                    prefs.ClaimStartDate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"),
-                    prefs.SaleEndDate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"), prefs.SaleStartDate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"), prefs.ValueFilter));
+                var uri = new System.Uri(FendaRex.Solmeza.Constants.AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.MyAwardsFilterServiceTemplate, hardcodedMyAwardsIdForMyAwardsData, prefs.noClaimFilter ? string.Empty : prefs.ClaimEndDate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"),
+                    prefs.noClaimFilter ? string.Empty : prefs.ClaimStartDate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"),
+                    prefs.noSaleFilter ? string.Empty : prefs.SaleEndDate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"), prefs.noSaleFilter ? string.Empty : prefs.SaleStartDate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"), prefs.ValueFilter));
                 var response = await client.GetAsync(uri);
                 string myAwardsFormServiceResponseContent = await response.Content.ReadAsStringAsync();
                 return new ServiceResponse(response.StatusCode, myAwardsFormServiceResponseContent);

@@ -1,4 +1,5 @@
-// Stand-in for CarouselView.FormsPlugin: a view that pages through its items with a template (it shows the first page).
+// Stand-in for CarouselView.FormsPlugin: a view that pages through its items with a template (it shows the page at its position; with ShowArrows, tappable arrows move it).
+using System;
 using System.Collections;
 using System.Linq;
 using Xamarin.Forms;
@@ -30,15 +31,26 @@ namespace CarouselView.FormsPlugin.Abstractions
 
         public int InterPageSpacing { get; set; }
 
+        int position;
+
         void ShowPage()
         {
-            var item = ItemsSource?.Cast<object>().FirstOrDefault();
+            var items = ItemsSource?.Cast<object>().ToList();
+            position = Math.Max(0, Math.Min(position, (items?.Count ?? 0) - 1));
+            var item = items?.ElementAtOrDefault(position);
             var view = item == null || itemTemplate == null ? null : itemTemplate.CreateContent() as View;
             if (view != null)
             {
                 view.BindingContext = item;
             }
-            Content = view;
+            Content = view == null || !ShowArrows ? view : new StackLayout { Orientation = StackOrientation.Horizontal, Children = { Arrow("‹", -1), view, Arrow("›", 1) } };
+        }
+
+        View Arrow(string text, int step)
+        {
+            var arrow = new Label { Text = text };
+            arrow.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { position += step; ShowPage(); }) });
+            return arrow;
         }
     }
 }
