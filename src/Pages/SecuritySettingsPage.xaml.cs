@@ -9,6 +9,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Net;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -67,7 +68,7 @@ namespace FendaRex.Solmeza.Pages
                     if (response.StatusCode.Equals(HttpStatusCode.OK))
                     {
                         await DisplayAlert("Success", "Password has been changed Successfully", "Ok");
-                        App.Current.Properties["Password"] = ConfirmNewPasswordEntry.Text;
+                        await SecureStorage.SetAsync("Password", ConfirmNewPasswordEntry.Text);
 
                         CurrentPasswordEntry.Text = "";
                         NewPasswordEntry.Text = "";
@@ -103,6 +104,10 @@ namespace FendaRex.Solmeza.Pages
             }
             catch (Exception ex)
             {
+                indicator.IsVisible = false;
+                indicatorLayout.IsVisible = false;
+                indicator.IsRunning = false;
+                await DisplayAlert(AppStrings.General.CatchAllAlertTitle, AppStrings.General.CatchAllAlertText, AppStrings.General.CatchAllAlertButtonText);
             }
         }
 
@@ -248,6 +253,10 @@ namespace FendaRex.Solmeza.Pages
             }
             catch (Exception ex)
             {
+                indicator.IsVisible = false;
+                indicatorLayout.IsVisible = false;
+                indicator.IsRunning = false;
+                await DisplayAlert(AppStrings.General.CatchAllAlertTitle, AppStrings.General.CatchAllAlertText, AppStrings.General.CatchAllAlertButtonText);
             }
         }
 

@@ -104,6 +104,11 @@ namespace Xamarin.Forms
             Add(subscriber, message, typeof(TSender), typeof(TArgs), source, (s, a) => callback((TSender)s, (TArgs)a));
         }
 
+        public static void Unsubscribe<TSender>(object subscriber, string message) where TSender : class
+        {
+            subscriptions.RemoveAll(s => s.Subscriber == subscriber && s.Message == message && s.SenderType == typeof(TSender) && s.ArgsType == null);
+        }
+
         static void Add(object subscriber, string message, Type senderType, Type argsType, object source, Action<object, object> callback)
         {
             if (subscriber == null)

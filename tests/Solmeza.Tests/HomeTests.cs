@@ -50,9 +50,15 @@ namespace Solmeza.Tests
         }
 
         [Fact]
-        public void TokenTheServerNoLongerAcceptsSendsRefreshToSignIn()
+        public void ExpiredTokenIsRefreshedAndATokenTheServerNoLongerAcceptsSendsToSignIn()
         {
             LogIn("retailer1");
+            FendaRex.Solmeza.DataLayer.Data.userBearerToken = "expired";
+            FendaRex.Solmeza.DataLayer.Data.bearerToken.ExpiresUtc = System.DateTimeOffset.UtcNow.AddMinutes(-1);
+            var home = Run("tap " + Find("<Refresh>"), "wait");
+            Assert.Contains("=== Home ===", home);
+            Assert.DoesNotContain("ALERT", home);
+
             Server.StopAsync().Wait();
             var restarted = Solmeza.Server.ServerHost.Start(FendaRex.Solmeza.Constants.AppConstants.Urls.TestServicesRoot);
             try

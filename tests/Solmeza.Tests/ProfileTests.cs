@@ -121,15 +121,24 @@ namespace Solmeza.Tests
             Run("ok");
             LogIn("NewPass1!");
             Assert.Contains("=== Home ===", Host.Show());
+            Assert.DoesNotContain("NewPass1!", File.ReadAllText(Path.Combine(DataDirectory, "properties.json")));
         }
 
         [Fact]
-        public void SecurityQuestionChangeIsAccepted()
+        public void SecurityQuestionChangeIsAcceptedAndFailedChangesAreReported()
         {
             LogIn();
             OpenFromMenu("Security Settings");
             Run("pick " + Find("pick :") + " 1", "type " + Find("(Security Answer)") + " Tommy");
             Assert.Contains("ALERT Success: Security Question has been changed Successfully", Run("tap " + Find("<Update>"), "wait"));
+            Run("ok");
+
+            Server.StopAsync().Wait();
+            Run("pick " + Find("pick :") + " 1", "type " + Find("(Security Answer)") + " Tommy");
+            Assert.Contains("ALERT Error", Run("tap " + Find("<Update>"), "wait"));
+            Run("ok");
+            Run("type 3 Passw0rd!", "type 5 NewPass1!", "type 7 NewPass1!");
+            Assert.Contains("ALERT Error", Run("tap " + Find("<Change Password>"), "wait"));
         }
     }
 }

@@ -1,6 +1,12 @@
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading;
+using System.Threading.Tasks;
+using FendaRex.Solmeza.Constants;
+using FendaRex.Solmeza.DataLayer;
 using Plugin.LatestVersion;
+using Xamarin.Forms;
 using Xunit;
 
 namespace Solmeza.Tests
@@ -53,6 +59,31 @@ namespace Solmeza.Tests
             Run("type " + EntryUnder("Username") + " admin1", "type " + EntryUnder("Password") + " Passw0rd!");
             Assert.Contains("Admin users must login via the website", Run("tap " + Find("<SIGN IN>"), "wait"));
             Assert.Contains("=== Sign In ===", Run("ok"));
+            Restart();
+            Assert.Contains("=== StartUpPage ===", Host.Show());
+
+            var profilePath = AppConstants.Urls.ProfileInfoServicePath;
+            AppConstants.Urls.ProfileInfoServicePath = "/v1.0/no-such-profile";
+            try
+            {
+                Assert.Contains("ALERT Error", SignIn("retailer1", "Passw0rd!"));
+            }
+            finally
+            {
+                AppConstants.Urls.ProfileInfoServicePath = profilePath;
+            }
+        }
+
+        [Fact]
+        public void EyeIconShowsThePasswordForAWhile()
+        {
+            Run("tap " + Find("<SIGN IN>"), "wait");
+            Run("type " + EntryUnder("Password") + " Passw0rd!");
+            var reveal = Task.Run(() => Run("tap " + Find("Icon (tap)")));
+            Thread.Sleep(2000);
+            Assert.False(Host.CurrentPage.FindByName<Entry>("PasswordEntry").IsPassword);
+            Assert.Contains("[*********]", reveal.Result);
+            Assert.EndsWith("icon_eye.svg", Host.CurrentPage.FindByName<FendaRex.Solmeza.Helpers.Icon>("PasswordIcon").ResourceId);
         }
 
         [Fact]
@@ -69,6 +100,33 @@ namespace Solmeza.Tests
 
             Run("type " + EntryUnder("Enter OTP") + " " + code, "tap " + Find("<Login>"), "wait");
             Assert.Contains("Ravi Sharma", Run("menu"));
+        }
+
+        [Fact]
+        public void OneTimeCodeRequestsThatFailAreReported()
+        {
+            Run("tap " + Find("<SIGN IN>"), "wait");
+            Run("type " + EntryUnder("Username") + " retailer1");
+            Run("check " + (Find("Use OTP as Password") - 1), "wait");
+            Server.StopAsync().Wait();
+            Assert.Contains("ALERT Error", Run("tap " + Find("<Send OTP>"), "wait"));
+            Run("ok");
+            var restarted = Solmeza.Server.ServerHost.Start(AppConstants.Urls.TestServicesRoot);
+            try
+            {
+                Run("tap " + Find("<Send OTP>"), "wait");
+            }
+            finally
+            {
+                restarted.StopAsync().Wait();
+            }
+            Assert.Contains("toast: Something went wrong", Run("tap " + Find("<Resend OTP>"), "wait"));
+
+            Data.SetInstanceInfo("{\"apiInstanceURL\":\"http://localhost\"}");
+            Run("check " + (Find("Use OTP as Password") - 1), "wait");
+            var page = Run("check " + (Find("Use OTP as Password") - 1), "wait");
+            Assert.Contains("toast: Something went wrong", page);
+            Assert.DoesNotContain("EXCEPTION", page);
         }
 
         [Fact]
@@ -104,6 +162,7 @@ namespace Solmeza.Tests
         public void PasswordSignInStaysAcrossARestart()
         {
             SignIn("retailer1", "Passw0rd!");
+            Assert.DoesNotContain("Passw0rd!", File.ReadAllText(Path.Combine(DataDirectory, "properties.json")));
             FendaRex.Solmeza.DataLayer.Data.userBearerToken = null; // a new process starts without it
             Restart();
             var menu = Run("wait", "menu");

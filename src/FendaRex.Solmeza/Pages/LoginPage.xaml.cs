@@ -76,8 +76,10 @@ namespace FendaRex.Solmeza.Pages
             else
             {
                 PasswordIcon.ResourceId = "FendaRex.Solmeza.Images.icon_eye_slash.svg";
+                PasswordEntry.IsPassword = false;
                 await Task.Delay(10000);
                 vm.HidePassword = true;
+                PasswordIcon.ResourceId = "FendaRex.Solmeza.Images.icon_eye.svg";
             }
             await PasswordEntry.FadeTo(0, 500, Easing.SpringIn);
             PasswordEntry.IsPassword = vm.HidePassword;

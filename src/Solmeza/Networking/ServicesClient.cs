@@ -45,6 +45,7 @@ namespace FendaRex.Solmeza.Networking
             {
                 // refresh needed
                 await RefreshUserBearerToken();
+                bearerToken = Data.bearerToken.AccessToken;
             }
             client = new System.Net.Http.HttpClient();
             client.DefaultRequestHeaders.Clear();
@@ -82,6 +83,7 @@ namespace FendaRex.Solmeza.Networking
                 if (bearerTokenResponse != null && !string.IsNullOrEmpty(bearerTokenResponse.AccessToken))
                 {
                     Data.bearerToken = bearerTokenResponse;
+                    Data.userBearerToken = bearerTokenResponse.AccessToken;
                 }
             }
             catch (Exception)
@@ -150,7 +152,7 @@ namespace FendaRex.Solmeza.Networking
                 dict.Add("grant_type", "password");
                 dict.Add("client_id", "nexusWeb");
                 dict.Add("username", App.Current.Properties["Username"].ToString());
-                dict.Add("password", App.Current.Properties["Password"].ToString());
+                dict.Add("password", await SecureStorage.GetAsync("Password"));
 
                 HttpContent content = new FormUrlEncodedContent(dict);
                 var formDataStr = await content.ReadAsStringAsync();
@@ -471,7 +473,7 @@ namespace FendaRex.Solmeza.Networking
             }
             catch (Exception ex)
             {
-                return new ServiceResponse(response.StatusCode, ex.StackTrace);
+                return response == null ? null : new ServiceResponse(response.StatusCode, ex.StackTrace);
             }
         }
 

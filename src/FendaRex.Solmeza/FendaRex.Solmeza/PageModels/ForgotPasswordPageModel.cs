@@ -97,7 +97,11 @@ namespace FendaRex.Solmeza.PageModels
             }
             else
             {
-                Device.BeginInvokeOnMainThread(async () => await this.CoreMethods.DisplayAlert(AppStrings.General.NotConnectedAlertTitle, AppStrings.General.NotConnectedAlertText, AppStrings.General.NotConnectedAlertButtonText));
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    IsResetInProgress = false;
+                    await this.CoreMethods.DisplayAlert(AppStrings.General.NotConnectedAlertTitle, AppStrings.General.NotConnectedAlertText, AppStrings.General.NotConnectedAlertButtonText);
+                });
             }
         }
 

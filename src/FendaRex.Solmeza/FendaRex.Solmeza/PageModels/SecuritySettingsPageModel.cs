@@ -56,7 +56,7 @@ namespace FendaRex.Solmeza.PageModels
             set
             {
                 _isSecurityQuestionVisible = value;
-                RaisePropertyChanged("_isSecurityQuestionVisible");
+                RaisePropertyChanged(nameof(IsSecurityQuestionVisible));
             }
         }
         #endregion

@@ -34,6 +34,7 @@ namespace FendaRex.Solmeza.PageModels
         public Command ActivateAccountCommand { get { return new Command(() => { ActivateAccountCommand_Execute(); }); } }
         private void ActivateAccountCommand_Execute()
         {
+            Xamarin.Forms.MessagingCenter.Unsubscribe<ActivateAccountPageModel>(this, Constants.AppConstants.MessageType.ActivationDone);
             Xamarin.Forms.MessagingCenter.Subscribe<ActivateAccountPageModel>(this,
                 Constants.AppConstants.MessageType.ActivationDone, async (sender) =>
                 {

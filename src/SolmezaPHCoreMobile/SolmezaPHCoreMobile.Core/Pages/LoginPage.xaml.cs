@@ -27,9 +27,9 @@ namespace FendaRex.Solmeza.Pages
         {   
             PhoneDialer.Open("5550100100"); 
         }
-        private void LoginButton_Clicked(object sender, EventArgs e)
+        private async void LoginButton_Clicked(object sender, EventArgs e)
         {
-            Application.Current.Properties["Password"] = PasswordEntry.Text;
+            await SecureStorage.SetAsync("Password", PasswordEntry.Text ?? string.Empty);
         }
 
         protected override void OnAppearing()
@@ -304,7 +304,7 @@ namespace FendaRex.Solmeza.Pages
 
                 if (mobilecheck.IsChecked)
                 {
-                    if(string.IsNullOrEmpty(UsernameEntry.Text.Trim()))
+                    if(string.IsNullOrWhiteSpace(UsernameEntry.Text))
                     {
                         c.IsChecked = false;
                         AppConstants.Settings.isOTPLogin = false;
@@ -321,7 +321,7 @@ namespace FendaRex.Solmeza.Pages
                 else if (EmailCheck.IsChecked)
                 {
                     Regex regx = new Regex("^([a-zA-Z0-9_\\-\\.]+)@((\\[[0-9]{1,3}\\.[0-9]{1,3}\\.[0-9]{1,3}\\.)|(([a-zA-Z0-9\\-]+\\.)+))([a-zA-Z]{2,4}|[0-9]{1,3})(\\]?)$");
-                    if (!regx.IsMatch(UsernameEntry.Text.Trim()))
+                    if (!regx.IsMatch((UsernameEntry.Text ?? string.Empty).Trim()))
                     {
                         c.IsChecked = false;
                         PasswordPromptLabel.Text = "Password";
@@ -337,65 +337,73 @@ namespace FendaRex.Solmeza.Pages
                 }
                 AppConstants.Settings.isOTPLogin = true;
                 UserDialogs.Instance.ShowLoading("Validating entered data..", MaskType.Clear);
-                var response = await App.servicesClient.GetUserAccountDetails(UsernameEntry.Text.Trim(), AppConstants.Settings.LoginType);
-                if (response.StatusCode == HttpStatusCode.OK)
+                try
                 {
-
-                    var acctDetails = JsonConvert.DeserializeObject<AcctDetails>(response.Content.ToString());
-
-                    if (acctDetails != null)
+                    var response = await App.servicesClient.GetUserAccountDetails(UsernameEntry.Text.Trim(), AppConstants.Settings.LoginType);
+                    if (response.StatusCode == HttpStatusCode.OK)
                     {
-                        Models.Global.userdata.id = acctDetails.id.ToString();
-                        UserDialogs.Instance.Toast("Info:Your Your registered mobile number is " + acctDetails.mobilePhoneNumber + " and email id is " + acctDetails.emailAddress, TimeSpan.FromSeconds(5));
-                        UserDialogs.Instance.HideLoading();
-                        pageModel.LoginButtonText = "Send OTP";
-                        PasswordPromptLabel.Text = "Enter OTP";
 
+                        var acctDetails = JsonConvert.DeserializeObject<AcctDetails>(response.Content.ToString());
+
+                        if (acctDetails != null)
+                        {
+                            Models.Global.userdata.id = acctDetails.id.ToString();
+                            UserDialogs.Instance.Toast("Info:Your Your registered mobile number is " + acctDetails.mobilePhoneNumber + " and email id is " + acctDetails.emailAddress, TimeSpan.FromSeconds(5));
+                            UserDialogs.Instance.HideLoading();
+                            pageModel.LoginButtonText = "Send OTP";
+                            PasswordPromptLabel.Text = "Enter OTP";
+
+                        }
                     }
-                }
-                else
-                {
-                    OTPCheck.IsChecked = false;
-                    if (response.StatusCode == HttpStatusCode.BadRequest)
+                    else
                     {
-                        var validationErrors = JsonConvert.DeserializeObject<ValidateErrorResponse>(response.Content);
-
-                        if (validationErrors.ModelState.UserInvalid != null)
+                        OTPCheck.IsChecked = false;
+                        if (response.StatusCode == HttpStatusCode.BadRequest)
                         {
-                            UserDialogs.Instance.HideLoading();
-                            UserDialogs.Instance.Toast("The username is invalid", TimeSpan.FromSeconds(3));
+                            var validationErrors = JsonConvert.DeserializeObject<ValidateErrorResponse>(response.Content);
 
-                        }
-                        else if (validationErrors.ModelState.MobileInvalid != null)
-                        {
-                            UserDialogs.Instance.HideLoading();
-                            UserDialogs.Instance.Toast("The mobile number is invalid", TimeSpan.FromSeconds(3));
+                            if (validationErrors.ModelState.UserInvalid != null)
+                            {
+                                UserDialogs.Instance.HideLoading();
+                                UserDialogs.Instance.Toast("The username is invalid", TimeSpan.FromSeconds(3));
 
-                        }
-                        else if (validationErrors.ModelState.EmailInvalid != null)
-                        {
-                            UserDialogs.Instance.HideLoading();
-                            UserDialogs.Instance.Toast("The Email is Invalid", TimeSpan.FromSeconds(3));
+                            }
+                            else if (validationErrors.ModelState.MobileInvalid != null)
+                            {
+                                UserDialogs.Instance.HideLoading();
+                                UserDialogs.Instance.Toast("The mobile number is invalid", TimeSpan.FromSeconds(3));
 
-                        }
-                        else if (validationErrors.ModelState.ParticipantNotActivated != null)
-                        {
-                            UserDialogs.Instance.HideLoading();
-                            UserDialogs.Instance.Toast("The User account is not Activated", TimeSpan.FromSeconds(3));
+                            }
+                            else if (validationErrors.ModelState.EmailInvalid != null)
+                            {
+                                UserDialogs.Instance.HideLoading();
+                                UserDialogs.Instance.Toast("The Email is Invalid", TimeSpan.FromSeconds(3));
+
+                            }
+                            else if (validationErrors.ModelState.ParticipantNotActivated != null)
+                            {
+                                UserDialogs.Instance.HideLoading();
+                                UserDialogs.Instance.Toast("The User account is not Activated", TimeSpan.FromSeconds(3));
+                            }
+                            else
+                            {
+                                UserDialogs.Instance.HideLoading();
+                                UserDialogs.Instance.Toast("Please check all fields", TimeSpan.FromSeconds(3));
+                          
+                            }
                         }
                         else
                         {
                             UserDialogs.Instance.HideLoading();
                             UserDialogs.Instance.Toast("Please check all fields", TimeSpan.FromSeconds(3));
-                          
+                       
                         }
                     }
-                    else
-                    {
-                        UserDialogs.Instance.HideLoading();
-                        UserDialogs.Instance.Toast("Please check all fields", TimeSpan.FromSeconds(3));
-                       
-                    }
+                }
+                catch (Exception)
+                {
+                    Acr.UserDialogs.UserDialogs.Instance.Toast("Something went wrong, please check all fields and try again..", TimeSpan.FromSeconds(3));
+                    UserDialogs.Instance.HideLoading();
                 }
             }
         }
@@ -519,59 +527,67 @@ namespace FendaRex.Solmeza.Pages
 
             Task.Run(async () =>
             {
-                var response = await App.servicesClient.SendOTPAsync();
-                if (response.StatusCode == HttpStatusCode.OK)
+                try
                 {
-                    AppConstants.Settings.referenceID = JsonConvert.DeserializeObject<OTPResponse>(response.Content.ToString()).referenceID;
-                    pageModel.LoginButtonText = "Login";
+                    var response = await App.servicesClient.SendOTPAsync();
+                    if (response.StatusCode == HttpStatusCode.OK)
+                    {
+                        AppConstants.Settings.referenceID = JsonConvert.DeserializeObject<OTPResponse>(response.Content.ToString()).referenceID;
+                        pageModel.LoginButtonText = "Login";
 
-                    pageModel.IsLoginInProgress = false;
+                        pageModel.IsLoginInProgress = false;
 
                    
-                    PasswordPromptLabel.Text = "Enter OTP";
-                    UserDialogs.Instance.HideLoading();
-                    UserDialogs.Instance.Toast("OTP sent succesfully!");
-                }
-                else
-                {
-                    if (response.StatusCode == HttpStatusCode.BadRequest)
+                        Device.BeginInvokeOnMainThread(() => PasswordPromptLabel.Text = "Enter OTP");
+                        UserDialogs.Instance.HideLoading();
+                        UserDialogs.Instance.Toast("OTP sent succesfully!");
+                    }
+                    else
                     {
-                        var validationErrors = JsonConvert.DeserializeObject<ValidateErrorResponse>(response.Content);
-
-                        if (validationErrors.ModelState.UserInvalid != null)
+                        if (response.StatusCode == HttpStatusCode.BadRequest)
                         {
-                            UserDialogs.Instance.HideLoading();
-                            UserDialogs.Instance.Toast("Username is Invalid", TimeSpan.FromSeconds(3));
+                            var validationErrors = JsonConvert.DeserializeObject<ValidateErrorResponse>(response.Content);
 
-                        }
-                        else if (validationErrors.ModelState.MobileInvalid != null)
-                        {
-                            UserDialogs.Instance.HideLoading();
-                            UserDialogs.Instance.Toast("Mobile number is Invalid", TimeSpan.FromSeconds(3));
+                            if (validationErrors.ModelState.UserInvalid != null)
+                            {
+                                UserDialogs.Instance.HideLoading();
+                                UserDialogs.Instance.Toast("Username is Invalid", TimeSpan.FromSeconds(3));
 
-                        }
-                        else if (validationErrors.ModelState.EmailInvalid != null)
-                        {
-                            UserDialogs.Instance.HideLoading();
-                            UserDialogs.Instance.Toast("Email Id is Invalid", TimeSpan.FromSeconds(3));
+                            }
+                            else if (validationErrors.ModelState.MobileInvalid != null)
+                            {
+                                UserDialogs.Instance.HideLoading();
+                                UserDialogs.Instance.Toast("Mobile number is Invalid", TimeSpan.FromSeconds(3));
 
+                            }
+                            else if (validationErrors.ModelState.EmailInvalid != null)
+                            {
+                                UserDialogs.Instance.HideLoading();
+                                UserDialogs.Instance.Toast("Email Id is Invalid", TimeSpan.FromSeconds(3));
+
+                            }
+                            else
+                            {
+                                UserDialogs.Instance.HideLoading();
+                                UserDialogs.Instance.Toast("Please check all fields", TimeSpan.FromSeconds(3));
+
+                            }
                         }
                         else
                         {
                             UserDialogs.Instance.HideLoading();
-                            UserDialogs.Instance.Toast("Please check all fields", TimeSpan.FromSeconds(3));
 
+                            Acr.UserDialogs.ToastConfig toastConfig = new Acr.UserDialogs.ToastConfig("Please check all fields");
+                            toastConfig.Position = Acr.UserDialogs.ToastConfig.DefaultPosition;
+                            toastConfig.Duration = Acr.UserDialogs.ToastConfig.DefaultDuration;
+                            UserDialogs.Instance.Toast(toastConfig);
                         }
                     }
-                    else
-                    {
-                        UserDialogs.Instance.HideLoading();
-
-                        Acr.UserDialogs.ToastConfig toastConfig = new Acr.UserDialogs.ToastConfig("Please check all fields");
-                        toastConfig.Position = Acr.UserDialogs.ToastConfig.DefaultPosition;
-                        toastConfig.Duration = Acr.UserDialogs.ToastConfig.DefaultDuration;
-                        UserDialogs.Instance.Toast(toastConfig);
-                    }
+                }
+                catch (Exception)
+                {
+                    UserDialogs.Instance.HideLoading();
+                    UserDialogs.Instance.Toast("Something went wrong, please check all fields and try again..", TimeSpan.FromSeconds(3));
                 }
             });
         }

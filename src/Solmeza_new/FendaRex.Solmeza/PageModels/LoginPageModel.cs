@@ -484,6 +484,7 @@ namespace FendaRex.Solmeza.PageModels
 
         private void ActivateAccountCommand_Execute()
         {
+            MessagingCenter.Unsubscribe<ActivateAccountPageModel>(this, MessageType.ActivationDone);
             MessagingCenter.Subscribe<ActivateAccountPageModel>(this, MessageType.ActivationDone, async (sender) => {
                  await this.CoreMethods.PopPageModel();
                
@@ -553,19 +554,30 @@ namespace FendaRex.Solmeza.PageModels
                     {
                         Task.Run(async () =>
                         {
-
-                            ServiceResponse serviceResponse = await App.servicesClient.SendOTPAsync();
-                            if (serviceResponse.StatusCode == System.Net.HttpStatusCode.OK)
+                            try
                             {
 
-                                OTPResponse otpResponse = JsonConvert.DeserializeObject<OTPResponse>(serviceResponse.Content.ToString());
-                                AppConstants.Settings.referenceID = otpResponse.referenceID;
-                                LoginButtonText = "Login";
-                                canResendOTPLogin = true;
-                                IsLoginInProgress = false;
-                                UserDialogs.Instance.HideLoading();
-                                UserDialogs.Instance.Toast("OTP sent succesfully!");
-                                HidePassword = true;
+                                ServiceResponse serviceResponse = await App.servicesClient.SendOTPAsync();
+                                if (serviceResponse.StatusCode == System.Net.HttpStatusCode.OK)
+                                {
+
+                                    OTPResponse otpResponse = JsonConvert.DeserializeObject<OTPResponse>(serviceResponse.Content.ToString());
+                                    AppConstants.Settings.referenceID = otpResponse.referenceID;
+                                    LoginButtonText = "Login";
+                                    canResendOTPLogin = true;
+                                    IsLoginInProgress = false;
+                                    UserDialogs.Instance.HideLoading();
+                                    UserDialogs.Instance.Toast("OTP sent succesfully!");
+                                    HidePassword = true;
+                                }
+                                else
+                                {
+                                    QuitLoginAndDisplayGeneralErrorMessage();
+                                }
+                            }
+                            catch (Exception)
+                            {
+                                QuitLoginAndDisplayGeneralErrorMessage();
                             }
                         });
                     }
@@ -656,7 +668,7 @@ namespace FendaRex.Solmeza.PageModels
                     BearerTokenResponse responseBody = JsonConvert.DeserializeObject<BearerTokenResponse>(serviceResponse.Content);
 
                     // Validate Token Type
-                    if (responseBody.TokenType.Equals(AppConstants.ApiConstants.TokenTypeBearer, StringComparison.OrdinalIgnoreCase))
+                    if (string.Equals(responseBody.TokenType, AppConstants.ApiConstants.TokenTypeBearer, StringComparison.OrdinalIgnoreCase))
                     {
                         // Token type is OKAY
                         Data.userBearerToken = responseBody.AccessToken;
@@ -704,6 +716,11 @@ namespace FendaRex.Solmeza.PageModels
                                     else
                                     {
                                         Device.BeginInvokeOnMainThread(async () => {
+                                            Data.isUserLoggedIn = false;
+                                            Data.userBearerToken = null;
+                                            Data.bearerToken = null;
+                                            App.Current.Properties["IsLoggedIn"] = "True";
+                                            await App.Current.SavePropertiesAsync();
                                             await CoreMethods.DisplayAlert(AppStrings.Login.IsadminAlertTitle,
                                        AppStrings.Login.IsadminAlertText,
                                        AppStrings.Login.IsadminAlertButtonText);
@@ -715,9 +732,23 @@ namespace FendaRex.Solmeza.PageModels
                                 });
 
                             }
+                            else
+                            {
+                                App.Current.Properties["IsLoggedIn"] = "True";
+                                QuitLoginAndDisplayGeneralErrorMessage();
+                            }
 
                         }
+                        else
+                        {
+                            App.Current.Properties["IsLoggedIn"] = "True";
+                            QuitLoginAndDisplayGeneralErrorMessage();
+                        }
 
+                    }
+                    else
+                    {
+                        QuitLoginAndDisplayGeneralErrorMessage();
                     }
 
                 }
