@@ -6,6 +6,7 @@ using System.Net;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
+using FendaRex.Solmeza.Constants;
 using FendaRex.Solmeza.Effect;
 using FendaRex.Solmeza.Models;
 using FendaRex.Solmeza.Util;
@@ -209,6 +210,7 @@ namespace FendaRex.Solmeza.Pages
                         ClaimCouponButton.IsEnabled = true;
                         ListAppliedCoupons.ItemsSource = null;
                         ListCoupons.Clear();
+                        await DisplayAlert("Alert", AppStrings.General.CatchAllAlertText, "OK");
                     }
                 }      
         }

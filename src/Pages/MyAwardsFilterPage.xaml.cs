@@ -83,6 +83,14 @@ namespace FendaRex.Solmeza.Pages
             ClaimStartDate = prefs.ClaimStartDate;
             ClaimEndDate = prefs.ClaimEndDate;
             ValueFilter = prefs.ValueFilter;
+            if (prefs.noClaimFilter)
+            {
+                dtClaimNotNeeded_Clicked(this, EventArgs.Empty);
+            }
+            if (prefs.noSaleFilter)
+            {
+                dtSaleNotNeeded_Clicked(this, EventArgs.Empty);
+            }
         }
 
         private void SaleStartDatePicker_DateSelected(object sender, DateChangedEventArgs e)

@@ -273,7 +273,7 @@ namespace FendaRex.Solmeza.Pages
         private async Task GetFilteredDataAsync(MyAwardsFilterSettings prefs, int TotalItemsPerPage)
         {
             IsDataFetchInProgress = true;
-           var response = await App.servicesClient.GetFilteredMyAwardsDataAsync(model.Id, Global.userdata.id, prefs);
+           var response = await App.servicesClient.GetFilteredMyAwardsDataAsync(model.Id, Global.userdata.id, prefs, TotalItemsPerPage.ToString());
             if (response != null)
             {
                 if (response.StatusCode.Equals(HttpStatusCode.OK))

@@ -252,7 +252,7 @@ namespace Solmeza.Server
                 }
             });
 
-            // E39 my awards (sales booked by claims), filtered by claim and sale dates and value
+            // E39 my awards (sales booked by claims), filtered by claim and sale dates and value; the first itemsPerPage (10 when not given) of them
             app.MapGet("/v1.0/myawards/{id}", (HttpContext ctx, string id) =>
             {
                 lock (s.Gate)
@@ -275,7 +275,7 @@ namespace Solmeza.Server
                         return (claimFrom == null || claim >= claimFrom) && (claimTo == null || claim < claimTo) && (saleFrom == null || sale >= saleFrom)
                             && (saleTo == null || sale < saleTo) && Has(text, value);
                     }).ToList();
-                    return Http.Json(new { totalNumberOfItems = items.Count, items });
+                    return Http.Json(new { totalNumberOfItems = items.Count, items = items.Take(Int(ctx.Q("itemsPerPage"), 10)).ToList() });
                 }
             });
 

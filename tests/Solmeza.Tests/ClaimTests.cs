@@ -52,11 +52,30 @@ namespace Solmeza.Tests
         }
 
         [Fact]
-        public void MyAwardsListsTheAwardedSales()
+        public void ClaimThatGetsNoAnswerIsReported()
+        {
+            LogIn().Open("Claim Points");
+            Run("type " + Find("Coupon Code") + " SLM10015", "tap " + Find("<+>"));
+            Server.StopAsync().Wait();
+            Assert.Contains("ALERT Alert: " + FendaRex.Solmeza.Constants.AppStrings.General.CatchAllAlertText, Run("tap " + Find("<Claim>"), "wait"));
+        }
+
+        [Fact]
+        public void MyAwardsListsTheAwardedSalesAndPagesOnToTheRest()
         {
             var page = LogIn().Open("My Awards");
             Assert.Contains("list (4 items)", page);
             Assert.Contains("Engine Oil 1L", page);
+
+            Open("Claim Points");
+            foreach (var code in new[] { "SLM10007", "SLM10008", "SLM10009", "SLM10010", "SLM10011", "SLM10012", "SLM10013" })
+            {
+                Run("type " + Find("Coupon Code") + " " + code, "tap " + Find("<+>"));
+            }
+            Run("tap " + Find("<Claim>"), "wait");
+            Run("tap " + Find("<Okay>"), "wait");
+            Open("My Awards");
+            Assert.Contains("list (11 items)", Run("wait"));
         }
 
         [Fact]
@@ -79,6 +98,8 @@ namespace Solmeza.Tests
             Run("tap " + Find("icon_filters"), "wait");
             Run("tap " + (Find("Date of Claim") + 5));
             Assert.Contains("list (4 items)", Run("tap " + Find("<Update>"), "wait"));
+            Run("tap " + Find("icon_filters"), "wait");
+            Assert.Contains("list (4 items)", Run("tap " + Find("<Update>"), "wait"));
         }
 
         [Fact]
@@ -87,6 +108,11 @@ namespace Solmeza.Tests
             Assert.Contains("You have 400 points", LogIn().Open("Redeem Rewards"));
             var page = Run("tap " + Find("<Redeem Points>"), "wait");
             Assert.Matches(@"web: action=http://localhost:\d+/catalogue/sso value=[0-9a-f-]{36} ", page);
+
+            Run("back", "wait");
+            Open("Redeem Rewards");
+            Server.StopAsync().Wait();
+            Assert.Contains("ALERT Error", Run("tap " + Find("<Redeem Points>"), "wait"));
         }
     }
 }

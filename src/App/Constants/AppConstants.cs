@@ -91,7 +91,7 @@ namespace FendaRex.Solmeza.Constants
             public static string PerformanceServicePath = "/v1.0/performance/{0}";
 
             public static string SubmitClaimCounpons = "/v1.0/claims/coupons?username={0}&coupons={1}";
-            public static string MyAwardsFilterServiceTemplate = "/v1.0/myawards/{0}?claimEndDate={1}&claimStartDate={2}&saleEndDate={3}&saleStartDate={4}&value={5}";
+            public static string MyAwardsFilterServiceTemplate = "/v1.0/myawards/{0}?claimEndDate={1}&claimStartDate={2}&saleEndDate={3}&saleStartDate={4}&value={5}&itemsPerPage={6}";
             public static string UpdateSelectedRewardServicePath = "/v1.0/goalquest/selected-reward";
             public static string SelectedRewardServiceTemplate = "/v1.0/goalquest/selected-goal";
             public static string RedeemPointsTemplate = "/v1.0/catalogue/sso/";

@@ -164,7 +164,8 @@ namespace FendaRex.Solmeza.Networking
         /// </summary>
         Task<ServiceResponse> GetFilteredMyAwardsDataAsync(string myAwardsId,
                                                            string userId,
-                                                           MyAwardsFilterSettings prefs);
+                                                           MyAwardsFilterSettings prefs,
+                                                           string itemsPerPage);
 
         /// <summary>
         /// Get the filtered claim form data

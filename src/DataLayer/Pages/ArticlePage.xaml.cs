@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Newtonsoft.Json;
@@ -54,8 +55,8 @@ namespace FendaRex.Solmeza.Pages
                         httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, Data.userBearerToken);
                         var imgURL = new Uri(AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.MenuArticleImageServiceTemplate) + item.teaserImage);
 
-                        var stream = await httpClient.GetStreamAsync(imgURL);
-                        item.source = ImageSource.FromStream(() => stream);
+                        var image = await httpClient.GetByteArrayAsync(imgURL);
+                        item.source = ImageSource.FromStream(() => new MemoryStream(image));
                     }
                 }
             }

@@ -588,7 +588,7 @@ namespace FendaRex.Solmeza.Networking
             }
         }
 
-        public async Task<ServiceResponse> GetFilteredMyAwardsDataAsync(string myAwardsId, string userId, MyAwardsFilterSettings prefs)
+        public async Task<ServiceResponse> GetFilteredMyAwardsDataAsync(string myAwardsId, string userId, MyAwardsFilterSettings prefs, string itemsPerPage)
         {
             string hardcodedMyAwardsIdForMyAwardsData = "2918e671-66a5-4d0d-85b1-a84800d1e44c";
 
@@ -598,7 +598,7 @@ namespace FendaRex.Solmeza.Networking
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, Data.userBearerToken);
                 var uri = new System.Uri(FendaRex.Solmeza.Constants.AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.MyAwardsFilterServiceTemplate, hardcodedMyAwardsIdForMyAwardsData, prefs.noClaimFilter ? string.Empty : prefs.ClaimEndDate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"),
                     prefs.noClaimFilter ? string.Empty : prefs.ClaimStartDate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"),
-                    prefs.noSaleFilter ? string.Empty : prefs.SaleEndDate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"), prefs.noSaleFilter ? string.Empty : prefs.SaleStartDate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"), prefs.ValueFilter));
+                    prefs.noSaleFilter ? string.Empty : prefs.SaleEndDate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"), prefs.noSaleFilter ? string.Empty : prefs.SaleStartDate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"), prefs.ValueFilter, itemsPerPage));
                 var response = await client.GetAsync(uri);
                 string myAwardsFormServiceResponseContent = await response.Content.ReadAsStringAsync();
                 return new ServiceResponse(response.StatusCode, myAwardsFormServiceResponseContent);

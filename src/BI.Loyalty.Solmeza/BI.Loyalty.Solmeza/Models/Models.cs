@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Net;
 using FendaRex.Solmeza.Constants;
 using Newtonsoft.Json;
@@ -55,7 +56,7 @@ namespace FendaRex.Solmeza.Models
                         {
                             try
                             {
-                                myAward.Value = Convert.ToDouble(attribute.ValueAsString);
+                                myAward.Value = Convert.ToDouble(attribute.ValueAsString, CultureInfo.InvariantCulture);
                             }
                             catch (Exception)
                             {
@@ -130,7 +131,7 @@ namespace FendaRex.Solmeza.Models
                         {
                             try
                             {
-                                myAward.Value = Convert.ToDouble(attribute.ValueAsString);
+                                myAward.Value = Convert.ToDouble(attribute.ValueAsString, CultureInfo.InvariantCulture);
                             }
                             catch (Exception)
                             {
@@ -202,7 +203,7 @@ namespace FendaRex.Solmeza.Models
                         {
                             try
                             {
-                                claimFormSale.Value = Convert.ToDouble(attribute.ValueAsString);
+                                claimFormSale.Value = Convert.ToDouble(attribute.ValueAsString, CultureInfo.InvariantCulture);
                             }
                             catch (Exception)
                             {
@@ -468,9 +469,9 @@ namespace FendaRex.Solmeza.Models
             get
             {
                 float result;
-                float.TryParse(qtD_Performance, out result);
+                float.TryParse(qtD_Performance, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                 float targetResult;
-                float.TryParse(target, out targetResult);
+                float.TryParse(target, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out targetResult);
                 if(targetResult != 0.0f)
                 {
                     return (float)Math.Round((result / targetResult * 100), 2);

@@ -78,11 +78,14 @@ namespace FendaRex.Solmeza.Pages
             if (gotBearerToken)
             {
                 var userProfileResponse = await App.servicesClient.FetchProfileInfoAsync(bearerToken);
-                Global.userdata = JsonConvert.DeserializeObject<UserData>(userProfileResponse.Content);
-                CrossMultilingual.Current.CurrentCultureInfo = new CultureInfo(Global.userdata.culture);
+                if (userProfileResponse != null && userProfileResponse.StatusCode.Equals(HttpStatusCode.OK))
+                {
+                    Global.userdata = JsonConvert.DeserializeObject<UserData>(userProfileResponse.Content);
+                    CrossMultilingual.Current.CurrentCultureInfo = new CultureInfo(Global.userdata.culture);
 
-                AppResources.Culture = CrossMultilingual.Current.CurrentCultureInfo;
-                UserNameLabel.Text = Global.userdata.firstName;
+                    AppResources.Culture = CrossMultilingual.Current.CurrentCultureInfo;
+                    UserNameLabel.Text = Global.userdata.firstName;
+                }
 
                 await App.servicesClient.GetMenus(bearerToken);
 

@@ -66,7 +66,11 @@ namespace FendaRex.Solmeza.Pages
                     }
                 }
             }
-            catch (Exception) { }
+            catch (Exception)
+            {
+                ShowNetworkOpIndicator(false);
+                await DisplayAlert(AppStrings.General.CatchAllAlertTitle, AppStrings.General.CatchAllAlertText, AppStrings.General.CatchAllAlertButtonText);
+            }
         }
         private void RedeemWeb_Navigating(object sender, WebNavigatingEventArgs e)
         {

@@ -164,11 +164,11 @@ namespace FendaRex.Solmeza.PageModels
                     #region enable experience and rewards by the user's country
                     ServiceResponse serviceResponse = await App.servicesClient.GetLanguagesAsync();
                     LanguageResponse languageResonse = new LanguageResponse();
-                    if (serviceResponse.StatusCode == HttpStatusCode.OK)
+                    if (serviceResponse != null && serviceResponse.StatusCode == HttpStatusCode.OK)
                     {
-                        languageResonse = JsonConvert.DeserializeObject<LanguageResponse>(serviceResponse.Content);
+                        languageResonse = JsonConvert.DeserializeObject<LanguageResponse>(serviceResponse.Content) ?? languageResonse;
                     }
-                    for (int i = 0; i < languageResonse.catalogueReferences.Length; i++)
+                    for (int i = 0; i < (languageResonse.catalogueReferences?.Length ?? 0); i++)
                     {
                         if (Global.userdata.primaryOrganisation.country.IsoCode == languageResonse.catalogueReferences[i].isoCode)
                         {
@@ -187,6 +187,7 @@ namespace FendaRex.Solmeza.PageModels
                 }
                 catch (Exception exception)
                 {
+                    await DisplayAlert(AppStrings.General.CatchAllAlertTitle, AppStrings.General.CatchAllAlertText, AppStrings.General.CatchAllAlertButtonText);
                 }
                 accordionView.BindingContext = treeViewModel;
 
