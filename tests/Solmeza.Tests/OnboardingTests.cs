@@ -80,6 +80,16 @@ namespace Solmeza.Tests
             Run("tap " + Find("Activate Account"), "wait");
             Assert.Contains("=== ActivationTermsAndConditionPage ===", Run("tap " + Find("Terms and Conditions"), "wait"));
             Assert.Contains("=== Account Activation ===", Run("tap " + Find("close.png"), "wait"));
+            Assert.Matches(@"browser: http://localhost:\d+/privacy\n", Run("tap " + Find("Privacy Policy"), "wait"));
+        }
+
+        [Fact]
+        public void ActivationCodeThatCannotBeSentIsReported()
+        {
+            OpenActivation("newuser1");
+            Run("check " + (Find("Activate with OTP") - 1), "wait");
+            Server.StopAsync().Wait();
+            Assert.Contains("ALERT Error", Run("tap " + Find("<Send OTP>"), "wait"));
         }
 
         [Fact]
@@ -117,7 +127,29 @@ namespace Solmeza.Tests
                 Run("pick " + (Find(prefix + "City (tap)") + 1) + " 0", "wait");
             }
             Type("Shop Name", "Verma Auto Spares");
-            Assert.Contains("User Registered Successfully", Run("tap " + Find("<Register>"), "wait"));
+            Run("pick " + Find("pick Marital Status") + " 1", "wait");
+            Run("date " + (Find("Date of Anniversary") + 1) + " 1985-01-01");
+            Assert.Contains("Please check the entered data.", Run("tap " + Find("<Register>"), "wait"));
+            Run("ok");
+            Run("date " + (Find("Date of Anniversary") + 1) + " 2015-01-01");
+            Server.StopAsync().Wait();
+            Assert.Contains("ALERT Error: Sorry there was a problem", Run("tap " + Find("<Register>"), "wait"));
+            Run("ok");
+            var restarted = Solmeza.Server.ServerHost.Start(FendaRex.Solmeza.Constants.AppConstants.Urls.TestServicesRoot);
+            try
+            {
+                RegisterAndActivate();
+            }
+            finally
+            {
+                restarted.StopAsync().Wait();
+            }
+        }
+
+        void RegisterAndActivate()
+        {
+            var registered = Run("tap " + Find("<Register>"), "wait");
+            Assert.Contains("User Registered Successfully", registered);
             Assert.Contains("=== StartUpPage ===", Run("ok", "wait"));
 
             OpenActivation("9876500002");

@@ -47,6 +47,8 @@ namespace Solmeza.Tests
 
             Run("type " + (Find("Email") + 1) + " not-an-email", "type " + (Find("Address 2") + 1) + " Near Bus Stand");
             Assert.Contains("Enter a Valid Email ID", Run("tap " + Find("<Update>"), "wait"));
+            Assert.Contains("Mobile is invalid.", Run("type " + (Find("Spouse Mobile Number") + 1) + " 12345"));
+            Assert.DoesNotContain("Mobile is invalid.", Run("type " + (Find("Spouse Mobile Number") + 1) + " 9876543210"));
 
             Run("type " + (Find("Email") + 1) + " ravi@example.com");
             Run("pick " + Find("pick State") + " 2", "wait", "pick " + Find("pick District") + " 0", "wait", "pick " + Find("pick City") + " 1");
@@ -94,6 +96,42 @@ namespace Solmeza.Tests
             var page = OpenFromMenu("My Profile");
             Assert.Matches(@"\[pan_[0-9a-f]+\.png\]", page);
             Assert.Contains("[29ABCDE1234F1Z5]", page);
+        }
+
+        [Fact]
+        public void FailedProfileSavesAreReported()
+        {
+            LogIn();
+            OpenFromMenu("My Profile");
+            var panPath = FendaRex.Solmeza.Constants.AppConstants.Urls.UpdatePANProofServicePath;
+            FendaRex.Solmeza.Constants.AppConstants.Urls.UpdatePANProofServicePath = "/v1.0/no-such-documents";
+            try
+            {
+                Run("type " + (Find("Address 2") + 1) + " Near Bus Stand");
+                Run("tap " + (Find("PAN Proof") + 2), "answer " + TempImage());
+                Assert.Contains("ALERT Error", Run("tap " + Find("<Update>"), "wait"));
+                Assert.Contains("ALERT Success: Profile Updated Successfully", Run("ok", "wait"));
+                Run("ok", "wait");
+            }
+            finally
+            {
+                FendaRex.Solmeza.Constants.AppConstants.Urls.UpdatePANProofServicePath = panPath;
+            }
+
+            OpenFromMenu("My Profile");
+            var profilePath = FendaRex.Solmeza.Constants.AppConstants.Urls.UpdateProfileServicePath;
+            FendaRex.Solmeza.Constants.AppConstants.Urls.UpdateProfileServicePath = "/v1.0/no-such-profile";
+            try
+            {
+                Assert.Contains("ALERT Error", Run("tap " + Find("<Update>"), "wait"));
+                Run("ok", "wait");
+            }
+            finally
+            {
+                FendaRex.Solmeza.Constants.AppConstants.Urls.UpdateProfileServicePath = profilePath;
+            }
+            Server.StopAsync().Wait();
+            Assert.Contains("ALERT Error", Run("tap " + Find("<Update>"), "wait"));
         }
 
         [Fact]

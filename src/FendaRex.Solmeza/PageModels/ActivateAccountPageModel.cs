@@ -683,7 +683,7 @@ namespace FendaRex.Solmeza.PageModels
 
         public void PrivacyPolicyTapped()
         {
-            Device.OpenUri(new Uri(AppConstants.Urls.ContactUsUrl));
+            Device.OpenUri(new Uri(AppConstants.Urls.PrivacyPolicyUrl));
         }
 
 
@@ -862,72 +862,87 @@ namespace FendaRex.Solmeza.PageModels
                     UserDialogs.Instance.ShowLoading("Generating OTP..", MaskType.Gradient);
                     await Task.Run(async () =>
                     {
-                        AppConstants.Settings.loginMode = "Activation";
-                        ServiceResponse serviceResponse = (await App.servicesClient.SendOTPAsync());
-                        if (serviceResponse.StatusCode == HttpStatusCode.OK)
+                        try
                         {
-                            AppConstants.Settings.activateRefID =JsonConvert.DeserializeObject<OTPResponse>(serviceResponse.Content.ToString()).referenceID;
-                            ValidateButtonText = "Activate Account";
-                            UserDialogs.Instance.HideLoading();
-                            UserDialogs.Instance.Toast("OTP sent succesfully!");
-                            canResendOTP = true;
-                            IsValidationInProgress = false;
-                            IsValidationDone = false;
-
-                        }
-                        else if (serviceResponse.StatusCode == HttpStatusCode.BadRequest)
-                        {
-
-                            UserDialogs.Instance.HideLoading();
-                            ValidateButtonText = "Send OTP";
-                            ValidateErrorResponse validateErrorResponse = JsonConvert.DeserializeObject<ValidateErrorResponse>(serviceResponse.Content);
-                            if (validateErrorResponse.ModelState.ParticipantActivationActivationInvalid != null)
+                            AppConstants.Settings.loginMode = "Activation";
+                            ServiceResponse serviceResponse = (await App.servicesClient.SendOTPAsync());
+                            if (serviceResponse.StatusCode == HttpStatusCode.OK)
                             {
-                                if (validateErrorResponse.ModelState.ParticipantActivationActivationInvalid[0].Equals(AppConstants.ApiErrorReason.Validation_InvalidCredentials))
-                                {
-                                    Device.BeginInvokeOnMainThread(async () =>
-                                    {
-                                        IsValidationInProgress = false;
-                                        await CoreMethods.DisplayAlert(
-                                            AppStrings.ActivateAccount.WrongCredentialsAlertTitle
-                                            , AppStrings.ActivateAccount.WrongCredentialsAlertText
-                                            , AppStrings.ActivateAccount.WrongCredentialsAlertButtonText);
-                                    });
-                                }
-                                else
-                                {
-                                    QuitValidationAndDisplayGeneralErrorMessage();
-                                }
+                                AppConstants.Settings.activateRefID =JsonConvert.DeserializeObject<OTPResponse>(serviceResponse.Content.ToString()).referenceID;
+                                ValidateButtonText = "Activate Account";
+                                UserDialogs.Instance.HideLoading();
+                                UserDialogs.Instance.Toast("OTP sent succesfully!");
+                                canResendOTP = true;
+                                IsValidationInProgress = false;
+                                IsValidationDone = false;
+
                             }
-                            else if (validateErrorResponse.ModelState.ParticipantActivationActivationActive != null)
+                            else if (serviceResponse.StatusCode == HttpStatusCode.BadRequest)
                             {
-                                if (validateErrorResponse.ModelState.ParticipantActivationActivationActive[0].ToString().Equals(AppConstants.ApiErrorReason.Validation_UserAlreadyActive))
+
+                                UserDialogs.Instance.HideLoading();
+                                ValidateButtonText = "Send OTP";
+                                ValidateErrorResponse validateErrorResponse = JsonConvert.DeserializeObject<ValidateErrorResponse>(serviceResponse.Content);
+                                if (validateErrorResponse.ModelState.ParticipantActivationActivationInvalid != null)
                                 {
-                                    Device.BeginInvokeOnMainThread(async () =>
+                                    if (validateErrorResponse.ModelState.ParticipantActivationActivationInvalid[0].Equals(AppConstants.ApiErrorReason.Validation_InvalidCredentials))
                                     {
-                                        IsValidationInProgress = false;
-                                        await CoreMethods.DisplayAlert(
-                                             AppStrings.ActivateAccount.UserActiveAlertTitle
-                                             , AppStrings.ActivateAccount.UserActiveAlertText
-                                             , AppStrings.ActivateAccount.UserActiveAlertButtonText);
+                                        Device.BeginInvokeOnMainThread(async () =>
+                                        {
+                                            IsValidationInProgress = false;
+                                            await CoreMethods.DisplayAlert(
+                                                AppStrings.ActivateAccount.WrongCredentialsAlertTitle
+                                                , AppStrings.ActivateAccount.WrongCredentialsAlertText
+                                                , AppStrings.ActivateAccount.WrongCredentialsAlertButtonText);
+                                        });
+                                    }
+                                    else
+                                    {
+                                        QuitValidationAndDisplayGeneralErrorMessage();
+                                    }
+                                }
+                                else if (validateErrorResponse.ModelState.ParticipantActivationActivationActive != null)
+                                {
+                                    if (validateErrorResponse.ModelState.ParticipantActivationActivationActive[0].ToString().Equals(AppConstants.ApiErrorReason.Validation_UserAlreadyActive))
+                                    {
+                                        Device.BeginInvokeOnMainThread(async () =>
+                                        {
+                                            IsValidationInProgress = false;
+                                            await CoreMethods.DisplayAlert(
+                                                 AppStrings.ActivateAccount.UserActiveAlertTitle
+                                                 , AppStrings.ActivateAccount.UserActiveAlertText
+                                                 , AppStrings.ActivateAccount.UserActiveAlertButtonText);
 
 
                                         
-                                            App.Current.AppLaunchPage();
+                                                App.Current.AppLaunchPage();
                                         
-                                    });
+                                        });
+                                    }
+                                    else
+                                    {
+                                        QuitValidationAndDisplayGeneralErrorMessage();
+                                    }
                                 }
                                 else
                                 {
                                     QuitValidationAndDisplayGeneralErrorMessage();
                                 }
+                                IsValidationInProgress = false;
+                                IsValidationDone = false;
                             }
                             else
                             {
+                                UserDialogs.Instance.HideLoading();
+                                IsValidationInProgress = false;
                                 QuitValidationAndDisplayGeneralErrorMessage();
                             }
+                        }
+                        catch (Exception)
+                        {
+                            UserDialogs.Instance.HideLoading();
                             IsValidationInProgress = false;
-                            IsValidationDone = false;
+                            QuitValidationAndDisplayGeneralErrorMessage();
                         }
                     });
                     

@@ -645,7 +645,7 @@ namespace FendaRex.Solmeza.PageModels
                             return;
                         }
                     }
-                    if (response.StatusCode.Equals(HttpStatusCode.OK))
+                    if (response != null && response.StatusCode.Equals(HttpStatusCode.OK))
                     {
                         SecureStorage.RemoveAll();
                         clearAllControls();
@@ -694,6 +694,11 @@ namespace FendaRex.Solmeza.PageModels
                         IsRegistrationInProgress = false;
                         await CoreMethods.DisplayAlert("Success", "User Registered Successfully. Please follow the instructions sent to your registered email/SMS to complete your registration.", "Ok");
                         App.Current.AppLaunchPage();
+                    }
+                    else
+                    {
+                        IsRegistrationInProgress = false;
+                        await CoreMethods.DisplayAlert(AppStrings.General.CatchAllAlertTitle, AppStrings.General.CatchAllAlertText, AppStrings.General.CatchAllAlertButtonText);
                     }
 
                 }
@@ -839,7 +844,6 @@ namespace FendaRex.Solmeza.PageModels
                                             }
                                             else
                                             {
-                                                isValid = true;
                                                 PANCardValidityMessage = string.Empty;
                                             }
                                         }
@@ -861,7 +865,6 @@ namespace FendaRex.Solmeza.PageModels
                                             else
                                             {
                                                 PANCardValidityMessage = string.Empty;
-                                                isValid = true;
                                             }
                                         }
                                         else
@@ -883,7 +886,6 @@ namespace FendaRex.Solmeza.PageModels
                                             else
                                             {
                                                 PANCardValidityMessage = string.Empty;
-                                                isValid = true;
                                             }
                                         }
                                         else

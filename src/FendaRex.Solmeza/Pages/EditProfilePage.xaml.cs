@@ -94,7 +94,7 @@ namespace FendaRex.Solmeza.Pages
                         allCountries = newAllCountries;
 
                         var RID = Preferences.Get(Constants.AppConstants.RIDKey, default(int));
-                        var userCountry = allCountries.Where(s => s.ID == RID).First();
+                        var userCountry = allCountries.Where(s => s.ID == RID).FirstOrDefault();
 
                         CountryPicker.ItemsSource = newAllCountries;
                         CountryPicker.SelectedItem = userCountry;
@@ -163,7 +163,7 @@ namespace FendaRex.Solmeza.Pages
                         allStates = newAllStates;
 
                         var RID = Preferences.Get(Constants.AppConstants.RIDKey, default(int));
-                        var userState = allStates.Where(s => s.ID == RID).First();
+                        var userState = allStates.Where(s => s.ID == RID).FirstOrDefault();
 
                         StatesPicker.ItemsSource = newAllStates;
                         StatesPicker.SelectedItem = userState;
@@ -290,7 +290,7 @@ namespace FendaRex.Solmeza.Pages
                         allCities = newAllCities;
 
                         var RID = Preferences.Get(Constants.AppConstants.RIDKey, default(int));
-                        var selectedCity = allCities.Where(s => s.ID == RID).First();
+                        var selectedCity = allCities.Where(s => s.ID == RID).FirstOrDefault();
                         CityPicker.ItemsSource = newAllCities;
                         CityPicker.SelectedItem = selectedCity;
                     }

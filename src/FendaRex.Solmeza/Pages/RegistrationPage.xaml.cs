@@ -139,14 +139,13 @@ namespace FendaRex.Solmeza.Pages
 
                 if (await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Storage) != PermissionStatus.Granted)
                 {
-                    //Permission Denied, So check status and open Settings
-
-                    CrossPermissions.Current.OpenAppSettings();
-
                     var results = await CrossPermissions.Current.RequestPermissionsAsync(Permission.Storage);
                     if (results[Permission.Storage] != PermissionStatus.Granted)
                     {
                         await DisplayAlert("Permissions Denied", "Unable to store files.", "OK");
+
+                        //Permission Denied, So open Settings
+                        CrossPermissions.Current.OpenAppSettings();
 
                         return;
                     }

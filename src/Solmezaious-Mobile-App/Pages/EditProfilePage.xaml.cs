@@ -66,6 +66,7 @@ namespace FendaRex.Solmeza.Pages
 
                         if (isPANProofUploaded)
                         {
+                            bool proofStored = false;
                             try
                             {
                                 serviceResponse = await App.servicesClient.UpdateUserDocProofAsync(Global.userdata.id, panByteData, "", "PAN");
@@ -82,6 +83,7 @@ namespace FendaRex.Solmeza.Pages
                                             {
                                                 if (serviceResponse.StatusCode.Equals(HttpStatusCode.OK))
                                                 {
+                                                    proofStored = true;
                                                 }
                                             }
                                         }
@@ -91,9 +93,14 @@ namespace FendaRex.Solmeza.Pages
                             catch (Exception ex)
                             {
                             }
+                            if (!proofStored)
+                            {
+                                await DisplayAlert(AppStrings.General.CatchAllAlertTitle, AppStrings.General.CatchAllAlertText, AppStrings.General.CatchAllAlertButtonText);
+                            }
                         }
                         if (isGSTProofUploaded)
                         {
+                            bool proofStored = false;
                             try
                             {
                                 serviceResponse = await App.servicesClient.UpdateUserDocProofAsync(Global.userdata.id, gstByteData, "", "GST");
@@ -110,6 +117,7 @@ namespace FendaRex.Solmeza.Pages
                                             {
                                                 if (serviceResponse.StatusCode.Equals(HttpStatusCode.OK))
                                                 {
+                                                    proofStored = true;
                                                 }
                                             }
                                         }
@@ -119,6 +127,10 @@ namespace FendaRex.Solmeza.Pages
                             catch (Exception ex)
                             {
                             }
+                            if (!proofStored)
+                            {
+                                await DisplayAlert(AppStrings.General.CatchAllAlertTitle, AppStrings.General.CatchAllAlertText, AppStrings.General.CatchAllAlertButtonText);
+                            }
                         }
                         #endregion
 
@@ -126,6 +138,10 @@ namespace FendaRex.Solmeza.Pages
                         Global.userdata = JsonConvert.DeserializeObject<UserData>((await servicesClient.FetchProfileInfoAsync(bearerToken)).Content);
                         await Navigation.PopAsync();
 
+                    }
+                    else
+                    {
+                        await DisplayAlert(AppStrings.General.CatchAllAlertTitle, AppStrings.General.CatchAllAlertText, AppStrings.General.CatchAllAlertButtonText);
                     }
                     ShowHideActivityIndicator(false);
                 }
@@ -135,6 +151,7 @@ namespace FendaRex.Solmeza.Pages
             catch (Exception ex)
             {
                 ShowHideActivityIndicator(false);
+                await DisplayAlert(AppStrings.General.CatchAllAlertTitle, AppStrings.General.CatchAllAlertText, AppStrings.General.CatchAllAlertButtonText);
             }
         }
         private async void CountryPicker_SelectedIndexChanged(object sender, EventArgs e)
@@ -283,11 +300,11 @@ namespace FendaRex.Solmeza.Pages
                 }
                 if ((await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Photos)) != PermissionStatus.Granted)
                 {
-                    CrossPermissions.Current.OpenAppSettings();
                     var results = await CrossPermissions.Current.RequestPermissionsAsync(new[] { Permission.Photos });
                     if (results[Permission.Photos] != PermissionStatus.Granted)
                     {
                         await DisplayAlert("Permissions Denied", "Unable to store photos.", "OK");
+                        CrossPermissions.Current.OpenAppSettings();
                         return;
                     }
                 }
@@ -363,7 +380,8 @@ namespace FendaRex.Solmeza.Pages
                         }
                         catch (Exception ex)
                         {
-
+                            ShowHideActivityIndicator(false);
+                            await DisplayAlert("Failure", "Profile Picture updation failed", "OK");
                         }
                     }
                 }
@@ -394,7 +412,8 @@ namespace FendaRex.Solmeza.Pages
                     }
                     catch (Exception ex)
                     {
-
+                        ShowHideActivityIndicator(false);
+                        await DisplayAlert("Failure", "Profile Picture updation failed", "OK");
                     }
                 }
 
@@ -455,11 +474,11 @@ namespace FendaRex.Solmeza.Pages
                 string DocumentType = tappedevent.Parameter.ToString();
                 if ((await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Photos)) != PermissionStatus.Granted)
                 {
-                    CrossPermissions.Current.OpenAppSettings();
                     var results = await CrossPermissions.Current.RequestPermissionsAsync(new[] { Permission.Photos });
                     if (results[Permission.Photos] != PermissionStatus.Granted)
                     {
                         await DisplayAlert("Permissions Denied", "Unable to store files.", "OK");
+                        CrossPermissions.Current.OpenAppSettings();
                         return;
                     }
                 }

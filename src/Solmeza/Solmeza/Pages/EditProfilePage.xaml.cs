@@ -466,6 +466,8 @@ namespace FendaRex.Solmeza.Pages
         {
             if (!Util.StringUtil.IsValidMobileNumber(SpouseMobileEntry.Text))
                 SpouseMobileValidityLabel.Text = "Mobile is invalid.";
+            else
+                SpouseMobileValidityLabel.Text = string.Empty;
         }
 
         private void SpouseEmailEntry_TextChanged(object sender, TextChangedEventArgs e)

@@ -304,7 +304,7 @@ namespace FendaRex.Solmeza.Pages
 
                 if (mobilecheck.IsChecked)
                 {
-                    if(string.IsNullOrWhiteSpace(UsernameEntry.Text))
+                    if(string.IsNullOrEmpty(UsernameEntry.Text.Trim()))
                     {
                         c.IsChecked = false;
                         AppConstants.Settings.isOTPLogin = false;
@@ -321,7 +321,7 @@ namespace FendaRex.Solmeza.Pages
                 else if (EmailCheck.IsChecked)
                 {
                     Regex regx = new Regex("^([a-zA-Z0-9_\\-\\.]+)@((\\[[0-9]{1,3}\\.[0-9]{1,3}\\.[0-9]{1,3}\\.)|(([a-zA-Z0-9\\-]+\\.)+))([a-zA-Z]{2,4}|[0-9]{1,3})(\\]?)$");
-                    if (!regx.IsMatch((UsernameEntry.Text ?? string.Empty).Trim()))
+                    if (!regx.IsMatch(UsernameEntry.Text.Trim()))
                     {
                         c.IsChecked = false;
                         PasswordPromptLabel.Text = "Password";
