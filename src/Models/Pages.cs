@@ -45,7 +45,7 @@ namespace FendaRex.Solmeza.Models
         [JsonProperty("Data")]
         public ComponentData Data { get; set; }
         
-        public ComponentPointSSumary dataPoint { get; set; }
+        public ComponentPointsSummary dataPoint { get; set; }
 
         [JsonProperty("GroupId")]
         public long? GroupId { get; set; }
@@ -79,7 +79,7 @@ namespace FendaRex.Solmeza.Models
         public bool displayContent { get; set; }
 
     }
-    public class ComponentPointSSumary
+    public class ComponentPointsSummary
     {
 
         public string Id { get; set; }
