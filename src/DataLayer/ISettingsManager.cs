@@ -49,7 +49,7 @@ namespace FendaRex.Solmeza.DataLayer
         /// <summary>
         /// Save Earn History Filters
         /// </summary>
-        Task SaveEarnHistoryFiltersAsync(string myAwardsFiltersJson);
+        Task SaveEarnHistoryFiltersAsync(string earnHistoryFiltersJson);
 
         /// <summary>
         /// Retrieve Earn History Filters

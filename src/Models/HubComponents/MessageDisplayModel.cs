@@ -47,10 +47,10 @@ namespace FendaRex.Solmeza.Models
                 showText = true;
             }
 
-            foreach (MessageArticle participant in Articles)
+            foreach (MessageArticle article in Articles)
             {
-                participant.ShowTitle = showTitle;
-                participant.ShowTeaserText = showText;
+                article.ShowTitle = showTitle;
+                article.ShowTeaserText = showText;
             }
         }
     }
