@@ -766,8 +766,8 @@ namespace FendaRex.Solmeza.Networking
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, Data.userBearerToken);
                 var uri = new System.Uri(FendaRex.Solmeza.Constants.AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.MyProfileExtention, Username));
                 var response = await client.GetAsync(uri);
-                string performanceServiceResponse = await response.Content.ReadAsStringAsync();
-                return new ServiceResponse(response.StatusCode, performanceServiceResponse);
+                string profileExtensionResponse = await response.Content.ReadAsStringAsync();
+                return new ServiceResponse(response.StatusCode, profileExtensionResponse);
             }
             catch (Exception)
             {
@@ -1350,12 +1350,12 @@ namespace FendaRex.Solmeza.Networking
         {
 
 
-            var strFormattedPointsStatementList = string.Empty;
-            strFormattedPointsStatementList = FendaRex.Solmeza.Constants.AppConstants.Urls.TestServicesRoot + AppConstants.Urls.SendOTP;
+            var sendOtpUrl = string.Empty;
+            sendOtpUrl = FendaRex.Solmeza.Constants.AppConstants.Urls.TestServicesRoot + AppConstants.Urls.SendOTP;
 
             
-            strFormattedPointsStatementList = string.Format(strFormattedPointsStatementList);
-            var uri = new System.Uri(strFormattedPointsStatementList);
+            sendOtpUrl = string.Format(sendOtpUrl);
+            var uri = new System.Uri(sendOtpUrl);
 
             var dict = new Dictionary<string, string>();
             
