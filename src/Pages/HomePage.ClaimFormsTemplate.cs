@@ -131,7 +131,7 @@ namespace FendaRex.Solmeza.Pages
 
         private object CreateSalesListItemCell()
         {
-            return new ce.cf { root = this }.LoadDataTemplate();
+            return new ClaimFormTemplate.SaleRowTemplate { root = this }.LoadDataTemplate();
         }
     }
 }

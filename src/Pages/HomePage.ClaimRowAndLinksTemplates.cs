@@ -6,15 +6,15 @@ namespace FendaRex.Solmeza.Pages
 {
     public partial class HomePage : ContentPage, INotifyPropertyChanged
     {
-        private sealed partial class ce
+        private sealed partial class ClaimFormTemplate
         {
-            internal sealed class cf
+            internal sealed class SaleRowTemplate
             {
                 internal object[] parentValues;
 
                 internal HomePage root;
 
-                public cf()
+                public SaleRowTemplate()
                 {
                 }
 
@@ -77,13 +77,13 @@ namespace FendaRex.Solmeza.Pages
             }
         }
 
-        private sealed class cg
+        private sealed class LinksTemplate
         {
             internal object[] parentValues;
 
             internal HomePage root;
 
-            public cg()
+            public LinksTemplate()
             {
             }
 
@@ -131,7 +131,7 @@ namespace FendaRex.Solmeza.Pages
                 listView.SetBinding(ItemsView<Cell>.ItemsSourceProperty, source);
                 listView.ItemSelected += this.root.ClearListItemSelection;
                 listView.ItemTapped += this.root.LinksList_LinkTapped;
-                DataTemplate dataTemplate = new DataTemplate(new HomePage.cg.ch
+                DataTemplate dataTemplate = new DataTemplate(new LinkRowTemplate
                 {
                     root = this.root
                 }.LoadDataTemplate);
@@ -156,13 +156,13 @@ namespace FendaRex.Solmeza.Pages
                 return viewCell;
             }
 
-            internal sealed class ch
+            internal sealed class LinkRowTemplate
             {
                 internal object[] parentValues;
 
                 internal HomePage root;
 
-                public ch()
+                public LinkRowTemplate()
                 {
                 }
 
@@ -190,13 +190,13 @@ namespace FendaRex.Solmeza.Pages
             }
         }
 
-        private sealed partial class ci
+        private sealed partial class EmptyTemplate
         {
             internal object[] parentValues;
 
             internal HomePage root;
 
-            public ci()
+            public EmptyTemplate()
             {
             }
         }

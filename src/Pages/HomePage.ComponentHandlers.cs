@@ -231,9 +231,9 @@ namespace FendaRex.Solmeza.Pages
                     { typeof(MyPerformanceInfographicDisplayModel), root.CreatePerformanceInfographicTemplate() },
                     { typeof(GoalQuestDisplayModel), new DataTemplate(root.CreateGoalQuestComponentCell) },
                     { typeof(ManagerViewDisplayModel), new DataTemplate(new ManagerViewTemplate { root = root, parentValues = new object[0] }.LoadDataTemplate) },
-                    { typeof(MyAwardsListDisplayModel), new DataTemplate(new cc { root = root, parentValues = new object[0] }.LoadDataTemplate) },
+                    { typeof(MyAwardsListDisplayModel), new DataTemplate(new MyAwardsTemplate { root = root, parentValues = new object[0] }.LoadDataTemplate) },
                     { typeof(ClaimFormDisplayModel), new DataTemplate(root.CreateClaimFormsCell) },
-                    { typeof(LinksDisplayModel), new DataTemplate(new cg { root = root }.LoadDataTemplate) }
+                    { typeof(LinksDisplayModel), new DataTemplate(new LinksTemplate { root = root }.LoadDataTemplate) }
                 };
             }
 

@@ -11,7 +11,7 @@ namespace FendaRex.Solmeza.Pages
 {
     public partial class HomePage : ContentPage, INotifyPropertyChanged
     {
-        private sealed partial class cc
+        private sealed partial class MyAwardsTemplate
         {
             internal object[] parentValues;
 
@@ -87,7 +87,7 @@ namespace FendaRex.Solmeza.Pages
                 salesList.ItemSelected += root.ClearListItemSelection;
                 salesList.ItemTapped += root.MyAwardsListComponentTapped;
 
-                var rowLoader = new cd { root = root };
+                var rowLoader = new MyAwardsRowTemplate { root = root };
                 var itemTemplate = new DataTemplate(rowLoader.LoadDataTemplate);
                 rowLoader.parentValues = new object[] { itemTemplate, salesList, awardsGrid, outerGrid, frame, cellContent, cell }
                     .Concat(parentValues)
@@ -159,7 +159,7 @@ namespace FendaRex.Solmeza.Pages
         }
 
         // Row of the My Awards sales list: drawn by CreateSaleRowTemplate.
-        private sealed class cd : RowTemplate
+        private sealed class MyAwardsRowTemplate : RowTemplate
         {
             protected override DataTemplate Template => root.CreateSaleRowTemplate();
         }
