@@ -223,7 +223,7 @@ namespace FendaRex.Solmeza.Pages
             {
                 templates = new Dictionary<Type, DataTemplate>
                 {
-                    { typeof(PointsSummaryDisplayModel), new DataTemplate(root.LoadDataTemplate) },
+                    { typeof(PointsSummaryDisplayModel), new DataTemplate(root.LoadPointsSummaryTemplate) },
                     { typeof(CmsPageDisplayModel), root.CreateCmsContentTemplate() },
                     { typeof(MessagePageDisplayModel), root.CreateMessageTemplate() },
                     { typeof(LeagueDisplayModel), new DataTemplate(root.CreateLeagueCell) },

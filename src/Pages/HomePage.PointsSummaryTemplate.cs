@@ -5,7 +5,7 @@ namespace FendaRex.Solmeza.Pages
 {
     public partial class HomePage : ContentPage, INotifyPropertyChanged
     {
-        private object LoadDataTemplate()
+        private object LoadPointsSummaryTemplate()
         {
             var lblDisplayName = new Label
             {
