@@ -48,30 +48,30 @@ namespace FendaRex.Solmeza.Pages
         {
             if (LeagueTotalPageNumber == 1)
             {
-                model.IsLeagueNextVisible = false;
-                model.IsLeaguePreviousVisible = false;
+                LeagueModel.IsLeagueNextVisible = false;
+                LeagueModel.IsLeaguePreviousVisible = false;
                 return;
             }
             if (LeagueTotalPageNumber > 1)
             {
-                model.IsLeagueNextVisible = true;
+                LeagueModel.IsLeagueNextVisible = true;
             }
             if (LeagueCurrentPageNumber == 1)
             {
-                model.IsLeaguePreviousVisible = false;
+                LeagueModel.IsLeaguePreviousVisible = false;
             }
             if (LeagueCurrentPageNumber > 1)
             {
-                model.IsLeaguePreviousVisible = true;
+                LeagueModel.IsLeaguePreviousVisible = true;
             }
             if (LeagueCurrentPageNumber == LeagueTotalPageNumber)
             {
-                model.IsLeagueNextVisible = false;
+                LeagueModel.IsLeagueNextVisible = false;
             }
             if (LeagueCurrentPageNumber > 1 && LeagueCurrentPageNumber < LeagueTotalPageNumber)
             {
-                model.IsLeagueNextVisible = true;
-                model.IsLeaguePreviousVisible = true;
+                LeagueModel.IsLeagueNextVisible = true;
+                LeagueModel.IsLeaguePreviousVisible = true;
             }
         }
 

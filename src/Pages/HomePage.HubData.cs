@@ -397,17 +397,17 @@ namespace FendaRex.Solmeza.Pages
                                 Global.leagueDisplayModel = leagueData.Items;
 
                                 //Filling the league display model.
-                                model.Id = component.Id;
-                                model.DisplayOrder = component.DisplayOrder;
-                                model.GroupId = component.GroupId != null
+                                LeagueModel.Id = component.Id;
+                                LeagueModel.DisplayOrder = component.DisplayOrder;
+                                LeagueModel.GroupId = component.GroupId != null
                                         ? component.GroupId.GetValueOrDefault()
                                         : AppConstants.GroupId.Invalid;
-                                model.Data = leagueData;
+                                LeagueModel.Data = leagueData;
                                 IsLeagueVisibleStatus();// TO display See Moer button or not 
 
-                                var LeagueOnDataPerPage = new ObservableCollection<LeagueItem>(model.Data.Items.Skip(LeagueStart).Take(LeagueEnd));
-                                model.Data.Items = LeagueOnDataPerPage;
-                                HubItems.Add(model);
+                                var LeagueOnDataPerPage = new ObservableCollection<LeagueItem>(LeagueModel.Data.Items.Skip(LeagueStart).Take(LeagueEnd));
+                                LeagueModel.Data.Items = LeagueOnDataPerPage;
+                                HubItems.Add(LeagueModel);
 
                             }
 

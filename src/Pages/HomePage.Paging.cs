@@ -104,18 +104,18 @@ namespace FendaRex.Solmeza.Pages
                 return;
             }
             var temp = new ObservableCollection<LeagueItem>(Global.leagueDisplayModel.Skip(LeagueStart).Take(LeagueEnd));
-            model.Data.Items.Clear();
+            LeagueModel.Data.Items.Clear();
             foreach (var item in temp)
             {
-                model.Data.Items.Add(item);
+                LeagueModel.Data.Items.Add(item);
             }
             LeagueCurrentPageNumber--;
             IsLeagueVisibleStatus();
 
             var left = sender as Label;
 
-            ((((left.Parent as Grid).Children[2]) as Label)).IsVisible = model.IsLeagueNextVisible;
-            left.IsVisible = model.IsLeaguePreviousVisible;
+            ((left.Parent as Grid).Children[2] as Label).IsVisible = LeagueModel.IsLeagueNextVisible;
+            left.IsVisible = LeagueModel.IsLeaguePreviousVisible;
 
         }
         void LeagueNext_Clicked(object sender, EventArgs e)
@@ -127,19 +127,19 @@ namespace FendaRex.Solmeza.Pages
             LeagueStart += LeagueRecordsPerPage;
             LeagueEnd = LeagueRecordsPerPage;
             var temp = new ObservableCollection<LeagueItem>(Global.leagueDisplayModel.Skip(LeagueStart).Take(LeagueEnd));
-            model.Data.Items.Clear();
+            LeagueModel.Data.Items.Clear();
             foreach (var item in temp)
             {
-                model.Data.Items.Add(item);
+                LeagueModel.Data.Items.Add(item);
             }
             LeagueCurrentPageNumber++;
             IsLeagueVisibleStatus();
 
-            var left = sender as Label;
-            var right = ((left.Parent as Grid).Children[1]) as Label; ;
+            var right = sender as Label;
+            var left = (right.Parent as Grid).Children[1] as Label;
 
-            left.IsVisible = model.IsLeagueNextVisible;
-            right.IsVisible = model.IsLeaguePreviousVisible;
+            right.IsVisible = LeagueModel.IsLeagueNextVisible;
+            left.IsVisible = LeagueModel.IsLeaguePreviousVisible;
         }
 
         void ClaimFormsPrevious_Clicked(object sender, EventArgs e)
@@ -163,7 +163,7 @@ namespace FendaRex.Solmeza.Pages
 
             var left = sender as Label;
 
-            ((((left.Parent as Grid).Children[2]) as Label)).IsVisible = ClaimModel.IsClaimFormsNextVisible;
+            ((left.Parent as Grid).Children[2] as Label).IsVisible = ClaimModel.IsClaimFormsNextVisible;
             left.IsVisible = ClaimModel.IsClaimFormsPreviousVisible;
 
         }
@@ -184,11 +184,11 @@ namespace FendaRex.Solmeza.Pages
             ClaimFormsCurrentPageNumber++;
             IsClaimFormsVisibleStatus();
 
-            var left = sender as Label;
-            var right = ((left.Parent as Grid).Children[1]) as Label; ;
+            var right = sender as Label;
+            var left = (right.Parent as Grid).Children[1] as Label;
 
-            left.IsVisible = ClaimModel.IsClaimFormsNextVisible;
-            right.IsVisible = ClaimModel.IsClaimFormsPreviousVisible;
+            right.IsVisible = ClaimModel.IsClaimFormsNextVisible;
+            left.IsVisible = ClaimModel.IsClaimFormsPreviousVisible;
         }
 
         void MyAwardsPrevious_Clicked(object sender, EventArgs e)
@@ -212,7 +212,7 @@ namespace FendaRex.Solmeza.Pages
 
             var left = sender as Label;
 
-            ((((left.Parent as Grid).Children[2]) as Label)).IsVisible = MyAwardsModel.IsMyAwardsNextVisible;
+            ((left.Parent as Grid).Children[2] as Label).IsVisible = MyAwardsModel.IsMyAwardsNextVisible;
             left.IsVisible = MyAwardsModel.IsMyAwardsPreviousVisible;
 
         }
@@ -233,11 +233,11 @@ namespace FendaRex.Solmeza.Pages
             MyAwardsCurrentPageNumber++;
             IsMyAwardsVisibleStatus();
 
-            var left = sender as Label;
-            var right = ((left.Parent as Grid).Children[1]) as Label; ;
+            var right = sender as Label;
+            var left = (right.Parent as Grid).Children[1] as Label;
 
-            left.IsVisible = MyAwardsModel.IsMyAwardsNextVisible;
-            right.IsVisible = MyAwardsModel.IsMyAwardsPreviousVisible;
+            right.IsVisible = MyAwardsModel.IsMyAwardsNextVisible;
+            left.IsVisible = MyAwardsModel.IsMyAwardsPreviousVisible;
         }
 
         #endregion Pagination Methods

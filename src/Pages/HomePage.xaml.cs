@@ -43,7 +43,7 @@ namespace FendaRex.Solmeza.Pages
         // Other
         public HomePageModel PageModel;
         LanguageResponse languageResponse = new LanguageResponse();
-        LeagueDisplayModel model = new LeagueDisplayModel();
+        LeagueDisplayModel LeagueModel = new LeagueDisplayModel();
         ClaimFormDisplayModel ClaimModel = new ClaimFormDisplayModel();
         MyAwardsListDisplayModel MyAwardsModel = new MyAwardsListDisplayModel();
 
