@@ -500,7 +500,7 @@ namespace FendaRex.Solmeza.Pages
                                     DateTime goalSelectionEndDate = DateTime.Parse(component.Data.GoalSelectionEndDate);
 
                                     GoalQuestID = component.Data.Id;
-                                    var start = new GoalQuestData()
+                                    var goalQuestData = new GoalQuestData()
                                     {
                                         GoalSelectionStartDate = component.Data.GoalSelectionStartDate,
                                         GoalSelectionEndDate = component.Data.GoalSelectionEndDate,
@@ -642,8 +642,8 @@ namespace FendaRex.Solmeza.Pages
                                             }
                                             else
                                             {
-                                                var rwdSortedAboveNvolved = component.Data.Rewards.OrderBy(x => x.TargetLevel).ToList();
-                                                decimal percentgeVal = (decimal)component.Data.Achievement.Value / (decimal)rwdSortedAboveNvolved[0].Target;
+                                                var rewardsByTargetLevel = component.Data.Rewards.OrderBy(x => x.TargetLevel).ToList();
+                                                decimal percentgeVal = (decimal)component.Data.Achievement.Value / (decimal)rewardsByTargetLevel[0].Target;
                                                 if (percentgeVal > 1)
                                                 {
                                                     percentgeVal = 1;
@@ -707,9 +707,9 @@ namespace FendaRex.Solmeza.Pages
                                     {
                                         MinimumQualifierTarget = "NA";
                                     }
-                                    start.Rewards = ModelConverter.GetGoalQuestRewards(component.Data.Rewards, component.Data.SelectedRewards, MinimumQualifierTarget);
+                                    goalQuestData.Rewards = ModelConverter.GetGoalQuestRewards(component.Data.Rewards, component.Data.SelectedRewards, MinimumQualifierTarget);
 
-                                    start.Rewards.All(c => c.isMinimumQualifier = component.Data.IsMinimumQualifier);
+                                    goalQuestData.Rewards.All(c => c.isMinimumQualifier = component.Data.IsMinimumQualifier);
 
                                     var MinimumQualifierListData = new ObservableCollection<GoalQuestItem>();
                                     if (component.Data.IsMinimumQualifier && component.Data.MinimumQualifier != null)
@@ -722,7 +722,7 @@ namespace FendaRex.Solmeza.Pages
                                             IsSelected = false
                                         };
                                         MinimumQualifierListData.Add(goalQuestItem);
-                                        start.MinimumQualifierList = MinimumQualifierListData[0].Target;
+                                        goalQuestData.MinimumQualifierList = MinimumQualifierListData[0].Target;
                                     }
                                     GoalQuestModel = new GoalQuestDisplayModel()
                                     {
@@ -731,7 +731,7 @@ namespace FendaRex.Solmeza.Pages
                                             component.GroupId != null
                                                 ? component.GroupId.Value
                                                 : AppConstants.GroupId.Invalid,
-                                        RewardsData = start,
+                                        RewardsData = goalQuestData,
                                         isMinimumQualifier = component.Data.IsMinimumQualifier
                                     };
                                     GoalQuestModel.ListViewStatus = true;
