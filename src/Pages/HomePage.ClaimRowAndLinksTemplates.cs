@@ -37,28 +37,28 @@ namespace FendaRex.Solmeza.Pages
                         new GridLengthTypeConverter().ConvertFromInvariantString("1*")
                     );
                     Label dateLabel;
-                    Binding bindingExtension = (source = new Binding());
+                    source = new Binding();
                     source.Path = "OnlySaleDateAsString";
                     (dateLabel = new Label()).SetValue(Grid.ColumnProperty, 0);
                     dateLabel.SetValue(View.HorizontalOptionsProperty, LayoutOptions.Center);
                     dateLabel.SetValue(View.VerticalOptionsProperty, LayoutOptions.Center);
-                    dateLabel.SetBinding(Label.TextProperty, bindingExtension);
+                    dateLabel.SetBinding(Label.TextProperty, source);
                     Binding source2;
                     Label productLabel;
-                    Binding bindingExtension2 = (source2 = new Binding());
+                    source2 = new Binding();
                     source2.Path = "Product";
                     (productLabel = new Label()).SetValue(Grid.ColumnProperty, 1);
                     productLabel.SetValue(View.HorizontalOptionsProperty, LayoutOptions.Center);
                     productLabel.SetValue(View.VerticalOptionsProperty, LayoutOptions.Center);
-                    productLabel.SetBinding(Label.TextProperty, bindingExtension2);
+                    productLabel.SetBinding(Label.TextProperty, source2);
                     Binding source3;
                     Label quantityLabel;
-                    Binding bindingExtension3 = (source3 = new Binding());
+                    source3 = new Binding();
                     source3.Path = "Quantity";
                     (quantityLabel = new Label()).SetValue(Grid.ColumnProperty, 2);
                     quantityLabel.SetValue(View.HorizontalOptionsProperty, LayoutOptions.Center);
                     quantityLabel.SetValue(View.VerticalOptionsProperty, LayoutOptions.Center);
-                    quantityLabel.SetBinding(Label.TextProperty, bindingExtension3);
+                    quantityLabel.SetBinding(Label.TextProperty, source3);
                     Grid mainGrid;
                     (mainGrid = new Grid()).SetValue(Grid.ColumnSpacingProperty, 0.0);
                     mainGrid.ColumnDefinitions.Add(columnDefinition);
@@ -109,10 +109,7 @@ namespace FendaRex.Solmeza.Pages
                 label.SetDynamicResource(VisualElement.StyleProperty, "hubComponentTitleLabelStyle");
                 label.SetValue(Label.TextProperty, "Links");
 
-                ListView listView;
-                ListViewCachingStrategy cachingStrategy = ListViewCachingStrategy.RecycleElement;
-
-                listView = new ListView(cachingStrategy);
+                ListView listView = new ListView(ListViewCachingStrategy.RecycleElement);
                 ((INameScope)nameScope).RegisterName("LinksList", listView);
                 if (listView.StyleId == null)
                 {

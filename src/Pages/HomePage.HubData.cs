@@ -435,12 +435,12 @@ namespace FendaRex.Solmeza.Pages
                                     myPerfPieChartDisplayModel.Level = component.Data.Targets[0].Level;
                                     myPerfPieChartDisplayModel.Target = component.Data.Targets[0].TargetTarget;
 
-                                    float diff = (float)component.Data.Targets[0].TargetTarget;
+                                    float diff = component.Data.Targets[0].TargetTarget;
                                     foreach (var target in component.Data.Targets)
                                     {
                                         if (achieved <= target.TargetTarget)
                                         {
-                                            diff = (float)target.TargetTarget;
+                                            diff = target.TargetTarget;
                                             break;
                                         }
                                     }
@@ -471,12 +471,12 @@ namespace FendaRex.Solmeza.Pages
 
                                 var entries = new[]
                                 {
-                                    new Entry((float)myPerfPieChartDisplayModel.Target)
+                                    new Entry(myPerfPieChartDisplayModel.Target)
                                     {
                                         Color = SKColor.Parse("#FFFFFF")
                                     },
 
-                                    new Entry((float)myPerfPieChartDisplayModel.Achieved)
+                                    new Entry(myPerfPieChartDisplayModel.Achieved)
                                     {
                                         Color = SKColor.Parse("#87ceeb")
                                     }
@@ -568,7 +568,7 @@ namespace FendaRex.Solmeza.Pages
                                                 {
                                                     goalPercentageMQ = 100;
                                                 }
-                                                GoalQuestModel.MQGoalPercentage = (decimal)goalPercentageMQ;
+                                                GoalQuestModel.MQGoalPercentage = goalPercentageMQ;
 
                                             }
 
@@ -672,13 +672,11 @@ namespace FendaRex.Solmeza.Pages
                                         }
                                         else
                                         {
-                                            var zero = 0;
-
-                                            var newEntry = new Entry((float)zero);
+                                            var newEntry = new Entry(0);
                                             newEntry.Color = SKColor.Parse("#FFFFFF");
                                             GoalEntries[0] = newEntry;
 
-                                            var newEntry2 = new Entry((float)zero);
+                                            var newEntry2 = new Entry(0);
                                             newEntry2.Color = SKColor.Parse("#FFFFFF");
                                             GoalEntries[1] = newEntry2;
                                             GoalQuestModel.GQPercentShow = "0%";

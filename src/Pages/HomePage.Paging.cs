@@ -43,7 +43,7 @@ namespace FendaRex.Solmeza.Pages
             var cv = sender as Microcharts.Forms.ChartView;
             if(cv != null)
             {
-                var cm = ((BindableObject)cv).BindingContext as MyPerformancePieChartDisplayModel;
+                var cm = cv.BindingContext as MyPerformancePieChartDisplayModel;
                 if (cm != null)
                 {
                     cv.Chart = cm.Chart;
@@ -56,7 +56,7 @@ namespace FendaRex.Solmeza.Pages
             var cv = sender as Microcharts.Forms.ChartView;
             if (cv != null)
             {
-                var cm = ((BindableObject)cv).BindingContext as GoalQuestDisplayModel;
+                var cm = cv.BindingContext as GoalQuestDisplayModel;
                 if (cm != null)
                 {
                     cv.Chart = cm.Chart;
@@ -69,7 +69,7 @@ namespace FendaRex.Solmeza.Pages
             var cv = sender as Microcharts.Forms.ChartView;
             if (cv != null)
             {
-                var cm = ((BindableObject)cv).BindingContext as MyPerformanceInfographicDisplayModel;
+                var cm = cv.BindingContext as MyPerformanceInfographicDisplayModel;
                 if (cm != null)
                 {
                     cv.Chart = cm.Chart;
