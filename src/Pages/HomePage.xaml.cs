@@ -230,14 +230,14 @@ namespace FendaRex.Solmeza.Pages
         void ClaimButton_Clicked(object sender, EventArgs e)
         {
             var page = new ClaimPage();
-            page.ClaimType = 2;
+            page.ClaimType = (int)ClaimPage.ClaimTypes.EnterCouponCode;
             Navigation.PushAsync(page);
         }
 
         void ScanCouponTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
             var page = new ClaimPage();
-            page.ClaimType = 1;
+            page.ClaimType = (int)ClaimPage.ClaimTypes.ScanBarCode;
             Navigation.PushAsync(page);
         }
 
@@ -247,27 +247,27 @@ namespace FendaRex.Solmeza.Pages
 
             if (((TappedEventArgs)e).Parameter.ToString() == "News")
             {
-                page.PageType = 1;
+                page.PageType = (int)DetailsPage.PageTypes.News;
             }
             else if (((TappedEventArgs)e).Parameter.ToString() == "Parts")
             {
-                page.PageType = 2;
+                page.PageType = (int)DetailsPage.PageTypes.Parts;
             }
             else if (((TappedEventArgs)e).Parameter.ToString() == "Career")
             {
-                page.PageType = 3;
+                page.PageType = (int)DetailsPage.PageTypes.Career;
             }
             else if (((TappedEventArgs)e).Parameter.ToString() == "Shop")
             {
-                page.PageType = 4;
+                page.PageType = (int)DetailsPage.PageTypes.Shop;
             }
             else if (((TappedEventArgs)e).Parameter.ToString() == "Training")
             {
-                page.PageType = 5;
+                page.PageType = (int)DetailsPage.PageTypes.Training;
             }
             else if (((TappedEventArgs)e).Parameter.ToString() == "Technology")
             {
-                page.PageType = 6;
+                page.PageType = (int)DetailsPage.PageTypes.Technology;
             }
             Navigation.PushAsync(page);
         }
@@ -455,8 +455,7 @@ namespace FendaRex.Solmeza.Pages
                                             var base64pic = profileDetails.ProfilePicturePath;
                                             if (!string.IsNullOrEmpty(profileDetails.ProfilePicturePath))
                                             {
-                                                var str1 = "base64,";
-                                                int index = base64pic.IndexOf(str1);
+                                                int index = base64pic.IndexOf("base64,");
                                                 base64pic = base64pic.Substring(index + 7);
 
                                                 if (!string.IsNullOrEmpty(base64pic))
