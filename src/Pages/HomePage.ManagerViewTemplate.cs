@@ -226,7 +226,7 @@ namespace FendaRex.Solmeza.Pages
             }
         }
 
-        // Row templates of the lists above; the hand-ported Create*Template methods draw the rows.
+        // Row templates of the lists above; the Create*Template methods draw the rows.
         private abstract class RowTemplate
         {
             internal object[] parentValues;
