@@ -383,7 +383,7 @@ namespace FendaRex.Solmeza.Pages
                                 }
 
                                 //Calculating number of pages
-                                var leagueTotalRecords = Enumerable.Count(leagueData.Items);
+                                var leagueTotalRecords = leagueData.Items.Count();
                                 if (leagueTotalRecords % LeagueRecordsPerPage == 0)
                                 {
                                     LeagueTotalPageNumber = leagueTotalRecords / LeagueRecordsPerPage;
@@ -749,7 +749,7 @@ namespace FendaRex.Solmeza.Pages
                                 {
                                     var myawardsData = ModelConverter.GetMyAwardsListData(component.Data.Items);
 
-                                    var myAwardsTotalRecords = Enumerable.Count(myawardsData.Items);
+                                    var myAwardsTotalRecords = myawardsData.Items.Count();
 
                                     if (Data.HubPageData.Components.Count == 1)
                                     {
@@ -790,7 +790,7 @@ namespace FendaRex.Solmeza.Pages
                                 };
                                 claimFormData.Items = ModelConverter.GetClaimFormSales(component.Data.Items);
 
-                                var claimFormsTotalRecords = Enumerable.Count(claimFormData.Items);
+                                var claimFormsTotalRecords = claimFormData.Items.Count();
 
                                 if (Data.HubPageData.Components.Count == 1)
                                 {
@@ -853,7 +853,7 @@ namespace FendaRex.Solmeza.Pages
                             }
                         }
                     }
-                    if (Enumerable.Count(Data.HubPageData.Components) == 0)
+                    if (Data.HubPageData.Components.Count() == 0)
                     {
                         ComponentListView.HeightRequest = 0;
                     }
