@@ -383,7 +383,7 @@ namespace FendaRex.Solmeza.Pages
                                 }
 
                                 //Calculating number of pages
-                                var leagueTotalRecords = Enumerable.Count(leagueData.Items);
+                                var leagueTotalRecords = leagueData.Items.Count();
                                 if (leagueTotalRecords % LeagueRecordsPerPage == 0)
                                 {
                                     LeagueTotalPageNumber = leagueTotalRecords / LeagueRecordsPerPage;
@@ -397,17 +397,17 @@ namespace FendaRex.Solmeza.Pages
                                 Global.leagueDisplayModel = leagueData.Items;
 
                                 //Filling the league display model.
-                                model.Id = component.Id;
-                                model.DisplayOrder = component.DisplayOrder;
-                                model.GroupId = component.GroupId != null
+                                LeagueModel.Id = component.Id;
+                                LeagueModel.DisplayOrder = component.DisplayOrder;
+                                LeagueModel.GroupId = component.GroupId != null
                                         ? component.GroupId.GetValueOrDefault()
                                         : AppConstants.GroupId.Invalid;
-                                model.Data = leagueData;
+                                LeagueModel.Data = leagueData;
                                 IsLeagueVisibleStatus();// TO display See Moer button or not 
 
-                                var LeagueOnDataPerPage = new ObservableCollection<LeagueItem>(model.Data.Items.Skip(LeagueStart).Take(LeagueEnd));
-                                model.Data.Items = LeagueOnDataPerPage;
-                                HubItems.Add(model);
+                                var LeagueOnDataPerPage = new ObservableCollection<LeagueItem>(LeagueModel.Data.Items.Skip(LeagueStart).Take(LeagueEnd));
+                                LeagueModel.Data.Items = LeagueOnDataPerPage;
+                                HubItems.Add(LeagueModel);
 
                             }
 
@@ -435,12 +435,12 @@ namespace FendaRex.Solmeza.Pages
                                     myPerfPieChartDisplayModel.Level = component.Data.Targets[0].Level;
                                     myPerfPieChartDisplayModel.Target = component.Data.Targets[0].TargetTarget;
 
-                                    float diff = (float)component.Data.Targets[0].TargetTarget;
+                                    float diff = component.Data.Targets[0].TargetTarget;
                                     foreach (var target in component.Data.Targets)
                                     {
                                         if (achieved <= target.TargetTarget)
                                         {
-                                            diff = (float)target.TargetTarget;
+                                            diff = target.TargetTarget;
                                             break;
                                         }
                                     }
@@ -471,12 +471,12 @@ namespace FendaRex.Solmeza.Pages
 
                                 var entries = new[]
                                 {
-                                    new Entry((float)myPerfPieChartDisplayModel.Target)
+                                    new Entry(myPerfPieChartDisplayModel.Target)
                                     {
                                         Color = SKColor.Parse("#FFFFFF")
                                     },
 
-                                    new Entry((float)myPerfPieChartDisplayModel.Achieved)
+                                    new Entry(myPerfPieChartDisplayModel.Achieved)
                                     {
                                         Color = SKColor.Parse("#87ceeb")
                                     }
@@ -500,7 +500,7 @@ namespace FendaRex.Solmeza.Pages
                                     DateTime goalSelectionEndDate = DateTime.Parse(component.Data.GoalSelectionEndDate);
 
                                     GoalQuestID = component.Data.Id;
-                                    var start = new GoalQuestData()
+                                    var goalQuestData = new GoalQuestData()
                                     {
                                         GoalSelectionStartDate = component.Data.GoalSelectionStartDate,
                                         GoalSelectionEndDate = component.Data.GoalSelectionEndDate,
@@ -568,7 +568,7 @@ namespace FendaRex.Solmeza.Pages
                                                 {
                                                     goalPercentageMQ = 100;
                                                 }
-                                                GoalQuestModel.MQGoalPercentage = (decimal)goalPercentageMQ;
+                                                GoalQuestModel.MQGoalPercentage = goalPercentageMQ;
 
                                             }
 
@@ -642,8 +642,8 @@ namespace FendaRex.Solmeza.Pages
                                             }
                                             else
                                             {
-                                                var rwdSortedAboveNvolved = component.Data.Rewards.OrderBy(x => x.TargetLevel).ToList();
-                                                decimal percentgeVal = (decimal)component.Data.Achievement.Value / (decimal)rwdSortedAboveNvolved[0].Target;
+                                                var rewardsByTargetLevel = component.Data.Rewards.OrderBy(x => x.TargetLevel).ToList();
+                                                decimal percentgeVal = (decimal)component.Data.Achievement.Value / (decimal)rewardsByTargetLevel[0].Target;
                                                 if (percentgeVal > 1)
                                                 {
                                                     percentgeVal = 1;
@@ -672,13 +672,11 @@ namespace FendaRex.Solmeza.Pages
                                         }
                                         else
                                         {
-                                            var zero = 0;
-
-                                            var newEntry = new Entry((float)zero);
+                                            var newEntry = new Entry(0);
                                             newEntry.Color = SKColor.Parse("#FFFFFF");
                                             GoalEntries[0] = newEntry;
 
-                                            var newEntry2 = new Entry((float)zero);
+                                            var newEntry2 = new Entry(0);
                                             newEntry2.Color = SKColor.Parse("#FFFFFF");
                                             GoalEntries[1] = newEntry2;
                                             GoalQuestModel.GQPercentShow = "0%";
@@ -707,9 +705,9 @@ namespace FendaRex.Solmeza.Pages
                                     {
                                         MinimumQualifierTarget = "NA";
                                     }
-                                    start.Rewards = ModelConverter.GetGoalQuestRewards(component.Data.Rewards, component.Data.SelectedRewards, MinimumQualifierTarget);
+                                    goalQuestData.Rewards = ModelConverter.GetGoalQuestRewards(component.Data.Rewards, component.Data.SelectedRewards, MinimumQualifierTarget);
 
-                                    start.Rewards.All(c => c.isMinimumQualifier = component.Data.IsMinimumQualifier);
+                                    goalQuestData.Rewards.All(c => c.isMinimumQualifier = component.Data.IsMinimumQualifier);
 
                                     var MinimumQualifierListData = new ObservableCollection<GoalQuestItem>();
                                     if (component.Data.IsMinimumQualifier && component.Data.MinimumQualifier != null)
@@ -722,7 +720,7 @@ namespace FendaRex.Solmeza.Pages
                                             IsSelected = false
                                         };
                                         MinimumQualifierListData.Add(goalQuestItem);
-                                        start.MinimumQualifierList = MinimumQualifierListData[0].Target;
+                                        goalQuestData.MinimumQualifierList = MinimumQualifierListData[0].Target;
                                     }
                                     GoalQuestModel = new GoalQuestDisplayModel()
                                     {
@@ -731,7 +729,7 @@ namespace FendaRex.Solmeza.Pages
                                             component.GroupId != null
                                                 ? component.GroupId.Value
                                                 : AppConstants.GroupId.Invalid,
-                                        RewardsData = start,
+                                        RewardsData = goalQuestData,
                                         isMinimumQualifier = component.Data.IsMinimumQualifier
                                     };
                                     GoalQuestModel.ListViewStatus = true;
@@ -751,7 +749,7 @@ namespace FendaRex.Solmeza.Pages
                                 {
                                     var myawardsData = ModelConverter.GetMyAwardsListData(component.Data.Items);
 
-                                    var myAwardsTotalRecords = Enumerable.Count(myawardsData.Items);
+                                    var myAwardsTotalRecords = myawardsData.Items.Count();
 
                                     if (Data.HubPageData.Components.Count == 1)
                                     {
@@ -792,7 +790,7 @@ namespace FendaRex.Solmeza.Pages
                                 };
                                 claimFormData.Items = ModelConverter.GetClaimFormSales(component.Data.Items);
 
-                                var claimFormsTotalRecords = Enumerable.Count(claimFormData.Items);
+                                var claimFormsTotalRecords = claimFormData.Items.Count();
 
                                 if (Data.HubPageData.Components.Count == 1)
                                 {
@@ -855,7 +853,7 @@ namespace FendaRex.Solmeza.Pages
                             }
                         }
                     }
-                    if (Enumerable.Count(Data.HubPageData.Components) == 0)
+                    if (Data.HubPageData.Components.Count() == 0)
                     {
                         ComponentListView.HeightRequest = 0;
                     }

@@ -48,30 +48,30 @@ namespace FendaRex.Solmeza.Pages
         {
             if (LeagueTotalPageNumber == 1)
             {
-                model.IsLeagueNextVisible = false;
-                model.IsLeaguePreviousVisible = false;
+                LeagueModel.IsLeagueNextVisible = false;
+                LeagueModel.IsLeaguePreviousVisible = false;
                 return;
             }
             if (LeagueTotalPageNumber > 1)
             {
-                model.IsLeagueNextVisible = true;
+                LeagueModel.IsLeagueNextVisible = true;
             }
             if (LeagueCurrentPageNumber == 1)
             {
-                model.IsLeaguePreviousVisible = false;
+                LeagueModel.IsLeaguePreviousVisible = false;
             }
             if (LeagueCurrentPageNumber > 1)
             {
-                model.IsLeaguePreviousVisible = true;
+                LeagueModel.IsLeaguePreviousVisible = true;
             }
             if (LeagueCurrentPageNumber == LeagueTotalPageNumber)
             {
-                model.IsLeagueNextVisible = false;
+                LeagueModel.IsLeagueNextVisible = false;
             }
             if (LeagueCurrentPageNumber > 1 && LeagueCurrentPageNumber < LeagueTotalPageNumber)
             {
-                model.IsLeagueNextVisible = true;
-                model.IsLeaguePreviousVisible = true;
+                LeagueModel.IsLeagueNextVisible = true;
+                LeagueModel.IsLeaguePreviousVisible = true;
             }
         }
 
@@ -223,7 +223,7 @@ namespace FendaRex.Solmeza.Pages
             {
                 templates = new Dictionary<Type, DataTemplate>
                 {
-                    { typeof(PointsSummaryDisplayModel), new DataTemplate(root.LoadDataTemplate) },
+                    { typeof(PointsSummaryDisplayModel), new DataTemplate(root.LoadPointsSummaryTemplate) },
                     { typeof(CmsPageDisplayModel), root.CreateCmsContentTemplate() },
                     { typeof(MessagePageDisplayModel), root.CreateMessageTemplate() },
                     { typeof(LeagueDisplayModel), new DataTemplate(root.CreateLeagueCell) },
@@ -231,9 +231,9 @@ namespace FendaRex.Solmeza.Pages
                     { typeof(MyPerformanceInfographicDisplayModel), root.CreatePerformanceInfographicTemplate() },
                     { typeof(GoalQuestDisplayModel), new DataTemplate(root.CreateGoalQuestComponentCell) },
                     { typeof(ManagerViewDisplayModel), new DataTemplate(new ManagerViewTemplate { root = root, parentValues = new object[0] }.LoadDataTemplate) },
-                    { typeof(MyAwardsListDisplayModel), new DataTemplate(new cc { root = root, parentValues = new object[0] }.LoadDataTemplate) },
+                    { typeof(MyAwardsListDisplayModel), new DataTemplate(new MyAwardsTemplate { root = root, parentValues = new object[0] }.LoadDataTemplate) },
                     { typeof(ClaimFormDisplayModel), new DataTemplate(root.CreateClaimFormsCell) },
-                    { typeof(LinksDisplayModel), new DataTemplate(new cg { root = root }.LoadDataTemplate) }
+                    { typeof(LinksDisplayModel), new DataTemplate(new LinksTemplate { root = root }.LoadDataTemplate) }
                 };
             }
 

@@ -6,15 +6,15 @@ namespace FendaRex.Solmeza.Pages
 {
     public partial class HomePage : ContentPage, INotifyPropertyChanged
     {
-        private sealed partial class ce
+        private sealed partial class ClaimFormTemplate
         {
-            internal sealed class cf
+            internal sealed class SaleRowTemplate
             {
                 internal object[] parentValues;
 
                 internal HomePage root;
 
-                public cf()
+                public SaleRowTemplate()
                 {
                 }
 
@@ -37,28 +37,28 @@ namespace FendaRex.Solmeza.Pages
                         new GridLengthTypeConverter().ConvertFromInvariantString("1*")
                     );
                     Label dateLabel;
-                    Binding bindingExtension = (source = new Binding());
+                    source = new Binding();
                     source.Path = "OnlySaleDateAsString";
                     (dateLabel = new Label()).SetValue(Grid.ColumnProperty, 0);
                     dateLabel.SetValue(View.HorizontalOptionsProperty, LayoutOptions.Center);
                     dateLabel.SetValue(View.VerticalOptionsProperty, LayoutOptions.Center);
-                    dateLabel.SetBinding(Label.TextProperty, bindingExtension);
+                    dateLabel.SetBinding(Label.TextProperty, source);
                     Binding source2;
                     Label productLabel;
-                    Binding bindingExtension2 = (source2 = new Binding());
+                    source2 = new Binding();
                     source2.Path = "Product";
                     (productLabel = new Label()).SetValue(Grid.ColumnProperty, 1);
                     productLabel.SetValue(View.HorizontalOptionsProperty, LayoutOptions.Center);
                     productLabel.SetValue(View.VerticalOptionsProperty, LayoutOptions.Center);
-                    productLabel.SetBinding(Label.TextProperty, bindingExtension2);
+                    productLabel.SetBinding(Label.TextProperty, source2);
                     Binding source3;
                     Label quantityLabel;
-                    Binding bindingExtension3 = (source3 = new Binding());
+                    source3 = new Binding();
                     source3.Path = "Quantity";
                     (quantityLabel = new Label()).SetValue(Grid.ColumnProperty, 2);
                     quantityLabel.SetValue(View.HorizontalOptionsProperty, LayoutOptions.Center);
                     quantityLabel.SetValue(View.VerticalOptionsProperty, LayoutOptions.Center);
-                    quantityLabel.SetBinding(Label.TextProperty, bindingExtension3);
+                    quantityLabel.SetBinding(Label.TextProperty, source3);
                     Grid mainGrid;
                     (mainGrid = new Grid()).SetValue(Grid.ColumnSpacingProperty, 0.0);
                     mainGrid.ColumnDefinitions.Add(columnDefinition);
@@ -77,13 +77,13 @@ namespace FendaRex.Solmeza.Pages
             }
         }
 
-        private sealed class cg
+        private sealed class LinksTemplate
         {
             internal object[] parentValues;
 
             internal HomePage root;
 
-            public cg()
+            public LinksTemplate()
             {
             }
 
@@ -109,10 +109,7 @@ namespace FendaRex.Solmeza.Pages
                 label.SetDynamicResource(VisualElement.StyleProperty, "hubComponentTitleLabelStyle");
                 label.SetValue(Label.TextProperty, "Links");
 
-                ListView listView;
-                ListViewCachingStrategy cachingStrategy = ListViewCachingStrategy.RecycleElement;
-
-                listView = new ListView(cachingStrategy);
+                ListView listView = new ListView(ListViewCachingStrategy.RecycleElement);
                 ((INameScope)nameScope).RegisterName("LinksList", listView);
                 if (listView.StyleId == null)
                 {
@@ -131,7 +128,7 @@ namespace FendaRex.Solmeza.Pages
                 listView.SetBinding(ItemsView<Cell>.ItemsSourceProperty, source);
                 listView.ItemSelected += this.root.ClearListItemSelection;
                 listView.ItemTapped += this.root.LinksList_LinkTapped;
-                DataTemplate dataTemplate = new DataTemplate(new HomePage.cg.ch
+                DataTemplate dataTemplate = new DataTemplate(new LinkRowTemplate
                 {
                     root = this.root
                 }.LoadDataTemplate);
@@ -156,13 +153,13 @@ namespace FendaRex.Solmeza.Pages
                 return viewCell;
             }
 
-            internal sealed class ch
+            internal sealed class LinkRowTemplate
             {
                 internal object[] parentValues;
 
                 internal HomePage root;
 
-                public ch()
+                public LinkRowTemplate()
                 {
                 }
 
@@ -190,13 +187,13 @@ namespace FendaRex.Solmeza.Pages
             }
         }
 
-        private sealed partial class ci
+        private sealed partial class EmptyTemplate
         {
             internal object[] parentValues;
 
             internal HomePage root;
 
-            public ci()
+            public EmptyTemplate()
             {
             }
         }
