@@ -147,7 +147,7 @@ namespace FendaRex.Solmeza.Pages
             SalesListView.ItemAppearing += MyAwardsListView_ItemAppearing;
 
             var salesItemTemplate = new DataTemplate();
-            var salesItemTemplateLoader = new eb
+            var salesItemTemplateLoader = new SaleRowTemplate
             {
                 parentValues = new object[] { salesItemTemplate, SalesListView, DataUI, rootGrid, this },
                 root = this
@@ -249,7 +249,7 @@ namespace FendaRex.Solmeza.Pages
             Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(MyAwardsPage));
         }
 
-        private sealed class eb
+        private sealed class SaleRowTemplate
         {
             internal object[] parentValues;
             internal MyAwardsPage root;
