@@ -248,7 +248,6 @@ namespace FendaRex.Solmeza.Pages
 
         private void ToolbarItem_Activated(object sender, EventArgs e)
         {
-            var mi = ((ToolbarItem)sender);
             Navigation.PushAsync(new MyAwardsFilterPage());
         }
 
@@ -316,13 +315,13 @@ namespace FendaRex.Solmeza.Pages
         {
             //if there are no items in the last API call, don't make a call
             if (Global.MyAwardsTotalNumberOfItems == "0") { return; }
-            var SalesForm = (FendaRex.Solmeza.Models.MyAwardsSale)e.Item;
-            if (SalesForm == null) { return; }
+            var sale = (MyAwardsSale)e.Item;
+            if (sale == null) { return; }
             var items = SalesListView.ItemsSource as System.Collections.IList;
             var itemsLastIndex = items.Count - 1;
 
             //checking to see if end of list is reached
-            if ((object)SalesForm == items[itemsLastIndex] && System.Convert.ToInt32(Global.MyAwardsTotalNumberOfItems) > items.Count)
+            if (sale == items[itemsLastIndex] && System.Convert.ToInt32(Global.MyAwardsTotalNumberOfItems) > items.Count)
             {
                 await GetFilteredDataAsync(Data.MyAwardsFilterPrefs, itemsLastIndex + Global.MyAwardsTotalNumberOfItemsPerPage);
             }
