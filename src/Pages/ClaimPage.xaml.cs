@@ -53,13 +53,13 @@ namespace FendaRex.Solmeza.Pages
             StatusBarEffect.SetBackgroundColor(Color.FromHex("#000000"));
             Effects.Add(new StatusBarEffect());
 
-            if (ClaimType == 2) {
+            if (ClaimType == (int)ClaimTypes.EnterCouponCode) {
                 ClaimCouponGrid.IsVisible = true;
                 ScanClaimGrid.IsVisible = false;
                 return;
             }
 
-            if (ClaimType == 1) {
+            if (ClaimType == (int)ClaimTypes.ScanBarCode) {
                 ClaimCouponGrid.IsVisible = false;
                 ScanClaimGrid.IsVisible = true;
             }
@@ -224,8 +224,8 @@ namespace FendaRex.Solmeza.Pages
                     if (!string.IsNullOrEmpty(CouponEntry.Text)) {
                         if (StringUtil.IsValidCouponCode(CouponEntry.Text) && !IsDuplicateCouponCode(CouponEntry.Text)) {
                             ListAppliedCoupons.ItemsSource = null;
-                            ClaimCouponCode AddCoupon = new ClaimCouponCode(CouponEntry.Text, "", "", "");
-                            ListCoupons.Add(AddCoupon);
+                            ClaimCouponCode coupon = new ClaimCouponCode(CouponEntry.Text, "", "", "");
+                            ListCoupons.Add(coupon);
                             ListAppliedCoupons.ItemsSource = ListCoupons;
                             CouponEntry.Text = string.Empty;
                         }
