@@ -30,7 +30,7 @@ namespace FendaRex.Solmeza.Pages
             {
                 InitializeComponent();
                 OKButton.Text = AppStrings.ClaimForm.Ok;
-                DisplatClaimDetails(claimApiResponse);
+                DisplayClaimDetails(claimApiResponse);
             }
             catch (Exception ex)
             {
@@ -38,7 +38,7 @@ namespace FendaRex.Solmeza.Pages
             }
         }
 
-        private void DisplatClaimDetails(ClaimApiResponse claimApiResponse)
+        private void DisplayClaimDetails(ClaimApiResponse claimApiResponse)
         {
             try
             {
