@@ -77,11 +77,9 @@ namespace FendaRex.Solmeza.Pages
 
         void ArticleListView_ItemTapped(object sender, System.EventArgs e)
         {
-            if (((BindableObject)(View)sender).BindingContext is MenuArticles selectedItem)
+            if (((View)sender).BindingContext is MenuArticles selectedItem)
             {
-                var messagePageID = selectedItem.messagePageId;
-                var articleTitle = selectedItem.id;
-                Navigation.PushAsync(new MessagePage(messagePageID, articleTitle));
+                Navigation.PushAsync(new MessagePage(selectedItem.messagePageId, selectedItem.id));
             }
         }
 
