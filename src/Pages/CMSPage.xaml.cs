@@ -67,8 +67,8 @@ namespace FendaRex.Solmeza.Pages
                 {
                     string strToMatch = "<img";
                     Match match = Regex.Match(pageHtmlContent, strToMatch);
-                    int CheckOccurences = CheckOccurrences(pageHtmlContent, strToMatch);
-                    for (int i = 1; i <= CheckOccurences; i++)
+                    int countOfImg = CheckOccurrences(pageHtmlContent, strToMatch);
+                    for (int i = 1; i <= countOfImg; i++)
                     {
                         var startTag = "<img";
                         int indexOfSTag = pageHtmlContent.IndexOf(startTag);
@@ -81,9 +81,9 @@ namespace FendaRex.Solmeza.Pages
                         var imagePath = pageHtmlContent.Substring(index, endImgTag - index);
 
                         var imageURLResponse = await App.servicesClient.GetFileLibrary(imagePath);
-                        var base64img = imageURLResponse.fileArray;
-                        var br = new System.IO.BinaryReader((System.IO.Stream)base64img);
-                        Byte[] imageBytes = br.ReadBytes((int)base64img.Length);
+                        var imageStream = imageURLResponse.fileArray;
+                        var br = new System.IO.BinaryReader(imageStream);
+                        Byte[] imageBytes = br.ReadBytes((int)imageStream.Length);
                         // Convert byte[] to Base64 String
                         String base64String = Convert.ToBase64String(imageBytes, 0, imageBytes.Length);
 
