@@ -176,16 +176,16 @@ namespace FendaRex.Solmeza.Pages
 
                     int imgsourceToSearch = pageHtmlContent.IndexOf("http-src=") + "http-src=".Length + 1;
                     int imgsourceToSearchInd = pageHtmlContent.IndexOf("\"", imgsourceToSearch);
-                    string contructRestApiURL = pageHtmlContent.Substring(imgsourceToSearch, imgsourceToSearchInd - imgsourceToSearch);
+                    string imagePath = pageHtmlContent.Substring(imgsourceToSearch, imgsourceToSearchInd - imgsourceToSearch);
 
-                    var imageStreamObject = (await App.servicesClient.GetFileLibrary(contructRestApiURL)).fileArray;
+                    var imageStreamObject = (await App.servicesClient.GetFileLibrary(imagePath)).fileArray;
 
-                    byte[] pdfStream = new System.IO.BinaryReader(imageStreamObject).ReadBytes((int)imageStreamObject.Length);
-                    string base64String = Convert.ToBase64String(pdfStream, 0, pdfStream.Length);
+                    byte[] imageBytes = new System.IO.BinaryReader(imageStreamObject).ReadBytes((int)imageStreamObject.Length);
+                    string base64String = Convert.ToBase64String(imageBytes, 0, imageBytes.Length);
 
 
-                    string replacedWord4 = "<img src=\"data:image/jpeg;base64," + base64String + "\"/>";
-                    ModifiedIMGTag.Add(replacedWord4);
+                    string modifiedImgTag = "<img src=\"data:image/jpeg;base64," + base64String + "\"/>";
+                    ModifiedIMGTag.Add(modifiedImgTag);
 
                     pageHtmlContent = pageHtmlContent.Replace(imgTagToReplace, "Imagetoreplace" + i.ToString());
                 }
