@@ -21,8 +21,8 @@ namespace FendaRex.Solmeza.Pages
 				this.Title = pageName;
 				bricksContainer.IsVisible= false;
 				bricksContainer.Source =AppConstants.Urls.BricksUrl;				
-				bricksContainer.Navigated += BricksContainer_Navigated; ;
-			    bricksContainer.Navigating += BricksContainer_Navigating; ;
+				bricksContainer.Navigated += BricksContainer_Navigated;
+			    bricksContainer.Navigating += BricksContainer_Navigating;
 			}
 			catch (Exception) { }
 		}
@@ -38,8 +38,8 @@ namespace FendaRex.Solmeza.Pages
 				var setToken = new { access_token = Data.userBearerToken.ToString(), token_type = "bearer", expires_in = 599, refresh_token = Data.bearerToken.RefreshToken.ToString(), expires = Data.bearerToken.ExpiresUtc.AddDays(1), userName = Data.Username };
 				var cookie = new Cookie("access_token", setToken.access_token);
 				CookieJar.Add(new Uri(AppConstants.Urls.BricksUrl), cookie);
-				string result = Newtonsoft.Json.JsonConvert.SerializeObject(setToken).ToString();
-				var script = "localStorage.setItem('ngStorage-token',JSON.stringify(" + result.ToString() + "));document.cookie = 'access_token = " + setToken.access_token + "';localStorage.setItem('ngStorage-culture',JSON.stringify('"+ CrossMultilingual.Current.CurrentCultureInfo.Name.ToString() + "'));";			
+				string result = Newtonsoft.Json.JsonConvert.SerializeObject(setToken);
+				var script = "localStorage.setItem('ngStorage-token',JSON.stringify(" + result + "));document.cookie = 'access_token = " + setToken.access_token + "';localStorage.setItem('ngStorage-culture',JSON.stringify('"+ CrossMultilingual.Current.CurrentCultureInfo.Name + "'));";			
 				await bricksContainer.EvaluateJavaScriptAsync(script);			
 			}
 			bricksContainer.IsVisible = false;
