@@ -120,15 +120,14 @@ namespace FendaRex.Solmeza.Pages
             ServiceResponse responseService = await App.servicesClient.GetPromotionsList();
             if (responseService.StatusCode == HttpStatusCode.OK)
             {
-                var claimList = JsonConvert.DeserializeObject<List<PromotionsList>>(responseService.Content);
-                items = claimList;
+                items = JsonConvert.DeserializeObject<List<PromotionsList>>(responseService.Content);
             }
         }
 
         private async void Button_Clicked(object sender, EventArgs e)
         {
-            PromotionsList obj = new PromotionsList();
-            string _updateValuescreenID = string.Empty;
+            PromotionsList selectedPromotion = new PromotionsList();
+            string promotionID = string.Empty;
             startDatePicker.BackgroundColor = Color.White;
             if (StartEnabled == true && startDatePicker.Date > endDatePicker.Date)
             {
@@ -137,7 +136,7 @@ namespace FendaRex.Solmeza.Pages
             }
             if (claimStatusPicker.SelectedItem != null)
             {
-                obj = (PromotionsList)claimStatusPicker.SelectedItem;
+                selectedPromotion = (PromotionsList)claimStatusPicker.SelectedItem;
             }
             if (pointFrom.Text == null)
                 pointFrom.Text = string.Empty;
@@ -145,16 +144,16 @@ namespace FendaRex.Solmeza.Pages
                 pointTo.Text = string.Empty;
             if (ClaimFilterByValue.Text == null)
                 ClaimFilterByValue.Text = string.Empty;
-            if (obj.id != null)
-                _updateValuescreenID = obj.id.ToString();
+            if (selectedPromotion.id != null)
+                promotionID = selectedPromotion.id;
 
             if (StartEnabled == false)
             {
-                await LeftDrawerPage.Current.LaunchPointstatement(string.Empty, endDatePicker.Date.AddHours(23).ToString(), _updateValuescreenID, pointFrom.Text, pointTo.Text, ClaimFilterByValue.Text.ToString().TrimEnd(), _fetchType, 10);
+                await LeftDrawerPage.Current.LaunchPointstatement(string.Empty, endDatePicker.Date.AddHours(23).ToString(), promotionID, pointFrom.Text, pointTo.Text, ClaimFilterByValue.Text.TrimEnd(), _fetchType, 10);
             }
             else
             {
-                await LeftDrawerPage.Current.LaunchPointstatement(startDatePicker.Date.ToString(), endDatePicker.Date.AddHours(23).ToString(), _updateValuescreenID, pointFrom.Text, pointTo.Text, ClaimFilterByValue.Text.ToString().TrimEnd(), _fetchType, 10);
+                await LeftDrawerPage.Current.LaunchPointstatement(startDatePicker.Date.ToString(), endDatePicker.Date.AddHours(23).ToString(), promotionID, pointFrom.Text, pointTo.Text, ClaimFilterByValue.Text.TrimEnd(), _fetchType, 10);
             }
         }
 
