@@ -35,88 +35,80 @@ namespace FendaRex.Solmeza.Pages
         {
             IsPresented = false;
             Master = new PageModels.TreeModelViewPage();
-            var page = new NavigationPage(new HomePage())
+            Detail = new NavigationPage(new HomePage())
             {
                 BarBackgroundColor = Color.FromHex("#000000"),
                 BarTextColor = Color.White
             };
-            Detail = page;
         }
 
         public async Task LaunchReportPage()
         {
             IsPresented = false;
-            var page = new NavigationPage(new ReportPage())
+            Detail = new NavigationPage(new ReportPage())
             {
                 BarBackgroundColor = Color.FromHex("#000000"),
                 BarTextColor = Color.White
             };
-            Detail = page;
         }
 
         public async Task LaunchMyProfile()
         {
             IsPresented = false;
-            var page = new NavigationPage(new EditProfilePage())
+            Detail = new NavigationPage(new EditProfilePage())
             {
                 BarBackgroundColor = Color.FromHex("#000000"),
                 BarTextColor = Color.White
             };
-            Detail = page;
         }
         public async Task LaunchClaimCoupon()
         {
             IsPresented = false;
-            var page = new NavigationPage(new ClaimPage())
+            Detail = new NavigationPage(new ClaimPage())
             {
                 BarBackgroundColor = Color.FromHex("#000000"),
                 BarTextColor = Color.White
             };
-            Detail = page;
         }
 
         public async Task LaunchRedeemWeb()
         {
             IsPresented = false;
-            var page = new NavigationPage(new RedeemWeb())
+            Detail = new NavigationPage(new RedeemWeb())
             {
                 BarBackgroundColor = Color.FromHex("#000000"),
                 BarTextColor = Color.White
             };
-            Detail = page;
         }
 
         public async Task LaunchRedeemPoints()
         {
             IsPresented = false;
-            var page = new NavigationPage(new RedeemPointsPage())
+            Detail = new NavigationPage(new RedeemPointsPage())
             {
                 BarBackgroundColor = Color.FromHex("#000000"),
                 BarTextColor = Color.White
             };
-            Detail = page;
         }
 
         public async Task LaunchSecuritySettings()
         {
             IsPresented = false;
-            var page = new NavigationPage(new SecuritySettingsPage())
+            Detail = new NavigationPage(new SecuritySettingsPage())
             {
                 BarBackgroundColor = Color.FromHex("#000000"),
                 BarTextColor = Color.White
             };
-            Detail = page;
         }
 
         public async Task LaunchCMSPage(string GUID, string PageTitle)
         {
             IsPresented = false;
-            var page = new NavigationPage(new CMSPage(GUID, PageTitle))
+            Detail = new NavigationPage(new CMSPage(GUID, PageTitle))
             {
                 BarBackgroundColor = Color.FromHex("#000000"),
                 BarTextColor = Color.White
             };
-            Detail = page;
         }
 
         public async Task LaunchLoginPage()
@@ -127,67 +119,61 @@ namespace FendaRex.Solmeza.Pages
         public async Task LaunchBricksPage(string pagename)
         {
             IsPresented = false;
-            var page = new NavigationPage(new QanQ(pagename))
+            Detail = new NavigationPage(new QanQ(pagename))
             {
                 BarBackgroundColor = Color.FromHex("#000000"),
                 BarTextColor = Color.White
             };
-            Detail = page;
         }
 
         public void LaunchArticlePage(string guid, string title)
         {
             IsPresented = false;
-            var page = new NavigationPage(new ArticlePage(guid, title))
+            Detail = new NavigationPage(new ArticlePage(guid, title))
             {
                 BarBackgroundColor = Color.FromHex("#000000"),
                 BarTextColor = Color.White
             };
-            Detail = page;
         }
 
         public void LaunchPointsSummarySeparatePage(string guid)
         {
             IsPresented = false;
-            var page = new NavigationPage(new PointsSummaryPage(guid))
+            Detail = new NavigationPage(new PointsSummaryPage(guid))
             {
                 BarBackgroundColor = Color.FromHex("#000000"),
                 BarTextColor = Color.White
             };
-            Detail = page;
         }
 
         public async Task LaunchPointstatement()
         {
             IsPresented = false;
-            var page = new NavigationPage(new PointsStatement())
+            Detail = new NavigationPage(new PointsStatement())
             {
                 BarBackgroundColor = Color.FromHex("#000000"),
                 BarTextColor = Color.White
             };
-            Detail = page;
         }
 
         public async Task LaunchPointstatement(string dtFrom, string dtTo, string promotionID, string pointsFrom, string pointsTo, string remarks, string fetchType, int itemsPerpage)
         {
             IsPresented = false;
-            var page = new NavigationPage(new PointsStatement(dtFrom, dtTo, promotionID, pointsFrom, pointsTo, remarks, fetchType, itemsPerpage))
+            Detail = new NavigationPage(new PointsStatement(dtFrom, dtTo, promotionID, pointsFrom, pointsTo, remarks, fetchType, itemsPerpage))
             {
                 BarBackgroundColor = Color.FromHex("#000000"),
                 BarTextColor = Color.White
             };
-            Detail = page;
         }
 
         public void LaunchMyAwardsPage(string guid)
         {
             IsPresented = false;
-            var page = new NavigationPage(new MyAwardsPage(guid, null))
+            Detail = new NavigationPage(new MyAwardsPage(guid, null))
             {
                 BarBackgroundColor = Color.FromHex("#000000"),
                 BarTextColor = Color.White
             };
-            Detail = page;
         }
 
         public async Task LaunchStartUpPage(bool isLoggingOut)
@@ -205,12 +191,11 @@ namespace FendaRex.Solmeza.Pages
         public async Task LaunchPowerBIReportPage(string pagename)
         {
             IsPresented = false;
-            var page = new NavigationPage(new PowerBIReportPage(pagename))
+            Detail = new NavigationPage(new PowerBIReportPage(pagename))
             {
                 BarBackgroundColor = Color.FromHex("#000000"),
                 BarTextColor = Color.White
             };
-            Detail = page;
         }
     }
 }
