@@ -137,7 +137,6 @@ namespace FendaRex.Solmeza.PageModels
 
                     if (menus.Count == 0)
                     {
-                        Section emptySection = new Section();
                         items.Add(profileSection);
 
                         if (Global.userdata.primaryJobRoleDescription == AppConstants.UserRole.Retailer
@@ -264,8 +263,8 @@ namespace FendaRex.Solmeza.PageModels
                                 imageSourceString = imageSourceString.Substring(indexOfBase64 + 7);
                                 if (!string.IsNullOrEmpty(imageSourceString))
                                 {
-                                    byte[] Base64Stream = Convert.FromBase64String(imageSourceString);
-                                    imgsrc = ImageSource.FromStream(() => new MemoryStream(Base64Stream));
+                                    byte[] imageBytes = Convert.FromBase64String(imageSourceString);
+                                    imgsrc = ImageSource.FromStream(() => new MemoryStream(imageBytes));
                                 }
                             }
                         }
