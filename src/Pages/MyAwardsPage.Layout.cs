@@ -45,7 +45,6 @@ namespace FendaRex.Solmeza.Pages
             if (indicator.StyleId == null) indicator.StyleId = "indicator";
 
             var resources = new ResourceDictionary();
-            Resources = resources;
             resources.Add("booleanInverter", new BooleanToInverseBooleanConverter());
             resources.Add("ValueToVisibilityConverter", new ValueToVisibilityConverter());
             Resources = resources;
