@@ -1526,7 +1526,7 @@ namespace FendaRex.Solmeza.PageModels
             }
         }
         bool _canResendOTP;
-        public async Task ResendOTPCommmand_Execute()
+        public async Task ResendOTPCommand_Execute()
         {
             if (!AreInputsValid())
             {

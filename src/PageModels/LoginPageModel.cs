@@ -43,7 +43,7 @@ namespace FendaRex.Solmeza.PageModels
         string _loginButtonText;
         bool _isLoginInProgress;
         string _contactusButtonText;
-        string _privarypolicyButtonText;
+        string _privacyPolicyButtonText;
         string _termsandconditionButtonText;
 
 
@@ -413,11 +413,11 @@ namespace FendaRex.Solmeza.PageModels
         {
             get
             {
-                return _privarypolicyButtonText;
+                return _privacyPolicyButtonText;
             }
             set
             {
-                _privarypolicyButtonText = value;
+                _privacyPolicyButtonText = value;
                 RaisePropertyChanged();
             }
         }

@@ -41,7 +41,7 @@ namespace FendaRex.Solmeza.Pages
 
         private async void ResendOTP_Clicked(object sender, EventArgs e)
         {
-            await pageModel.ResendOTPCommmand_Execute();
+            await pageModel.ResendOTPCommand_Execute();
         }
 
         private void TermsAndConditions_Tapped(object sender, EventArgs e)

@@ -203,7 +203,7 @@ namespace FendaRex.Solmeza.Pages
             }
         }
 
-        public async Task GetBearrerTokenAsync()
+        public async Task GetBearerTokenAsync()
         {
             var serviceResponse = await App.servicesClient.GetUserBearerTokenAsync();
             if (serviceResponse != null)
