@@ -99,7 +99,7 @@ namespace FendaRex.Solmeza.Pages
         /// <summary>
         /// Method to hide the password view
         /// </summary>
-        public void hideShowPassword()
+        public void hidePassword()
         {
             Device.BeginInvokeOnMainThread(() =>
             {

@@ -312,7 +312,7 @@ namespace FendaRex.Solmeza.Pages
             }
 
         }
-        private void search_Activated(object sender, EventArgs e)   {
+        private void Help_Activated(object sender, EventArgs e)   {
             RegistrationInfoPage regInfo = new RegistrationInfoPage();
             PopupNavigation.Instance.PushAsync(regInfo);
         }
