@@ -21,7 +21,7 @@ namespace FendaRex.Solmeza.PageModels
 {
     public class ActivateAccountPageModel : FreshBasePageModel
     {
-        private actOtpResponse fillActCode;
+        private actOtpResponse activationOtpResponse;
         private bool _isOTPEnabled;
         public override void Init(object initData)
         {
@@ -975,35 +975,35 @@ namespace FendaRex.Solmeza.PageModels
                 {
                     if (serviceResponse.StatusCode.Equals(HttpStatusCode.OK))
                     {        
-                            fillActCode = JsonConvert.DeserializeObject<actOtpResponse>(serviceResponse.Content);
+                            activationOtpResponse = JsonConvert.DeserializeObject<actOtpResponse>(serviceResponse.Content);
 
-                            if (!string.IsNullOrEmpty(fillActCode.user.FirstName))
+                            if (!string.IsNullOrEmpty(activationOtpResponse.user.FirstName))
                             {
-                                FirstName = fillActCode.user.FirstName;
+                                FirstName = activationOtpResponse.user.FirstName;
                             }
-                            if (!string.IsNullOrEmpty(fillActCode.user.LastName))
+                            if (!string.IsNullOrEmpty(activationOtpResponse.user.LastName))
                             {
-                                LastName = fillActCode.user.LastName;
+                                LastName = activationOtpResponse.user.LastName;
                             }
                             else
                             {
                                 LastName = "";
                             }
-                            if (!string.IsNullOrEmpty(fillActCode.user.Organisation.Name))
+                            if (!string.IsNullOrEmpty(activationOtpResponse.user.Organisation.Name))
                             {
-                                CompanyName = fillActCode.user.Organisation.Name;
+                                CompanyName = activationOtpResponse.user.Organisation.Name;
                             }
-                            if (!string.IsNullOrEmpty(fillActCode.user.Email))
+                            if (!string.IsNullOrEmpty(activationOtpResponse.user.Email))
                             {
-                                Email = fillActCode.user.Email;
+                                Email = activationOtpResponse.user.Email;
                             }
-                            if (!string.IsNullOrEmpty(fillActCode.user.MobileNumber))
+                            if (!string.IsNullOrEmpty(activationOtpResponse.user.MobileNumber))
                             {
-                                MobileNumber = fillActCode.user.MobileNumber;
+                                MobileNumber = activationOtpResponse.user.MobileNumber;
                             }
-                            if (fillActCode.user.JobRole != null)
+                            if (activationOtpResponse.user.JobRole != null)
                             {
-                                JobRole = fillActCode.user.JobRole.Description;
+                                JobRole = activationOtpResponse.user.JobRole.Description;
                             }
 
 
@@ -1071,13 +1071,13 @@ namespace FendaRex.Solmeza.PageModels
                             }
                             DataLayer.Data.SetUserInfo(serviceResponse.Content);
                             await Task.Run(() => App.settingsManager.SaveUserInfoAsync(serviceResponse.Content)).ConfigureAwait(false);
-                            Actcode = fillActCode.ActivationCode;
-                            Models.Global.userdata.id = fillActCode.user.id;
-                            DataLayer.Data.UserInfo.Email = fillActCode.user.Email;
-                            DataLayer.Data.UserInfo.userName = fillActCode.user.userName;
-                            DataLayer.Data.UserInfo.FirstName = fillActCode.user.FirstName;
-                            DataLayer.Data.UserInfo.LastName = fillActCode.user.LastName;
-                            DataLayer.Data.UserInfo.MobileNumber = fillActCode.user.MobileNumber;
+                            Actcode = activationOtpResponse.ActivationCode;
+                            Models.Global.userdata.id = activationOtpResponse.user.id;
+                            DataLayer.Data.UserInfo.Email = activationOtpResponse.user.Email;
+                            DataLayer.Data.UserInfo.userName = activationOtpResponse.user.userName;
+                            DataLayer.Data.UserInfo.FirstName = activationOtpResponse.user.FirstName;
+                            DataLayer.Data.UserInfo.LastName = activationOtpResponse.user.LastName;
+                            DataLayer.Data.UserInfo.MobileNumber = activationOtpResponse.user.MobileNumber;
                             canResendOTP = true;
                             IsValidationInProgress = false;
                             Username = Models.Global.userdata.username;
