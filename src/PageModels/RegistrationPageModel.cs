@@ -35,7 +35,7 @@ namespace FendaRex.Solmeza.PageModels
         string _districtValidityMessage, _sDistrictValidityMessage;
         string _pincode, _sPincode;
         string _pincodeValidityMessage, _sPincodeValidityMessage;
-        string _chkValidityValidityMessage, _cityValidityMessage, _sCityValidityMessage;
+        string _sameAsUserDetailsValidityMessage, _cityValidityMessage, _sCityValidityMessage;
         int _country = -1, _Scountry = -1;
         int _state = -1, _sState = -1;
         int _district = -1, _Sdistrict = -1;
@@ -247,10 +247,10 @@ namespace FendaRex.Solmeza.PageModels
             set { _sPincodeValidityMessage = value; RaisePropertyChanged(); }
         }
 
-        public string ChkValidityValidityMessage
+        public string SameAsUserDetailsValidityMessage
         {
-            get { return _chkValidityValidityMessage; }
-            set { _chkValidityValidityMessage = value; RaisePropertyChanged(); }
+            get { return _sameAsUserDetailsValidityMessage; }
+            set { _sameAsUserDetailsValidityMessage = value; RaisePropertyChanged(); }
         }
 
         public int City
@@ -938,7 +938,7 @@ namespace FendaRex.Solmeza.PageModels
                 MobileNumberValidityMessage     =   string.Empty;
                 SCountryValidityMessage         =   string.Empty;
                 SStateValidityMessage           =   string.Empty;            
-                ChkValidityValidityMessage      =   string.Empty;
+                SameAsUserDetailsValidityMessage =   string.Empty;
             }
             catch (Exception) { }
         }

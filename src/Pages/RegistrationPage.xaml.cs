@@ -611,7 +611,7 @@ namespace FendaRex.Solmeza.Pages
             else
             {
                 CheckBoxClickedStatus = false;
-                pageModel.ChkValidityValidityMessage = string.Empty;
+                pageModel.SameAsUserDetailsValidityMessage = string.Empty;
 
                 pageModel.IsSameAsUserDetails = false;
                 imgCheckBox.Source = "unchecked.png";
@@ -626,7 +626,7 @@ namespace FendaRex.Solmeza.Pages
                 CheckBoxClickedStatus = true;
                 pageModel.IsSameAsUserDetails = true;
                 imgCheckBox.Source = "checked.png";
-                pageModel.ChkValidityValidityMessage = string.Empty;
+                pageModel.SameAsUserDetailsValidityMessage = string.Empty;
 
                 pageModel.SStatesList= new List<State>(pageModel.StatesList);
                 pageModel.SDistrictList = new List<District>(pageModel.DistrictList);
@@ -645,7 +645,7 @@ namespace FendaRex.Solmeza.Pages
             else
             {
                 CheckBoxClickedStatus = false;
-                pageModel.ChkValidityValidityMessage = "Please Enter valid User Details.";
+                pageModel.SameAsUserDetailsValidityMessage = "Please Enter valid User Details.";
 
                 pageModel.IsSameAsUserDetails = false;
                 imgCheckBox.Source = "unchecked.png";
