@@ -237,13 +237,13 @@ namespace FendaRex.Solmeza.Pages
             {
                 if (pageModel.JobRolesList == null)
                 {
-                    ServiceResponse responseFJobRoles = await servicesClient.GetAllJobRolesAsync();
+                    ServiceResponse responseJobRoles = await servicesClient.GetAllJobRolesAsync();
 
-                    if (responseFJobRoles != null)
+                    if (responseJobRoles != null)
                     {
-                        if (responseFJobRoles.StatusCode.Equals(HttpStatusCode.OK))
+                        if (responseJobRoles.StatusCode.Equals(HttpStatusCode.OK))
                         {
-                            pageModel.JobRolesList = JsonConvert.DeserializeObject<List<JobRole>>(responseFJobRoles.Content);
+                            pageModel.JobRolesList = JsonConvert.DeserializeObject<List<JobRole>>(responseJobRoles.Content);
 
                             //Adding to Picker
                             JobRolePicker.ItemsSource = pageModel.JobRolesList;
@@ -342,14 +342,14 @@ namespace FendaRex.Solmeza.Pages
                         CityPicker.ItemsSource.Clear();
 
 
-                    ServiceResponse responseCountries = await servicesClient.GetAllStatesByCountryOrRegion("IND", "Country");
+                    ServiceResponse responseStates = await servicesClient.GetAllStatesByCountryOrRegion("IND", "Country");
 
 
-                    if (responseCountries != null)
+                    if (responseStates != null)
                     {
-                        if (responseCountries.StatusCode.Equals(HttpStatusCode.OK))
+                        if (responseStates.StatusCode.Equals(HttpStatusCode.OK))
                         {
-                            dynamic dynObj = JsonConvert.DeserializeObject(responseCountries.Content);
+                            dynamic dynObj = JsonConvert.DeserializeObject(responseStates.Content);
                             pageModel.StatesList = ((JArray)dynObj.stateList).ToObject<List<State>>();
 
                             pageModel.SStatesList = ((JArray)dynObj.stateList).ToObject<List<State>>();
@@ -421,11 +421,11 @@ namespace FendaRex.Solmeza.Pages
 
                             if (await SecureStorage.GetAsync(nameof(pageModel.District)) != null)
                             {
-                                string stateiden = await SecureStorage.GetAsync(nameof(pageModel.District));
+                                string districtIndex = await SecureStorage.GetAsync(nameof(pageModel.District));
 
                                 if (IsLoadFromUnsubmittedDataDistrict)
                                 {
-                                    pageModel.District = Convert.ToInt32(stateiden);
+                                    pageModel.District = Convert.ToInt32(districtIndex);
                                     IsLoadFromUnsubmittedDataDistrict = false;
                                 }
                             }
@@ -483,10 +483,10 @@ namespace FendaRex.Solmeza.Pages
                             CityPicker.IsEnabled = true;
                             if (await SecureStorage.GetAsync(nameof(pageModel.City)) != null)
                             {
-                                string cityiden = await SecureStorage.GetAsync(nameof(pageModel.City));
+                                string cityIndex = await SecureStorage.GetAsync(nameof(pageModel.City));
                                 if (IsLoadFromUnsubmittedDataCity)
                                 {
-                                    pageModel.City = Convert.ToInt32(cityiden);
+                                    pageModel.City = Convert.ToInt32(cityIndex);
                                     IsLoadFromUnsubmittedDataCity = false;
                                 }
                             }
