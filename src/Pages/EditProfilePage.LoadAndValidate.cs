@@ -155,8 +155,8 @@ namespace FendaRex.Solmeza.Pages
 
                                         if (!string.IsNullOrEmpty(profilePicturePath))
                                         {
-                                            byte[] Base64Stream = Convert.FromBase64String(profilePicturePath);
-                                            ProfilePicImage.Source = ImageSource.FromStream(() => new MemoryStream(Base64Stream));
+                                            byte[] profilePictureBytes = Convert.FromBase64String(profilePicturePath);
+                                            ProfilePicImage.Source = ImageSource.FromStream(() => new MemoryStream(profilePictureBytes));
                                         }
                                         else
                                             ProfilePicImage.Source = ImageSource.FromFile("default_profile.png");

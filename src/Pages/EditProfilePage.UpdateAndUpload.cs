@@ -174,12 +174,12 @@ namespace FendaRex.Solmeza.Pages
                     {
                         CityPicker.ItemsSource.Clear();
                     }
-                    ServiceResponse getstateservicerepsonse = await servicesClient.GetAllStatesByCountryOrRegion(selecteditem.IsoCode, "Country");
-                    if (getstateservicerepsonse != null)
+                    ServiceResponse statesResponse = await servicesClient.GetAllStatesByCountryOrRegion(selecteditem.IsoCode, "Country");
+                    if (statesResponse != null)
                     {
-                        if (getstateservicerepsonse.StatusCode.Equals(HttpStatusCode.OK))
+                        if (statesResponse.StatusCode.Equals(HttpStatusCode.OK))
                         {
-                            var data = JsonConvert.DeserializeObject<dynamic>(getstateservicerepsonse.Content);
+                            var data = JsonConvert.DeserializeObject<dynamic>(statesResponse.Content);
                             var statelist = ((JArray)data.stateList).ToObject<List<State>>();
                             StatesPicker.ItemsSource = statelist;
                             if (userState != string.Empty)
@@ -212,12 +212,12 @@ namespace FendaRex.Solmeza.Pages
                     {
                         CityPicker.ItemsSource.Clear();
                     }
-                    ServiceResponse getstateservicerepsonse = await servicesClient.GetAllDistrictByState(selecteditem.StateID);
-                    if (getstateservicerepsonse != null)
+                    ServiceResponse districtsResponse = await servicesClient.GetAllDistrictByState(selecteditem.StateID);
+                    if (districtsResponse != null)
                     {
-                        if (getstateservicerepsonse.StatusCode.Equals(HttpStatusCode.OK))
+                        if (districtsResponse.StatusCode.Equals(HttpStatusCode.OK))
                         {
-                            var data = JsonConvert.DeserializeObject<dynamic>(getstateservicerepsonse.Content);
+                            var data = JsonConvert.DeserializeObject<dynamic>(districtsResponse.Content);
                             var districtlist = ((JArray)data.districtList).ToObject<List<District>>();
                             DistrictPicker.ItemsSource = districtlist;
                             if (userDistrict != string.Empty)

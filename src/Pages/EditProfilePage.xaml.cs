@@ -48,7 +48,7 @@ namespace FendaRex.Solmeza.Pages
 
         IList<Country> allCountries;
         IList<States> allStates;
-        ObservableCollection<String> sallStates;
+        ObservableCollection<String> stateNames;
         IList<Districts> allDistrict;
         IList<Cities> allCities;
 
@@ -71,9 +71,9 @@ namespace FendaRex.Solmeza.Pages
                 String success = json["Success"].ToObject<string>();
                 String total_count = json["Countries_Count"].ToObject<string>();
 
-                JArray jarrstates = (JArray)json["Countries"];
+                JArray jarrCountries = (JArray)json["Countries"];
 
-                if ((jarrstates != null) && (!String.IsNullOrEmpty(total_count)) && Int32.Parse(total_count) > 0)
+                if ((jarrCountries != null) && (!String.IsNullOrEmpty(total_count)) && Int32.Parse(total_count) > 0)
                 {
 
 
@@ -151,12 +151,12 @@ namespace FendaRex.Solmeza.Pages
                     if (obStates.Count > 0)
                     {
                         List<States> newAllStates = new List<States>();
-                        sallStates = new ObservableCollection<string>();
+                        stateNames = new ObservableCollection<string>();
 
                         for (int i = 0; i < obStates.Count; i++)
                         {
                             newAllStates.Add(obStates[i]);
-                            sallStates.Add(obStates[i].Name);
+                            stateNames.Add(obStates[i].Name);
                         }
 
                         newAllStates.Sort((a, b) => String.Compare(a.Name, b.Name));
@@ -201,9 +201,9 @@ namespace FendaRex.Solmeza.Pages
                 String success = json["Success"].ToObject<string>();
                 String total_count = json["Districts_Count"].ToObject<string>();
 
-                JArray jarrstates = (JArray)json["Districts"];
+                JArray jarrDistricts = (JArray)json["Districts"];
 
-                if ((jarrstates != null) && (!String.IsNullOrEmpty(total_count)) && Int32.Parse(total_count) > 0)
+                if ((jarrDistricts != null) && (!String.IsNullOrEmpty(total_count)) && Int32.Parse(total_count) > 0)
                 {
 
 
@@ -268,9 +268,9 @@ namespace FendaRex.Solmeza.Pages
                 String success = json["Success"].ToObject<string>();
                 String total_count = json["Cities_Count"].ToObject<string>();
 
-                JArray jarrstates = (JArray)json["Cities"];
+                JArray jarrCities = (JArray)json["Cities"];
 
-                if ((jarrstates != null) && (!String.IsNullOrEmpty(total_count)) && Int32.Parse(total_count) > 0)
+                if ((jarrCities != null) && (!String.IsNullOrEmpty(total_count)) && Int32.Parse(total_count) > 0)
                 {
 
 
