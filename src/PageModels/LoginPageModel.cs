@@ -684,15 +684,15 @@ namespace FendaRex.Solmeza.PageModels
                         await App.Current.SavePropertiesAsync();
 
                         // Also fetch the profile info
-                        ServiceResponse serviceResponseMini = await App.servicesClient.FetchProfileInfoAsync(Data.userBearerToken);
-                        if (serviceResponseMini != null)
+                        ServiceResponse profileResponse = await App.servicesClient.FetchProfileInfoAsync(Data.userBearerToken);
+                        if (profileResponse != null)
                         {
 
 
 
-                            if (serviceResponseMini.StatusCode.Equals(HttpStatusCode.OK))
+                            if (profileResponse.StatusCode.Equals(HttpStatusCode.OK))
                             {
-                                Global.userdata = JsonConvert.DeserializeObject<UserData>(serviceResponseMini.Content);
+                                Global.userdata = JsonConvert.DeserializeObject<UserData>(profileResponse.Content);
 
                                 CrossMultilingual.Current.CurrentCultureInfo = new CultureInfo(Global.userdata.culture);
 

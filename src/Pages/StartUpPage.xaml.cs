@@ -30,9 +30,9 @@ namespace FendaRex.Solmeza.Pages
 
                 if (CrossConnectivity.Current.IsConnected)
                 {
-                    bool statusVal = await CrossLatestVersion.Current.IsUsingLatestVersion();
+                    bool isLatestVersion = await CrossLatestVersion.Current.IsUsingLatestVersion();
                     var platformName = AppConstants.Settings.PlatformOs == "Android" ? "Play Store" : "App Store" ;
-                    if (statusVal == false)
+                    if (isLatestVersion == false)
                     {
                         var config = new AlertConfig()
                         {
