@@ -440,7 +440,7 @@ namespace FendaRex.Solmeza.Pages
                                 pageModel.SDistrictList = ((JArray)responseObject.districtList).ToObject<List<District>>();
                                 SDistrictPicker.ItemsSource = pageModel.SDistrictList;
  
-                                ((Picker)SCityPicker).IsEnabled = false;
+                                SCityPicker.IsEnabled = false;
 
                                 if (await SecureStorage.GetAsync("SDistrict") != null)
                                 {
@@ -515,7 +515,7 @@ namespace FendaRex.Solmeza.Pages
                                 dynamic responseObject = JsonConvert.DeserializeObject(responseService.Content);
                                 pageModel.SCityList = ((JArray)responseObject.cityList).ToObject<List<City>>();
                                 SCityPicker.ItemsSource = pageModel.SCityList;
-                                ((Picker)SCityPicker).IsEnabled = true;
+                                SCityPicker.IsEnabled = true;
                                 if (await SecureStorage.GetAsync("SCity") != null)
                                 {
                                     string sCity = await SecureStorage.GetAsync("SCity");

@@ -32,7 +32,7 @@ namespace FendaRex.Solmeza.Pages
         public SecuritySettingsPage()
         {
             InitializeComponent();
-            SecurityQuestionPicker.ItemsSource = (IList)AppStrings.SecuritySettingsCreation.Questions;
+            SecurityQuestionPicker.ItemsSource = AppStrings.SecuritySettingsCreation.Questions;
         }
 
         /// <summary>
