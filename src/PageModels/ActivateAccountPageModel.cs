@@ -36,8 +36,7 @@ namespace FendaRex.Solmeza.PageModels
             LoginButtonText = AppStrings.ActivateAccount.LoginButtonText;
             HideValidityMessages();
 
-            var page = (ActivateAccountPage)CurrentPage;
-            page.pageModel = this;
+            ((ActivateAccountPage)CurrentPage).pageModel = this;
 
             SecQuestionPickerTitle = AppStrings.SecuritySettingsCreation.SecQuestionPickerTitle;
             SecQuestions = new ObservableCollection<string>(AppStrings.SecuritySettingsCreation.Questions);

@@ -637,8 +637,7 @@ namespace FendaRex.Solmeza.PageModels
         {
             var loginReport = new LoginReport();
 
-            DateTime currentTime = DateTime.Now;
-            loginReport.LoginDateTime = new DateTimeOffset(currentTime);
+            loginReport.LoginDateTime = new DateTimeOffset(DateTime.Now);
             loginReport.Source = "MobileApp";
             loginReport.browserName = DeviceInfo.Platform.ToString();
             loginReport.browserVersion = DeviceInfo.VersionString;

@@ -528,7 +528,7 @@ namespace FendaRex.Solmeza.PageModels
                     participant.OrgEmail = SEmailID;
                     if (Gender != -1)
                     {
-                        participant.Gender = Convert.ToString(AppStrings.General.Gender[Gender]);
+                        participant.Gender = AppStrings.General.Gender[Gender];
                     }
                     if (MaritalStatus != -1)
                     {
@@ -1107,8 +1107,6 @@ namespace FendaRex.Solmeza.PageModels
 
             if (!String.IsNullOrEmpty(Name))
             {
-                var myregex = new Regex(@"^\d+$");
-                var isnumeric = StringUtil.IsAllNumber(Name);
                 if (StringUtil.IsAllNumber(Name))
                 {
                     if(Name.Length < 10)

@@ -171,7 +171,6 @@ namespace FendaRex.Solmeza.Pages
                     if (mobilecheck.IsChecked)
                     {
 
-                        bool reg = Regex.IsMatch(UsernameEntry.Text.Trim(), "(^[0-9]{10}$)|(^\\+[0-9]{2}\\s+[0-9]{2}[0-9]{8}$)|(^[0-9]{3}-[0-9]{4}-[0-9]{4}$)");
                         if (string.IsNullOrEmpty(UsernameEntry.Text.Trim()))
                         {
                             c.IsChecked = false;
