@@ -52,9 +52,9 @@ namespace FendaRex.Solmeza.PageModels
                 ServiceResponse serviceResponse = (await App.servicesClient.GetLanguagesAsync());
                 if (serviceResponse.StatusCode == HttpStatusCode.OK)
                 {
-                    LanguageResponse login_response = JsonConvert.DeserializeObject<LanguageResponse>(serviceResponse.Content);
+                    LanguageResponse platformSettings = JsonConvert.DeserializeObject<LanguageResponse>(serviceResponse.Content);
 
-                    this.isOTPEnabled = login_response.otpBasedActivation;
+                    this.isOTPEnabled = platformSettings.otpBasedActivation;
                 }
 
             }

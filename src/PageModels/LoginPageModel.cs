@@ -259,7 +259,7 @@ namespace FendaRex.Solmeza.PageModels
             }
         }
 
-        public async void LoginButtonTextMethod(string text)
+        public async void SetLoginButtonText(string text)
         {
             await Task.Run(() =>
             {

@@ -226,13 +226,13 @@ namespace FendaRex.Solmeza.Pages
                             {
                                 Device.BeginInvokeOnMainThread( () =>
                                 {
-                                 pageModel.LoginButtonTextMethod("Send OTP");
+                                 pageModel.SetLoginButtonText("Send OTP");
                                 });
                                 Models.Global.userdata.id = acctDetails.id.ToString();
                                 UserDialogs.Instance.Toast("Info:Your Your registered mobile number is " + acctDetails.mobilePhoneNumber + " and email id is " + acctDetails.emailAddress, TimeSpan.FromSeconds(5));
                                 Device.BeginInvokeOnMainThread(() =>
                                 {
-                                    pageModel.LoginButtonTextMethod("Send OTP");
+                                    pageModel.SetLoginButtonText("Send OTP");
                                 });
                                 pageModel.LoginButtonText = "Send OTP";
                                 PasswordPromptLabel.Text = "Enter OTP";
