@@ -1,12 +1,23 @@
+using Acr.UserDialogs;
+using FendaRex.Solmeza.Constants;
 using FendaRex.Solmeza.Models;
 using FendaRex.Solmeza.PageModels;
+using FendaRex.Solmeza.Util;
+using FreshMvvm;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Plugin.Connectivity;
+using Plugin.Media;
+using Plugin.Media.Abstractions;
+using Plugin.Multilingual;
+using Plugin.Permissions;
+using Plugin.Permissions.Abstractions;
+using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
+using System.IO;
 using System.Net;
-using System.Net.Http;
+using System.Resources;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -15,551 +26,686 @@ namespace FendaRex.Solmeza.Pages
 {
     public partial class RegistrationPage : ContentPage
     {
-        protected override async void OnDisappearing()
+        public RegistrationPageModel pageModel;
+        Networking.IServicesClient servicesClient = App.servicesClient;
+        bool IsFirstLoad = true, IsLoadFromUnsubmittedDataCity, IsLoadFromUnsubmittedDataDistrict, IsLoadFromUnsubmittedDataShopCity, IsLoadFromUnsubmittedDataShopDistrict, CheckBoxClickedStatus;
+
+        public RegistrationPage()
         {
-            try
-            {
-                if (pageModel.FirstName != null)
-                    await SecureStorage.SetAsync(nameof(pageModel.FirstName), pageModel.FirstName);
-
-                if (pageModel.LastName != null)
-                    await SecureStorage.SetAsync(nameof(pageModel.LastName), pageModel.LastName);
-
-                if (pageModel.MobileNumber != null)
-                    await SecureStorage.SetAsync(nameof(pageModel.MobileNumber), pageModel.MobileNumber);
-
-                if (pageModel.FirmName != null)
-                    await SecureStorage.SetAsync(nameof(pageModel.FirmName), pageModel.FirmName);
-
-                if (pageModel.EmailID != null)
-                    await SecureStorage.SetAsync(nameof(pageModel.EmailID), pageModel.EmailID);
-
-                if (pageModel.Address1 != null)
-                    await SecureStorage.SetAsync(nameof(pageModel.Address1), pageModel.Address1);
-
-                if (pageModel.Address2 != null)
-                    await SecureStorage.SetAsync(nameof(pageModel.Address2), pageModel.Address2);
-
-                if (pageModel.Address3 != null)
-                    await SecureStorage.SetAsync(nameof(pageModel.Address3), pageModel.Address3);
-
-                if (pageModel.Pincode != null)
-                    await SecureStorage.SetAsync(nameof(pageModel.Pincode), pageModel.Pincode);
-
-                if (pageModel.SAddress1 != null)
-                    await SecureStorage.SetAsync(nameof(pageModel.SAddress1), pageModel.SAddress1);
-
-                if (pageModel.SAddress2 != null)
-                    await SecureStorage.SetAsync(nameof(pageModel.SAddress2), pageModel.SAddress2);
-
-                if (pageModel.SAddress3 != null)
-                    await SecureStorage.SetAsync(nameof(pageModel.SAddress3), pageModel.SAddress3);
-
-                if (pageModel.SPincode != null)
-                    await SecureStorage.SetAsync(nameof(pageModel.SPincode), pageModel.SPincode);
-
-                if (pageModel.SMobile != null)
-                    await SecureStorage.SetAsync(nameof(pageModel.SMobile), pageModel.SMobile);
-
-                if (pageModel.SEmailID != null)
-                    await SecureStorage.SetAsync(nameof(pageModel.SEmailID), pageModel.SEmailID);
-
-                if (pageModel.PANCard != null)
-                    await SecureStorage.SetAsync(nameof(pageModel.PANCard), pageModel.PANCard);
-
-                if (pageModel.Gender != -1)
-                    await SecureStorage.SetAsync(nameof(pageModel.Gender), pageModel.Gender.ToString());
-
-                await SecureStorage.SetAsync(nameof(pageModel.State), pageModel.State.ToString());
-
-                await SecureStorage.SetAsync(nameof(pageModel.District), pageModel.District.ToString());
-
-                await SecureStorage.SetAsync(nameof(pageModel.City), pageModel.City.ToString());
-
-                await SecureStorage.SetAsync(nameof(pageModel.SState), pageModel.SState.ToString());
-
-                await SecureStorage.SetAsync(nameof(pageModel.SDistrict), pageModel.SDistrict.ToString());
-
-                await SecureStorage.SetAsync(nameof(pageModel.SCity), pageModel.SCity.ToString());
-
-                await SecureStorage.SetAsync(nameof(pageModel.DateofBirth), pageModel.DateofBirth.ToString());
-
-                await SecureStorage.SetAsync(nameof(pageModel.DateofAnniversary), pageModel.DateofAnniversary.ToString());
-
-            }
-            catch (Exception)
-            {
-
-            }
+            InitializeComponent();
+            GenderPicker.ItemsSource = AppStrings.General.Gender;
+            MaritalStatusPicker.ItemsSource = AppStrings.General.MaritalStatus;
+            IdentityTypePicker.ItemsSource = AppStrings.General.IdentityType;
         }
-        private async System.Threading.Tasks.Task LoadUnsubmittedData()
+
+        protected override async void OnAppearing()
         {
-            try
+            base.OnAppearing();
+            await LoadJobRolesAsync();
+            await LoadCountriesAsync();
+            await LoadUnsubmittedData();
+        }
+
+        private async void JobRolePicker_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            pageModel.RoleValidityMessage = string.Empty;
+
+            if (pageModel.Role != -1)
             {
-                IsFirstLoad = true;
-
-                if (await SecureStorage.GetAsync(nameof(pageModel.FirstName)) != null)
-                    pageModel.FirstName = await SecureStorage.GetAsync(nameof(pageModel.FirstName));
-
-                if (await SecureStorage.GetAsync(nameof(pageModel.LastName)) != null)
-                    pageModel.LastName = await SecureStorage.GetAsync(nameof(pageModel.LastName));
-
-                if (await SecureStorage.GetAsync(nameof(pageModel.MobileNumber)) != null)
-                    pageModel.MobileNumber = await SecureStorage.GetAsync(nameof(pageModel.MobileNumber));
-
-                if (await SecureStorage.GetAsync(nameof(pageModel.FirmName)) != null)
-                    pageModel.FirmName = await SecureStorage.GetAsync(nameof(pageModel.FirmName));
-
-                if (await SecureStorage.GetAsync(nameof(pageModel.EmailID)) != null)
-                    pageModel.EmailID = await SecureStorage.GetAsync(nameof(pageModel.EmailID));
-
-                if (await SecureStorage.GetAsync(nameof(pageModel.Address1)) != null)
-                    pageModel.Address1 = await SecureStorage.GetAsync(nameof(pageModel.Address1));
-
-                if (await SecureStorage.GetAsync(nameof(pageModel.Address2)) != null)
-                    pageModel.Address2 = await SecureStorage.GetAsync(nameof(pageModel.Address2));
-
-                if (await SecureStorage.GetAsync(nameof(pageModel.Address3)) != null)
-                    pageModel.Address3 = await SecureStorage.GetAsync(nameof(pageModel.Address3));
-
-                if (await SecureStorage.GetAsync(nameof(pageModel.Pincode)) != null)
-                    pageModel.Pincode = await SecureStorage.GetAsync(nameof(pageModel.Pincode));
-
-                if (await SecureStorage.GetAsync(nameof(pageModel.SAddress1)) != null)
-                    pageModel.SAddress1 = await SecureStorage.GetAsync(nameof(pageModel.SAddress1));
-
-                if (await SecureStorage.GetAsync(nameof(pageModel.SAddress2)) != null)
-                    pageModel.SAddress2 = await SecureStorage.GetAsync(nameof(pageModel.SAddress2));
-
-                if (await SecureStorage.GetAsync(nameof(pageModel.SAddress3)) != null)
-                    pageModel.SAddress3 = await SecureStorage.GetAsync(nameof(pageModel.SAddress3));
-
-                if (await SecureStorage.GetAsync(nameof(pageModel.SPincode)) != null)
-                    pageModel.SPincode = await SecureStorage.GetAsync(nameof(pageModel.SPincode));
-
-                if (await SecureStorage.GetAsync(nameof(pageModel.SMobile)) != null)
-                    pageModel.SMobile = await SecureStorage.GetAsync(nameof(pageModel.SMobile));
-
-                if (await SecureStorage.GetAsync(nameof(pageModel.SEmailID)) != null)
-                    pageModel.SEmailID = await SecureStorage.GetAsync(nameof(pageModel.SEmailID));
-
-                if (await SecureStorage.GetAsync(nameof(pageModel.PANCard)) != null)
-                    pageModel.PANCard = await SecureStorage.GetAsync(nameof(pageModel.PANCard));
-
-                if (await SecureStorage.GetAsync(nameof(pageModel.Role)) != null)
-                {
-                    string RoleID = await SecureStorage.GetAsync(nameof(pageModel.Role));
-                    pageModel.Role = Convert.ToInt32(RoleID);
-                }
-
-                if (await SecureStorage.GetAsync(nameof(pageModel.MaritalStatus)) != null)
-                {
-                    string MStatus = await SecureStorage.GetAsync(nameof(pageModel.MaritalStatus));
-                    pageModel.MaritalStatus = Convert.ToInt32(MStatus);
-                }
-
-                if (await SecureStorage.GetAsync(nameof(pageModel.Gender)) != null)
-                {
-                    string GenderId = await SecureStorage.GetAsync(nameof(pageModel.Gender));
-                    pageModel.Gender = Convert.ToInt32(GenderId);
-                }
-
-                if (await SecureStorage.GetAsync(nameof(pageModel.DateofBirth)) != null)
-                {
-                    string DOB = await SecureStorage.GetAsync(nameof(pageModel.DateofBirth));
-                    pageModel.DateofBirth = Convert.ToDateTime(DOB);
-                }
-
-                if (await SecureStorage.GetAsync(nameof(pageModel.DateofAnniversary)) != null)
-                {
-                    string DOA = await SecureStorage.GetAsync(nameof(pageModel.DateofAnniversary));
-                    pageModel.DateofAnniversary = Convert.ToDateTime(DOA);
-                }
-
-                if (await SecureStorage.GetAsync(nameof(pageModel.State)) != null)
-                {
-                    string StateID = await SecureStorage.GetAsync(nameof(pageModel.State));
-                    pageModel.State = Convert.ToInt32(StateID);
-                }
-
-
-                if (await SecureStorage.GetAsync(nameof(pageModel.District)) != null)
-                    IsLoadFromUnsubmittedDataDistrict = true;
-
-                if (await SecureStorage.GetAsync(nameof(pageModel.City)) != null)
-                {
-                    IsLoadFromUnsubmittedDataCity = true;
-                }
-
-
-                if (await SecureStorage.GetAsync(nameof(pageModel.SState)) != null)
-                {
-                    string SStateID = await SecureStorage.GetAsync(nameof(pageModel.SState));
-                    pageModel.SState = Convert.ToInt32(SStateID);
-                }
-
-                if (await SecureStorage.GetAsync(nameof(pageModel.SDistrict)) != null)
-                    IsLoadFromUnsubmittedDataShopDistrict = true;
-
-                if (await SecureStorage.GetAsync(nameof(pageModel.SCity)) != null)
-                {
-                    IsLoadFromUnsubmittedDataShopCity = true;
-                }
-
-                if (await SecureStorage.GetAsync(nameof(pageModel.IdentityType)) != null)
-                {
-                    string Identitytype = await SecureStorage.GetAsync(nameof(pageModel.IdentityType));
-                    pageModel.IdentityType = Convert.ToInt32(Identitytype);
-                }
-
-            }
-            catch (Exception)
-            {
-
+                await SecureStorage.SetAsync("Role", pageModel.Role.ToString()); 
             }
         }
 
-        private void ShowHideActivityIndicator(Boolean IsActivityIndicatorVisible)
+        private void FirstNameEntry_TextChanged(object sender, TextChangedEventArgs e)
         {
-            try
-            {
-                pageModel.IsRegistrationInProgress = IsActivityIndicatorVisible;
-            }
-            catch (Exception)
-            {
-
-            }
+            pageModel.FirstNameValidityMessage = string.Empty;
         }
 
-        private async System.Threading.Tasks.Task LoadJobRolesAsync()
+        private void LastNameEntry_TextChanged(object sender, TextChangedEventArgs e)
         {
-            try
-            {
-                if (pageModel.JobRolesList == null)
-                {
-                    ServiceResponse responseFJobRoles = await servicesClient.GetAllJobRolesAsync();
+            pageModel.LastNameValidityMessage = string.Empty;
+        }
 
-                    if (responseFJobRoles != null)
+        private async void MobileNumberEntry_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            pageModel.MobileNumberValidityMessage = string.Empty;
+
+            if (MobileNumberEntry.Text != null && MobileNumberEntry.Text.Length == 10)
+            {
+                ServiceResponse responseService = await servicesClient.CheckUniqueMobileNumberAsync(MobileNumberEntry.Text);
+
+                if (responseService != null)
+                {
+                    if (responseService.StatusCode == HttpStatusCode.BadRequest)
                     {
-                        if (responseFJobRoles.StatusCode.Equals(HttpStatusCode.OK))
-                        {
-                            pageModel.JobRolesList = JsonConvert.DeserializeObject<List<JobRole>>(responseFJobRoles.Content);
-
-                            //Adding to Picker
-                            JobRolePicker.ItemsSource = pageModel.JobRolesList;
-                        }
+                        pageModel.MobileNumberValidityMessage = "Mobile number is already exists.";
                     }
                 }
-            }
-            catch (Exception)
-            {
-
+                else
+                {
+                    Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await DisplayAlert(AppStrings.General.NotConnectedAlertTitle, AppStrings.General.NotConnectedAlertText, AppStrings.General.NotConnectedAlertButtonText);
+                    });
+                }
             }
         }
-        private async System.Threading.Tasks.Task LoadOrganisationAsync()
+
+        private void Address1Entry_TextChanged(object sender, TextChangedEventArgs e)
         {
+            pageModel.Address1ValidityMessage = string.Empty;
+        }
+
+        private void Address2Entry_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            pageModel.Address2ValidityMessage = string.Empty;
+        }
+
+        private void EmailIDEntry_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            pageModel.EmailIDValidityMessage = string.Empty;
+            
+        }
+        
+        private void PANCardEntry_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            pageModel.PANCardValidityMessage = string.Empty;
+
+            if (PANCardEntry.Text != null && PANCardEntry.Text.Trim().Length > 0)
+            {
+                PANProofIcon.IsEnabled = true;
+            }
+        }
+
+        private async void UploadPANCardProof_Tapped(object sender, EventArgs e)
+        {
+
             try
             {
+                TappedEventArgs evnt = (TappedEventArgs)e;
+                
+                string DocumentType = evnt.Parameter.ToString();
 
-                ServiceResponse responseFirmnames = await servicesClient.GetOnlineOrganizations();
-
-
-                if (responseFirmnames != null)
+                
+                if (await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Camera) != PermissionStatus.Granted)
                 {
-                    if(responseFirmnames.StatusCode.Equals(HttpStatusCode.OK))
+                    var results = await CrossPermissions.Current.RequestPermissionsAsync(Permission.Camera);
+                    if (results[Permission.Camera] != PermissionStatus.Granted)
                     {
-                        pageModel.FirmnameList = JsonConvert.DeserializeObject<List<Organisation>>(responseFirmnames.Content);
-
+                        await DisplayAlert("Permissions Denied", "Unable to take photos.", "OK");
+                        return;
                     }
                 }
 
-
-            }
-            catch (Exception)
-            {
-
-            }
-
-        }
-        private async System.Threading.Tasks.Task LoadCountriesAsync()
-        {
-            try
-            {
-                if (pageModel.CountryList == null)
+                if (await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Storage) != PermissionStatus.Granted)
                 {
-
-                    ServiceResponse responseCountries = await servicesClient.GetCountriesAsync();
-
-
-                    if (responseCountries != null)
+                    var results = await CrossPermissions.Current.RequestPermissionsAsync(Permission.Storage);
+                    if (results[Permission.Storage] != PermissionStatus.Granted)
                     {
-                        if (responseCountries.StatusCode.Equals(HttpStatusCode.OK))
-                        {
-                            pageModel.CountryList = JsonConvert.DeserializeObject<List<Country>>(responseCountries.Content);
+                        await DisplayAlert("Permissions Denied", "Unable to store files.", "OK");
 
-                            //Getting India to Picker
-                            CountryPicker.ItemsSource = pageModel.CountryList.FindAll(e => e.IsoCode == "IND");
-                            CountryPicker.SelectedItem = pageModel.CountryList.Find(e => e.IsoCode == "IND");
-                            pageModel.CountryList = pageModel.CountryList.FindAll(e => e.IsoCode == "IND");
+                        //Permission Denied, So open Settings
+                        CrossPermissions.Current.OpenAppSettings();
 
-                            pageModel.SCountryList = JsonConvert.DeserializeObject<List<Country>>(responseCountries.Content);
-
-                            //Getting India to Picker
-                            pageModel.SCountryList = pageModel.SCountryList.FindAll(e => e.IsoCode == "IND");
-                            SCountryPicker.ItemsSource = pageModel.SCountryList.FindAll(e => e.IsoCode == "IND");
-                            SCountryPicker.SelectedItem = pageModel.SCountryList.Find(e => e.IsoCode == "IND");
-                        }
+                        return;
                     }
                 }
 
-            }
-            catch (Exception)
-            {
+                if (!CrossMedia.Current.IsCameraAvailable || !CrossMedia.Current.IsTakePhotoSupported || !CrossMedia.Current.IsPickPhotoSupported)
+                {
+                    await DisplayAlert("No Camera", "No camera avaialble.", "OK");
+                    return;
+                }
 
+                var action = await DisplayActionSheet("Upload Identity Proof", "Cancel", null, "Take Photo", "Choose from Library");
+                MediaFile file = null;
+                if (action == "Take Photo")
+                {
+
+                    file = await CrossMedia.Current.TakePhotoAsync(new StoreCameraMediaOptions
+                    {                        
+                        PhotoSize = PhotoSize.Small,
+                        CompressionQuality = 75,
+                    });
+
+
+
+
+                }
+                else if (action == "Choose from Library")
+                {
+                    file = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions
+                    {
+                        PhotoSize = PhotoSize.Small,
+                        CompressionQuality = 75,
+                    });
+                }
+
+                if (file != null)
+                {
+                    MemoryStream ms = new MemoryStream();
+                    file.GetStream().CopyTo(ms);
+
+                    if(DocumentType == "PAN")
+                    {
+                        string PANFileName = file.Path.Substring(file.Path.LastIndexOf("/") + 1);
+
+                        PANProofValidityLabel.Text = "";
+
+                        PANCardProofEntry.Text = PANFileName;
+
+                        pageModel.PANByteData = ms.ToArray();
+                        pageModel.IsPANProofUploaded = true;                    
+                    }
+
+                    pageModel.PANProofValidityMessage = string.Empty;
+                    file.Dispose();
+                }
+            }
+            catch (Exception ex)
+            {
+            }
+        }
+        private async void CityPicker_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            pageModel.CityValidityMessage = string.Empty;
+
+            if (pageModel.City != -1)
+            {
+                await SecureStorage.SetAsync("City", pageModel.City.ToString()); 
             }
         }
 
-        private async void CountryPicker_SelectedIndexChanged(object sender, EventArgs e)
+        private void FirmnamePicker_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            pageModel.FirmNameValidityMessage = string.Empty;
+        }
+
+        private void PincodeEntry_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            pageModel.PincodeValidityMessage = string.Empty;
+        }
+
+
+
+        private void IdentityTypePickerTapGestureRecognizer_Tapped(object sender, EventArgs e)
+        {
+            IdentityTypePicker.Focus();
+        }
+
+        private async void IdentityTypePicker_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            stkAttachmentProof.IsVisible = true;
+            pageModel.IdentityTypeSelected = true;
+                    pageModel.IdentityTypeValidityMessage = string.Empty;
+
+
+            var picker = sender as Picker;
+            if (picker.SelectedItem != null)
+            {
+                string selectedItem = picker.SelectedItem.ToString();
+
+
+                await SecureStorage.SetAsync("IdentityType", picker.SelectedIndex.ToString());
+                if (selectedItem == "Aadhar Card")
+                {
+                    PANCardPromptLabel.Text = "Aadhar Card";
+                    lblIdentityTypeExample.Text = "Eg. 123456781234";
+                    PANProofPromptLabel.Text = "Aadhar Proof";
+                                        pageModel.AadharNo = "Aadhar Card";
+                    pageModel.UploadProofFileName = "aadhaar";
+                    pageModel.DrivingNo = string.Empty;
+
+
+                    if (string.IsNullOrEmpty(pageModel.PANCard))
+                    {
+                        pageModel.PANCardValidityMessage = "Aadhar card number is required.";
+                    }
+                    else
+                    {
+                        pageModel.PANCardValidityMessage = string.Empty;
+                    }
+                }
+                else if (selectedItem == "Driving License")
+                {
+                    PANCardPromptLabel.Text = "Driving License";
+                    lblIdentityTypeExample.Text = "Eg. MH1234567890123";
+                    PANProofPromptLabel.Text = "Driving License Proof";
+
+                                        pageModel.DrivingNo = "Driving License";
+                    pageModel.UploadProofFileName = "drivingLiecence";
+
+                    pageModel.AadharNo = string.Empty;
+
+
+                    if (string.IsNullOrEmpty(pageModel.PANCard))
+                    {
+                        pageModel.PANCardValidityMessage = "Driving License number is required.";
+                    }
+                    else
+                    {
+                        pageModel.PANCardValidityMessage = string.Empty;
+                    }
+                }
+                else if (selectedItem == "PAN Number")
+                {
+                    PANCardPromptLabel.Text = "PAN Number";
+                    lblIdentityTypeExample.Text = "Eg. CWTPD2323Q";
+                    PANProofPromptLabel.Text = "PAN Proof";
+
+                                        pageModel.UploadProofFileName = "pan";
+
+                    pageModel.DrivingNo = string.Empty;
+                    pageModel.AadharNo = string.Empty;
+
+
+
+                    if (string.IsNullOrEmpty(pageModel.PANCard))
+                    {
+                        pageModel.PANCardValidityMessage = "PAN number is required.";
+                    }
+                    else
+                    {
+                        pageModel.PANCardValidityMessage = string.Empty;
+                    }
+                }
+            }
+
+        }
+        private void Help_Activated(object sender, EventArgs e)   {
+            RegistrationInfoPage regInfo = new RegistrationInfoPage();
+            PopupNavigation.Instance.PushAsync(regInfo);
+        }
+
+
+        #region Shop Address
+
+
+        private void SAddress1Entry_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            pageModel.SAddress1ValidityMessage = string.Empty;
+        }
+
+        private void SAddress2Entry_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            pageModel.SAddress2ValidityMessage = string.Empty;
+        }
+
+        private async void SCountryPicker_SelectedIndexChanged(object sender, EventArgs e)
         {
             try
             {
-                Picker picker = (Picker)sender;
-
-                Country selectedCountry = (Country)picker.SelectedItem;
-
+                Country selectedCountry = (Country)((Picker)sender).SelectedItem;
                 if (selectedCountry != null)
                 {
                     ShowHideActivityIndicator(true);
 
-                    //Clear States, District and City Picker
-                    if (StatesPicker.ItemsSource != null)
-                        StatesPicker.ItemsSource.Clear();
-
-                    if (DistrictPicker.ItemsSource != null)
-                        DistrictPicker.ItemsSource.Clear();
-
-                    if (CityPicker.ItemsSource != null)
-                        CityPicker.ItemsSource.Clear();
-
-
-                    ServiceResponse responseCountries = await servicesClient.GetAllStatesByCountryOrRegion("IND", "Country");
-
-
-                    if (responseCountries != null)
+                    // Clear the other Pickers
+                    if (SStatesPicker.ItemsSource != null)
                     {
-                        if (responseCountries.StatusCode.Equals(HttpStatusCode.OK))
+                        SStatesPicker.ItemsSource.Clear();
+                    }
+
+                    if (SDistrictPicker.ItemsSource != null)
+                    {
+                        SDistrictPicker.ItemsSource.Clear();
+                    }
+
+                    if (SCityPicker.ItemsSource != null)
+                    {
+                        SCityPicker.ItemsSource.Clear();
+                    }           
+
+
+                    ServiceResponse responseService = await servicesClient.GetAllStatesByCountryOrRegion("IND", "Country");
+                    if (responseService != null)
+                    {
+                        if (responseService.StatusCode.Equals(HttpStatusCode.OK))
                         {
-                            dynamic dynObj = JsonConvert.DeserializeObject(responseCountries.Content);
-                            pageModel.StatesList = ((JArray)dynObj.stateList).ToObject<List<State>>();
+                            dynamic responseObject = JsonConvert.DeserializeObject(responseService.Content);
 
-                            pageModel.SStatesList = ((JArray)dynObj.stateList).ToObject<List<State>>();
-
-                            StatesPicker.ItemsSource = pageModel.StatesList;
+                            pageModel.SStatesList = ((JArray)responseObject.stateList).ToObject<List<State>>();
                             SStatesPicker.ItemsSource = pageModel.SStatesList;
-
-                            SStatesPicker.SelectedItem = StatesPicker.SelectedItem;
                         }
                     }
 
-                    //This Activity indicator in page
+                    // Hide Loading
                     ShowHideActivityIndicator(false);
-                    pageModel.CountryValidityMessage = string.Empty;
-
+                                    pageModel.CountryValidityMessage = string.Empty;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                // Hide Loading
                 ShowHideActivityIndicator(false);
             }
         }
 
-        private async void StatesPicker_SelectedIndexChanged(object sender, EventArgs e)
+        private void SCountryPickerTapGestureRecognizer_Tapped(object sender, EventArgs e)
+        {
+            SCountryPicker.Focus();
+        }
+
+        private async void SStatesPicker_SelectedIndexChanged(object sender, EventArgs e)
         {
             try
             {
-                Picker picker = (Picker)sender;
-
-                State selectedState = (State)picker.SelectedItem;
-
-                if (selectedState != null)
+                if (pageModel.SState != -1)
                 {
-                    ShowHideActivityIndicator(true);
-
-                    //Clear District and City Picker
-                    if (DistrictPicker.ItemsSource != null)
+                    //For Returning State if Same as User Details is Checked and SelectedIndex is same
+                    if (pageModel.IsSameAsUserDetails && pageModel.SStatesList[pageModel.SState].StateName == pageModel.StatesList[pageModel.State].StateName)
                     {
-                        DistrictPicker.ItemsSource.Clear();
-
-                        pageModel.District = -1;
-                    }
-
-                    if (CityPicker.ItemsSource != null)
-                    {
-
-                        CityPicker.ItemsSource.Clear();
-
-                        pageModel.City = -1;
-                    }
-
-                    if (pageModel.State != -1)
-                        await SecureStorage.SetAsync(nameof(pageModel.State), pageModel.State.ToString());
-
-                    ServiceResponse responseDistricts = await servicesClient.GetAllDistrictByState(selectedState.StateID);
-
-
-                    if (responseDistricts != null)
-                    {
-                        if (responseDistricts.StatusCode.Equals(HttpStatusCode.OK))
+                        pageModel.SStateValidityMessage = string.Empty;
+                        if (pageModel.SState != -1)
                         {
-                            dynamic dynObj = JsonConvert.DeserializeObject(responseDistricts.Content);
-                            pageModel.DistrictList = ((JArray)dynObj.districtList).ToObject<List<District>>();
+                            await SecureStorage.SetAsync("SState", pageModel.SState.ToString()); 
+                        }
 
-                            DistrictPicker.ItemsSource = pageModel.DistrictList;
+                        return;
+                    }
 
-                            //Disable City
-                            CityPicker.IsEnabled = false;
+                    Picker picker = (Picker)sender;
 
-                            if (await SecureStorage.GetAsync(nameof(pageModel.District)) != null)
+
+                    State selectedState = (State)picker.SelectedItem;
+                    if (selectedState != null)
+                    {
+                        ShowHideActivityIndicator(true); // Show Loading
+
+                        // Clear the other Pickers
+                        if (SDistrictPicker.ItemsSource != null)
+                        {
+                            SDistrictPicker.ItemsSource.Clear();
+                            pageModel.SDistrict = -1;
+                        }
+
+                        if (SCityPicker.ItemsSource != null)
+                        {
+                            SCityPicker.ItemsSource.Clear();
+                            pageModel.SCity = -1;
+                        }
+
+                        if (pageModel.SState != -1)
+                        {
+                            await SecureStorage.SetAsync("SState", pageModel.SState.ToString()); 
+                        }
+
+                        ServiceResponse responseService = await servicesClient.GetAllDistrictByState(selectedState.StateID);
+                        if (responseService != null)
+                        {
+                            if (responseService.StatusCode.Equals(HttpStatusCode.OK))
                             {
-                                string stateiden = await SecureStorage.GetAsync(nameof(pageModel.District));
+                                dynamic responseObject = JsonConvert.DeserializeObject(responseService.Content);
 
-                                if (IsLoadFromUnsubmittedDataDistrict)
+                                pageModel.SDistrictList = ((JArray)responseObject.districtList).ToObject<List<District>>();
+                                SDistrictPicker.ItemsSource = pageModel.SDistrictList;
+ 
+                                SCityPicker.IsEnabled = false;
+
+                                if (await SecureStorage.GetAsync("SDistrict") != null)
                                 {
-                                    pageModel.District = Convert.ToInt32(stateiden);
-                                    IsLoadFromUnsubmittedDataDistrict = false;
+                                    string sDistrict = await SecureStorage.GetAsync("SDistrict");
+
+                                    if (IsLoadFromUnsubmittedDataShopDistrict)
+                                    { 
+                                        pageModel.SDistrict = Convert.ToInt32(sDistrict);
+                                        IsLoadFromUnsubmittedDataShopDistrict = false;
+                                    }
                                 }
                             }
                         }
+
+                        ShowHideActivityIndicator(false); // Hide Loading
+                        pageModel.SStateValidityMessage = string.Empty;
                     }
-
-                    //This Activity indicator in page
-                    ShowHideActivityIndicator(false);
-                    pageModel.StateValidityMessage = string.Empty;
-
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 ShowHideActivityIndicator(false);
             }
         }
 
-        private async void DistrictPicker_SelectedIndexChanged(object sender, EventArgs e)
+        private void SStatesPickerTapGestureRecognizer_Tapped(object sender, EventArgs e)
+        {
+            SStatesPicker.Focus();
+        }
+
+        private async void SDistrictPicker_SelectedIndexChanged(object sender, EventArgs e)
         {
             try
             {
-                Picker picker = (Picker)sender;
-
-                District selectedDistrict = (District)picker.SelectedItem;
-
-                if (selectedDistrict != null)
+                if (pageModel.SDistrict != -1)
                 {
-                    ShowHideActivityIndicator(true);
-
-                    //Clear City Picker
-                    if (CityPicker.ItemsSource != null)
+                    //For Returning District if same as User Details is Checked and SelectedIndex is same
+                    if (pageModel.IsSameAsUserDetails && pageModel.SDistrictList[pageModel.SDistrict].DistrictName == pageModel.DistrictList[pageModel.District].DistrictName)
                     {
-                        CityPicker.ItemsSource.Clear();
-
-                        pageModel.City = -1;
-                    }
-                    if (pageModel.District != -1)
-                        await SecureStorage.SetAsync(nameof(pageModel.District), pageModel.District.ToString());
-
-
-
-                    ServiceResponse responseCities = await servicesClient.GetAllCitiesByDistrict(selectedDistrict.DistrictID);
-
-
-                    if (responseCities != null)
-                    {
-                        if (responseCities.StatusCode.Equals(HttpStatusCode.OK))
+                        pageModel.SDistrictValidityMessage = string.Empty;
+                        if (pageModel.SDistrict != -1)
                         {
-                            dynamic dynObj = JsonConvert.DeserializeObject(responseCities.Content);
-                            pageModel.CityList = ((JArray)dynObj.cityList).ToObject<List<City>>();
-                            CityPicker.ItemsSource = pageModel.CityList;
+                            await SecureStorage.SetAsync("SDistrict", pageModel.SDistrict.ToString()); 
+                        }
 
-                            //Enable City
-                            CityPicker.IsEnabled = true;
-                            if (await SecureStorage.GetAsync(nameof(pageModel.City)) != null)
+                        return;
+                    }
+
+                    Picker picker = (Picker)sender;
+
+
+                    District selectedDistrict = (District)picker.SelectedItem;
+                    if (selectedDistrict != null)
+                    {
+                        ShowHideActivityIndicator(true); // Show Loading
+
+                        // Clear the another Pickers
+                        if (SCityPicker.ItemsSource != null)
+                        {
+                            SCityPicker.ItemsSource.Clear();
+                            pageModel.SCity = -1;
+                        }
+                        if (pageModel.SDistrict != -1)
+                        {
+                            await SecureStorage.SetAsync("SDistrict", pageModel.SDistrict.ToString()); 
+                        }
+                        ServiceResponse responseService = await servicesClient.GetAllCitiesByDistrict(selectedDistrict.DistrictID);
+                        if (responseService != null)
+                        {
+                            if (responseService.StatusCode.Equals(HttpStatusCode.OK))
                             {
-                                string cityiden = await SecureStorage.GetAsync(nameof(pageModel.City));
-                                if (IsLoadFromUnsubmittedDataCity)
+                                dynamic responseObject = JsonConvert.DeserializeObject(responseService.Content);
+                                pageModel.SCityList = ((JArray)responseObject.cityList).ToObject<List<City>>();
+                                SCityPicker.ItemsSource = pageModel.SCityList;
+                                SCityPicker.IsEnabled = true;
+                                if (await SecureStorage.GetAsync("SCity") != null)
                                 {
-                                    pageModel.City = Convert.ToInt32(cityiden);
-                                    IsLoadFromUnsubmittedDataCity = false;
+                                    string sCity = await SecureStorage.GetAsync("SCity");
+
+                                    if (IsLoadFromUnsubmittedDataShopCity)
+                                    {
+                                        pageModel.SCity = Convert.ToInt32(sCity);
+                                        IsLoadFromUnsubmittedDataShopCity = false;
+                                    }
                                 }
                             }
                         }
+
+                        ShowHideActivityIndicator(false); // Hide Loading
+                        pageModel.SDistrictValidityMessage = string.Empty;
                     }
-
-                    //This Activity indicator in page
-                    ShowHideActivityIndicator(false);
-                    pageModel.DistrictValidityMessage = string.Empty;
-
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 ShowHideActivityIndicator(false);
             }
         }
-        private async void MaritalStatusPicker_SelectedIndexChanged(object sender, EventArgs e)
-        {
-            if (pageModel.MaritalStatus != -1)
-                await SecureStorage.SetAsync(nameof(pageModel.MaritalStatus), pageModel.MaritalStatus.ToString());
 
-            Picker picker = (Picker)sender;
-            if (picker.SelectedItem != null)
+        private void SDistrictPickerTapGestureRecognizer_Tapped(object sender, EventArgs e)
+        {
+            SDistrictPicker.Focus();
+        }
+
+        private async void SCityPicker_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            pageModel.SCityValidityMessage = string.Empty;
+
+            if (pageModel.SCity != -1)
             {
-                if (picker.SelectedItem.ToString() == "Married")
+                await SecureStorage.SetAsync("SCity", pageModel.SCity.ToString()); 
+            }
+        }
+
+        private void SCityPickerTapGestureRecognizer_Tapped(object sender, EventArgs e)
+        {
+            if (pageModel.SDistrict != -1)
+            {
+                SCityPicker.Focus();
+            }
+        }
+
+        private void SPincodeEntry_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            pageModel.SPincodeValidityMessage = string.Empty;
+        }
+
+
+        private void SEmailIDEntry_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            pageModel.SEmailIDValidityMessage = string.Empty;
+        }
+
+        private void SMobileNumberEntry_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            pageModel.SMobileNumberValidityMessage = string.Empty;
+        }
+        #endregion
+
+        private void EntryFirmname_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            if (IsFirstLoad)
+            {
+                IsFirstLoad = false;
+                pageModel.FirmNameValidityMessage = string.Empty;
+            }
+            else
+            {
+                pageModel.DisplayingfirmnameErrorMessage(pageModel.FirmName);
+            }
+            ShopNamevalueLabel.Text = pageModel.FirmName;
+        }
+
+        private void JobRoleTapGestureRecognizer_Tapped(object sender, EventArgs e)
+        {
+            JobRolePicker.Focus();
+        }
+
+        private void CheckBoxTapGestureRecognizer_Tapped(object sender, EventArgs e)
+        {
+            CheckBoxClickedStatus = !CheckBoxClickedStatus;
+
+            if (CheckBoxClickedStatus)
+            {
+                ValidateUserdetails();
+                return;
+            }
+            else
+            {
+                CheckBoxClickedStatus = false;
+                pageModel.SameAsUserDetailsValidityMessage = string.Empty;
+
+                pageModel.IsSameAsUserDetails = false;
+                imgCheckBox.Source = "unchecked.png";
+                ClearShopAddress();
+            }
+        }
+
+        private void ValidateUserdetails()
+        {
+            if (pageModel.ValidateUserdetails())
+            {
+                CheckBoxClickedStatus = true;
+                pageModel.IsSameAsUserDetails = true;
+                imgCheckBox.Source = "checked.png";
+                pageModel.SameAsUserDetailsValidityMessage = string.Empty;
+
+                pageModel.SStatesList= new List<State>(pageModel.StatesList);
+                pageModel.SDistrictList = new List<District>(pageModel.DistrictList);
+                pageModel.SCityList = new List<City>(pageModel.CityList);
+                SStatesPicker.ItemsSource = pageModel.SStatesList;
+                SDistrictPicker.ItemsSource = pageModel.SDistrictList;
+                SCityPicker.ItemsSource = pageModel.SCityList;
+                pageModel.SState = pageModel.State;
+                pageModel.SDistrict = pageModel.District;
+                pageModel.SCity = pageModel.City;
+                pageModel.SPincode = pageModel.Pincode;
+                pageModel.SAddress1 = pageModel.Address1;
+                pageModel.SAddress2 = pageModel.Address2;
+                pageModel.SAddress3 = pageModel.Address3;
+            }
+            else
+            {
+                CheckBoxClickedStatus = false;
+                pageModel.SameAsUserDetailsValidityMessage = "Please Enter valid User Details.";
+
+                pageModel.IsSameAsUserDetails = false;
+                imgCheckBox.Source = "unchecked.png";
+                ClearShopAddress();
+            }
+        }
+
+        private void ClearShopAddress()
+        {
+            pageModel.SState = -1;
+            pageModel.SDistrict = -1;
+            pageModel.SCity = -1;
+            pageModel.SPincode = string.Empty;
+            pageModel.SMobile = string.Empty;
+            pageModel.SEmailID = string.Empty;
+            pageModel.SAddress1 = string.Empty;
+            pageModel.SAddress2 = string.Empty;
+            pageModel.SAddress3 = string.Empty;
+        }
+
+        private async void Email_Unfocused(object sender, FocusEventArgs e)
+        {
+            if (!string.IsNullOrEmpty(pageModel.EmailID))
+            {
+                if (!StringUtil.IsValidEmailID(pageModel.EmailID))
                 {
-                    DOAEntry.IsEnabled = true;
-                    DOALayout.IsVisible = true;
+                    pageModel.EmailIDValidityMessage = AppResources.InvalidEmailID;
                 }
                 else
                 {
-                    DOAEntry.IsEnabled = false;
-                    DOALayout.IsVisible = false;
-                }
+                    ServiceResponse responseService = await App.servicesClient.CheckUniqueDataAsync(pageModel.EmailID, "", "", "");
 
+                    if (responseService != null)
+                    {
+                        if (responseService != null)
+                        {
+                            if (responseService.StatusCode.Equals(HttpStatusCode.BadRequest))
+                            {
+                                ValidateErrorResponse errorResponse = JsonConvert.DeserializeObject<ValidateErrorResponse>(responseService.Content);
+                                if (errorResponse.ModelState.participantRegistrationFormErrorEmailExist != null)
+                                {
+                                    pageModel.EmailIDValidityMessage = "Email is already exists.";
+                                }
+                            }
+                        }
+                    }
+                }                
             }
         }
 
-        private void CountryPickerTapGestureRecognizer_Tapped(object sender, EventArgs e)
+        private void SEmail_Unfocused(object sender, FocusEventArgs e)
         {
-            CountryPicker.Focus();
+            if (!string.IsNullOrEmpty(pageModel.SEmailID))
+            {
+                if (!StringUtil.IsValidEmailID(pageModel.SEmailID))
+                {
+                    pageModel.SEmailIDValidityMessage = AppResources.InvalidEmailID;
+                }
+            }
         }
 
-       
-
-        private void StatesPickerTapGestureRecognizer_Tapped(object sender, EventArgs e)
-        {
-            StatesPicker.Focus();
-        }
-
-        private void DistrictPickerTapGestureRecognizer_Tapped(object sender, EventArgs e)
-        {
-            DistrictPicker.Focus();
-        }
-
-        private void CityPickerTapGestureRecognizer_Tapped(object sender, EventArgs e)
-        {
-            if (pageModel.District != -1)
-                CityPicker.Focus();
-        }
-
-        private void GenderPickerTapGestureRecognizer_Tapped(object sender, EventArgs e)
-        {
-            GenderPicker.Focus();
-        }
-        private void MaritalStatusTapGestureRecognizer_Tapped(object sender, EventArgs e)
-        {
-            MaritalStatusPicker.Focus();
-        }
-
-        private void FirmnamePickerTapGestureRecognizer_Tapped(object sender, EventArgs e)
-        {
-        }
     }
 }

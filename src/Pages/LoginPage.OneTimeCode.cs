@@ -99,7 +99,7 @@ namespace FendaRex.Solmeza.Pages
         /// <summary>
         /// Method to hide the password view
         /// </summary>
-        public void hideShowPassword()
+        public void hidePassword()
         {
             Device.BeginInvokeOnMainThread(() =>
             {
@@ -171,7 +171,6 @@ namespace FendaRex.Solmeza.Pages
                     if (mobilecheck.IsChecked)
                     {
 
-                        bool reg = Regex.IsMatch(UsernameEntry.Text.Trim(), "(^[0-9]{10}$)|(^\\+[0-9]{2}\\s+[0-9]{2}[0-9]{8}$)|(^[0-9]{3}-[0-9]{4}-[0-9]{4}$)");
                         if (string.IsNullOrEmpty(UsernameEntry.Text.Trim()))
                         {
                             c.IsChecked = false;
@@ -227,13 +226,13 @@ namespace FendaRex.Solmeza.Pages
                             {
                                 Device.BeginInvokeOnMainThread( () =>
                                 {
-                                 pageModel.LoginButtonTextMethod("Send OTP");
+                                 pageModel.SetLoginButtonText("Send OTP");
                                 });
                                 Models.Global.userdata.id = acctDetails.id.ToString();
                                 UserDialogs.Instance.Toast("Info:Your Your registered mobile number is " + acctDetails.mobilePhoneNumber + " and email id is " + acctDetails.emailAddress, TimeSpan.FromSeconds(5));
                                 Device.BeginInvokeOnMainThread(() =>
                                 {
-                                    pageModel.LoginButtonTextMethod("Send OTP");
+                                    pageModel.SetLoginButtonText("Send OTP");
                                 });
                                 pageModel.LoginButtonText = "Send OTP";
                                 PasswordPromptLabel.Text = "Enter OTP";

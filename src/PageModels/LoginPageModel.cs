@@ -43,7 +43,7 @@ namespace FendaRex.Solmeza.PageModels
         string _loginButtonText;
         bool _isLoginInProgress;
         string _contactusButtonText;
-        string _privarypolicyButtonText;
+        string _privacyPolicyButtonText;
         string _termsandconditionButtonText;
 
 
@@ -259,7 +259,7 @@ namespace FendaRex.Solmeza.PageModels
             }
         }
 
-        public async void LoginButtonTextMethod(string text)
+        public async void SetLoginButtonText(string text)
         {
             await Task.Run(() =>
             {
@@ -413,11 +413,11 @@ namespace FendaRex.Solmeza.PageModels
         {
             get
             {
-                return _privarypolicyButtonText;
+                return _privacyPolicyButtonText;
             }
             set
             {
-                _privarypolicyButtonText = value;
+                _privacyPolicyButtonText = value;
                 RaisePropertyChanged();
             }
         }
@@ -637,8 +637,7 @@ namespace FendaRex.Solmeza.PageModels
         {
             var loginReport = new LoginReport();
 
-            DateTime currentTime = DateTime.Now;
-            loginReport.LoginDateTime = new DateTimeOffset(currentTime);
+            loginReport.LoginDateTime = new DateTimeOffset(DateTime.Now);
             loginReport.Source = "MobileApp";
             loginReport.browserName = DeviceInfo.Platform.ToString();
             loginReport.browserVersion = DeviceInfo.VersionString;
@@ -684,15 +683,15 @@ namespace FendaRex.Solmeza.PageModels
                         await App.Current.SavePropertiesAsync();
 
                         // Also fetch the profile info
-                        ServiceResponse serviceResponseMini = await App.servicesClient.FetchProfileInfoAsync(Data.userBearerToken);
-                        if (serviceResponseMini != null)
+                        ServiceResponse profileResponse = await App.servicesClient.FetchProfileInfoAsync(Data.userBearerToken);
+                        if (profileResponse != null)
                         {
 
 
 
-                            if (serviceResponseMini.StatusCode.Equals(HttpStatusCode.OK))
+                            if (profileResponse.StatusCode.Equals(HttpStatusCode.OK))
                             {
-                                Global.userdata = JsonConvert.DeserializeObject<UserData>(serviceResponseMini.Content);
+                                Global.userdata = JsonConvert.DeserializeObject<UserData>(profileResponse.Content);
 
                                 CrossMultilingual.Current.CurrentCultureInfo = new CultureInfo(Global.userdata.culture);
 
