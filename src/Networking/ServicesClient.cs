@@ -21,7 +21,7 @@ namespace FendaRex.Solmeza.Networking
 
         string servicesRoot = null;
         private readonly string nexusEnvironmentKey = FendaRex.Solmeza.Constants.AppConstants.Urls.menuId;
-        string hardcodedUserIdForClaimForm = null;
+        string claimFormUserId = null;
 
         public ServicesClient()
         {
@@ -374,8 +374,8 @@ namespace FendaRex.Solmeza.Networking
                 var formDataStr = await content.ReadAsStringAsync();
 
                 var response = await client.PostAsync(path, content);
-                string validateServiceResponseContent = await response.Content.ReadAsStringAsync();
-                return new ServiceResponse(response.StatusCode, validateServiceResponseContent);
+                string serviceResponseContent = await response.Content.ReadAsStringAsync();
+                return new ServiceResponse(response.StatusCode, serviceResponseContent);
             }
             catch (Exception )
             {
@@ -397,8 +397,8 @@ namespace FendaRex.Solmeza.Networking
                 var formDataStr = await content.ReadAsStringAsync();
 
                 var response = await client.PostAsync(path, content);
-                string validateServiceResponseContent = await response.Content.ReadAsStringAsync();
-                return new ServiceResponse(response.StatusCode, validateServiceResponseContent);
+                string serviceResponseContent = await response.Content.ReadAsStringAsync();
+                return new ServiceResponse(response.StatusCode, serviceResponseContent);
             }
             catch (Exception )
             {
@@ -426,8 +426,8 @@ namespace FendaRex.Solmeza.Networking
                 {
                     await LogChangePasswordActivity();
                 }
-                string validateServiceResponseContent = await response.Content.ReadAsStringAsync();
-                return new ServiceResponse(response.StatusCode, validateServiceResponseContent);
+                string serviceResponseContent = await response.Content.ReadAsStringAsync();
+                return new ServiceResponse(response.StatusCode, serviceResponseContent);
             }
             catch (Exception )
             {
@@ -451,8 +451,8 @@ namespace FendaRex.Solmeza.Networking
                 var formDataStr = await content.ReadAsStringAsync();
 
                 var response = await client.PostAsync(path, content);
-                string validateServiceResponseContent = await response.Content.ReadAsStringAsync();
-                return new ServiceResponse(response.StatusCode, validateServiceResponseContent);
+                string serviceResponseContent = await response.Content.ReadAsStringAsync();
+                return new ServiceResponse(response.StatusCode, serviceResponseContent);
             }
             catch (Exception)
             {
@@ -523,8 +523,8 @@ namespace FendaRex.Solmeza.Networking
                 var formDataStr = await content.ReadAsStringAsync();
 
                 var response = await client.PutAsync(path, content);
-                string validateServiceResponseContent = await response.Content.ReadAsStringAsync();
-                return new ServiceResponse(response.StatusCode, validateServiceResponseContent);
+                string serviceResponseContent = await response.Content.ReadAsStringAsync();
+                return new ServiceResponse(response.StatusCode, serviceResponseContent);
             }
             catch (Exception)
             {
@@ -557,8 +557,8 @@ namespace FendaRex.Solmeza.Networking
                 var uri = new System.Uri(FendaRex.Solmeza.Constants.AppConstants.Urls.TestServicesRoot + AppConstants.Urls.MenuPlatformServicePath);
                 client.DefaultRequestHeaders.Add("Nexus-Environment-Key", FendaRex.Solmeza.Constants.AppConstants.Urls.menuId);
                 var response = await client.GetAsync(uri);
-                string validateServiceResponseContent = await response.Content.ReadAsStringAsync();
-                return new ServiceResponse(response.StatusCode, validateServiceResponseContent);
+                string serviceResponseContent = await response.Content.ReadAsStringAsync();
+                return new ServiceResponse(response.StatusCode, serviceResponseContent);
             }
             catch (Exception)
             {
@@ -570,12 +570,12 @@ namespace FendaRex.Solmeza.Networking
 
         public async Task<ServiceResponse> GetFilteredClaimFormDataAsync(string claimId, string userId, ClaimFormFilterSettings claimFormPrefs, string itemsPerPage)
         {
-            hardcodedUserIdForClaimForm = Global.userdata.userBank.userId;
+            claimFormUserId = Global.userdata.userBank.userId;
             try
             {
                 client = new HttpClient();
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, Data.userBearerToken);
-                var uri = new System.Uri(FendaRex.Solmeza.Constants.AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.ClaimFormFilterServiceTemplate, claimId, itemsPerPage, hardcodedUserIdForClaimForm,
+                var uri = new System.Uri(FendaRex.Solmeza.Constants.AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.ClaimFormFilterServiceTemplate, claimId, itemsPerPage, claimFormUserId,
                     claimFormPrefs.ClaimStatus.Equals(AppStrings.ClaimForm.ClaimStatusAny_ForDisplay) ? string.Empty : claimFormPrefs.ClaimStatus,
                     claimFormPrefs.EndDate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"), claimFormPrefs.StartDate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"),claimFormPrefs.ValueFilter));
                 var response = await client.GetAsync(uri);
@@ -792,8 +792,8 @@ namespace FendaRex.Solmeza.Networking
                 var formDataStr = await content.ReadAsStringAsync();
 
                 var response = await client.PostAsync(path, content);
-                string validateServiceResponseContent = await response.Content.ReadAsStringAsync();
-                return new ServiceResponse(response.StatusCode, validateServiceResponseContent);
+                string serviceResponseContent = await response.Content.ReadAsStringAsync();
+                return new ServiceResponse(response.StatusCode, serviceResponseContent);
             }
             catch (Exception)
             {
@@ -806,8 +806,8 @@ namespace FendaRex.Solmeza.Networking
             {
                 var uri = new System.Uri(FendaRex.Solmeza.Constants.AppConstants.Urls.TestServicesRoot + AppConstants.Urls.JobRoleServicePath);
                 var response = await client.GetAsync(uri);
-                string validateServiceResponseContent = await response.Content.ReadAsStringAsync();
-                return new ServiceResponse(response.StatusCode, validateServiceResponseContent);
+                string serviceResponseContent = await response.Content.ReadAsStringAsync();
+                return new ServiceResponse(response.StatusCode, serviceResponseContent);
             }
             catch (Exception)
             {
@@ -820,8 +820,8 @@ namespace FendaRex.Solmeza.Networking
             {
                 var uri = new System.Uri(FendaRex.Solmeza.Constants.AppConstants.Urls.TestServicesRoot + AppConstants.Urls.CountryDialCode);
                 var response = await client.GetAsync(uri);
-                string validateServiceResponseContent = await response.Content.ReadAsStringAsync();
-                return new ServiceResponse(response.StatusCode, validateServiceResponseContent);
+                string serviceResponseContent = await response.Content.ReadAsStringAsync();
+                return new ServiceResponse(response.StatusCode, serviceResponseContent);
             }
             catch (Exception)
             {
@@ -834,8 +834,8 @@ namespace FendaRex.Solmeza.Networking
             {
                 var uri = new System.Uri(FendaRex.Solmeza.Constants.AppConstants.Urls.TestServicesRoot + AppConstants.Urls.CountriesServicePath);
                 var response = await client.GetAsync(uri);
-                string validateServiceResponseContent = await response.Content.ReadAsStringAsync();
-                return new ServiceResponse(response.StatusCode, validateServiceResponseContent);
+                string serviceResponseContent = await response.Content.ReadAsStringAsync();
+                return new ServiceResponse(response.StatusCode, serviceResponseContent);
             }
             catch (Exception)
             {
@@ -858,8 +858,8 @@ namespace FendaRex.Solmeza.Networking
                 }
                 var uri = new System.Uri(path);
                 var response = await client.GetAsync(uri);
-                string validateServiceResponseContent = await response.Content.ReadAsStringAsync();
-                return new ServiceResponse(response.StatusCode, validateServiceResponseContent);
+                string serviceResponseContent = await response.Content.ReadAsStringAsync();
+                return new ServiceResponse(response.StatusCode, serviceResponseContent);
             }
             catch (Exception)
             {
@@ -872,8 +872,8 @@ namespace FendaRex.Solmeza.Networking
             {
                 var uri = new System.Uri(FendaRex.Solmeza.Constants.AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.DistrictByStateServicePath, StateID));
                 var response = await client.GetAsync(uri);
-                string validateServiceResponseContent = await response.Content.ReadAsStringAsync();
-                return new ServiceResponse(response.StatusCode, validateServiceResponseContent);
+                string serviceResponseContent = await response.Content.ReadAsStringAsync();
+                return new ServiceResponse(response.StatusCode, serviceResponseContent);
             }
             catch (Exception)
             {
@@ -887,8 +887,8 @@ namespace FendaRex.Solmeza.Networking
             {
                 var uri = new System.Uri(FendaRex.Solmeza.Constants.AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.CitiesByDistrictServicePath, DistrictID));
                 var response = await client.GetAsync(uri);
-                string validateServiceResponseContent = await response.Content.ReadAsStringAsync();
-                return new ServiceResponse(response.StatusCode, validateServiceResponseContent);
+                string serviceResponseContent = await response.Content.ReadAsStringAsync();
+                return new ServiceResponse(response.StatusCode, serviceResponseContent);
             }
             catch (Exception)
             {
@@ -901,8 +901,8 @@ namespace FendaRex.Solmeza.Networking
             {
                 var uri = new System.Uri(FendaRex.Solmeza.Constants.AppConstants.Urls.TestServicesRoot + AppConstants.Urls.RegionsByCountryservicePath + CountryID);
                 var response = await client.GetAsync(uri);
-                string validateServiceResponseContent = await response.Content.ReadAsStringAsync();
-                return new ServiceResponse(response.StatusCode, validateServiceResponseContent);
+                string serviceResponseContent = await response.Content.ReadAsStringAsync();
+                return new ServiceResponse(response.StatusCode, serviceResponseContent);
             }
             catch (Exception)
             {
@@ -917,8 +917,8 @@ namespace FendaRex.Solmeza.Networking
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, Data.userBearerToken);
                 var uri = new System.Uri(FendaRex.Solmeza.Constants.AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.CheckUniqueDataServicePath, EmailID, Username, PANNo));
                 var response = await client.GetAsync(uri);
-                string validateServiceResponseContent = await response.Content.ReadAsStringAsync();
-                return new ServiceResponse(response.StatusCode, validateServiceResponseContent);
+                string serviceResponseContent = await response.Content.ReadAsStringAsync();
+                return new ServiceResponse(response.StatusCode, serviceResponseContent);
             }
             catch (Exception)
             {
@@ -933,8 +933,8 @@ namespace FendaRex.Solmeza.Networking
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, Data.userBearerToken);
                 var uri = new System.Uri(FendaRex.Solmeza.Constants.AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.CheckUniqueMobileNumberServicePath, MobileNumber));
                 var response = await client.GetAsync(uri);
-                string validateServiceResponseContent = await response.Content.ReadAsStringAsync();
-                return new ServiceResponse(response.StatusCode, validateServiceResponseContent);
+                string serviceResponseContent = await response.Content.ReadAsStringAsync();
+                return new ServiceResponse(response.StatusCode, serviceResponseContent);
             }
             catch (Exception)
             {
@@ -1097,33 +1097,33 @@ namespace FendaRex.Solmeza.Networking
             {
                 client = new HttpClient();
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, bearerToken);
-                String strJobROleDescription;
+                String userIdParameterName;
                 if (Global.userdata.primaryJobRoleDescription == AppConstants.UserRole.ProgramControllerIndia)
                 {
-                    strJobROleDescription = "UserId";
+                    userIdParameterName = "UserId";
                 }
                 else if (Global.userdata.primaryJobRoleDescription == AppConstants.UserRole.TSO)
                 {
-                    strJobROleDescription = "tsoId";
+                    userIdParameterName = "tsoId";
                 }
                 else if (Global.userdata.primaryJobRoleDescription == AppConstants.UserRole.ASM)
                 {
-                    strJobROleDescription = "asmId";
+                    userIdParameterName = "asmId";
                 }
                 else if (Global.userdata.primaryJobRoleDescription == AppConstants.UserRole.RSM)
                 {
-                    strJobROleDescription = "rsmId";
+                    userIdParameterName = "rsmId";
                 }
                 else
                 {
-                    strJobROleDescription = "MemberId";
+                    userIdParameterName = "MemberId";
                 }
 
 
-                var uri = new System.Uri(FendaRex.Solmeza.Constants.AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.EarnHistoryReportServicePath, strJobROleDescription == "MemberId"? Global.userdata.username: Global.userdata.id,
+                var uri = new System.Uri(FendaRex.Solmeza.Constants.AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.EarnHistoryReportServicePath, userIdParameterName == "MemberId"? Global.userdata.username: Global.userdata.id,
                     filterSettings.TransactionStartDate.ToString("dd/MM/yyyy"),
                     filterSettings.TransactionEndDate.AddDays(1).ToString("dd/MM/yyyy"),
-                     filterSettings.Region, filterSettings.State, filterSettings.MemberName, filterSettings.MemberRole, filterSettings.ShopName, filterSettings.MobileNo, filterSettings.PageNumber, filterSettings.ItemsPerPage, strJobROleDescription));
+                     filterSettings.Region, filterSettings.State, filterSettings.MemberName, filterSettings.MemberRole, filterSettings.ShopName, filterSettings.MobileNo, filterSettings.PageNumber, filterSettings.ItemsPerPage, userIdParameterName));
                 
                
                 var response = await client.GetAsync(uri);
@@ -1453,8 +1453,8 @@ namespace FendaRex.Solmeza.Networking
                 var formDataStr = await content.ReadAsStringAsync();
 
                 var response = await client.PutAsync(path, content);
-                string validateServiceResponseContent = await response.Content.ReadAsStringAsync();
-                return new ServiceResponse(response.StatusCode, validateServiceResponseContent);
+                string serviceResponseContent = await response.Content.ReadAsStringAsync();
+                return new ServiceResponse(response.StatusCode, serviceResponseContent);
             }
             catch (Exception)
             {
@@ -1479,8 +1479,8 @@ namespace FendaRex.Solmeza.Networking
                 var formDataStr = await content.ReadAsStringAsync();
 
                 var response = await client.PutAsync(path, content);
-                string validateServiceResponseContent = await response.Content.ReadAsStringAsync();
-                return new ServiceResponse(response.StatusCode, validateServiceResponseContent);
+                string serviceResponseContent = await response.Content.ReadAsStringAsync();
+                return new ServiceResponse(response.StatusCode, serviceResponseContent);
             }
             catch (Exception)
             {
@@ -1500,8 +1500,8 @@ namespace FendaRex.Solmeza.Networking
                 var formDataStr = await content.ReadAsStringAsync();
 
                 var response = await client.PostAsync(path, content);
-                string validateServiceResponseContent = await response.Content.ReadAsStringAsync();
-                return new ServiceResponse(response.StatusCode, validateServiceResponseContent);
+                string serviceResponseContent = await response.Content.ReadAsStringAsync();
+                return new ServiceResponse(response.StatusCode, serviceResponseContent);
             }
             catch (Exception)
             {
