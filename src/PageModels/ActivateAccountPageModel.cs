@@ -776,8 +776,7 @@ namespace FendaRex.Solmeza.PageModels
                 }
                 else
                 {
-                    Regex.IsMatch(Username, @"(^[0-9]{10}$)|(^\+[0-9]{2}\s+[0-9]{2}[0-9]{8}$)|(^[0-9]{3}-[0-9]{4}-[0-9]{4}$)");
-                    if (string.IsNullOrEmpty(Username))
+                    if (!Regex.IsMatch(Username, @"(^[0-9]{10}$)|(^\+[0-9]{2}\s+[0-9]{2}[0-9]{8}$)|(^[0-9]{3}-[0-9]{4}-[0-9]{4}$)"))
                     {
                         AppConstants.Settings.isOTPActivate = false ;
                         UsernameValidityMessage = "Please enter a valid Mobile number";
@@ -817,7 +816,7 @@ namespace FendaRex.Solmeza.PageModels
                         UsernameValidityMessage = string.Empty;
                         isValid = true;
                     }
-                    if (!string.IsNullOrEmpty(Username) && !string.IsNullOrEmpty(Orgcode))
+                    if (mailregex.IsMatch(Username) && !string.IsNullOrEmpty(Orgcode))
                     {
                         isValid = true;
                     }

@@ -711,6 +711,7 @@ namespace FendaRex.Solmeza.PageModels
             catch (Exception)
             {
                 IsRegistrationInProgress = false;
+                await CoreMethods.DisplayAlert(AppStrings.General.CatchAllAlertTitle, AppStrings.General.CatchAllAlertText, AppStrings.General.CatchAllAlertButtonText);
             }
         }
 

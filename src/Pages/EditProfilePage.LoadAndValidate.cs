@@ -99,6 +99,7 @@ namespace FendaRex.Solmeza.Pages
                             CountryPicker.SelectedItem = ((List<Country>)CountryPicker.ItemsSource).Find(e => e.IsoCode == userCountry);
                         }
                             
+                        if (languageResponse != null)
                         foreach (var item in languageResponse.platformLanguages)
                         {
                             if (!string.IsNullOrEmpty(participant.PreferredLanguage2) && participant.PreferredLanguage2.Equals(item.languageName))

@@ -163,7 +163,7 @@ namespace FendaRex.Solmeza.Pages
 
                                 ShowAvailablePoints = component.Data.IsToDisplayAvaliableBalance;
                                 ShowRedeemedPoints = component.Data.IsToDisplayRedemeedPoints;
-                                ShowEarnedPoints = component.Data.IsToDisplayRedemeedPoints;
+                                ShowEarnedPoints = component.Data.IsToDisplayEarnedPoints;
                                 try
                                 {
                                     var pointsModel = new PointsSummaryDisplayModel()

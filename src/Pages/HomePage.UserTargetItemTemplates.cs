@@ -72,7 +72,7 @@ namespace FendaRex.Solmeza.Pages
             public new double BorderThickness
             {
                 set { base.BorderThickness = value;  }
-                get { return (double)GetValue(BorderThicknessProperty); }
+                get { return base.BorderThickness; }
             }
         }
         #endregion

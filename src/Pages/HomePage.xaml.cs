@@ -451,10 +451,10 @@ namespace FendaRex.Solmeza.Pages
 
                                         if (profileDetails != null)
                                         {
-                                            profilecompleteness++;
                                             var base64pic = profileDetails.ProfilePicturePath;
                                             if (!string.IsNullOrEmpty(profileDetails.ProfilePicturePath))
                                             {
+                                                profilecompleteness++;
                                                 int index = base64pic.IndexOf("base64,");
                                                 base64pic = base64pic.Substring(index + 7);
 

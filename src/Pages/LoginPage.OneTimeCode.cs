@@ -171,7 +171,7 @@ namespace FendaRex.Solmeza.Pages
                     if (mobilecheck.IsChecked)
                     {
 
-                        if (string.IsNullOrEmpty(UsernameEntry.Text.Trim()))
+                        if (!Regex.IsMatch(UsernameEntry.Text.Trim(), "(^[0-9]{10}$)|(^\\+[0-9]{2}\\s+[0-9]{2}[0-9]{8}$)|(^[0-9]{3}-[0-9]{4}-[0-9]{4}$)"))
                         {
                             c.IsChecked = false;
                             AppConstants.Settings.isOTPLogin = false;
@@ -303,7 +303,7 @@ namespace FendaRex.Solmeza.Pages
 
                 if (mobilecheck.IsChecked)
                 {
-                    if(string.IsNullOrEmpty(UsernameEntry.Text.Trim()))
+                    if(!Regex.IsMatch(UsernameEntry.Text.Trim(), "(^[0-9]{10}$)|(^\\+[0-9]{2}\\s+[0-9]{2}[0-9]{8}$)|(^[0-9]{3}-[0-9]{4}-[0-9]{4}$)"))
                     {
                         c.IsChecked = false;
                         AppConstants.Settings.isOTPLogin = false;

@@ -29,7 +29,7 @@ namespace Solmeza.Tests
             var home = LogIn("retailer1");
             Assert.Contains("=== Home ===", home);
             Assert.DoesNotContain("ALERT", home);
-            foreach (var text in new[] { "Ravi Sharma", "85%", "400 Points", "Earned Points\n  11. 700", "Redeemed Points\n13. 300", "Balance Points\n15. 400", "list (10 items)",
+            foreach (var text in new[] { "Ravi Sharma", "80%", "400 Points", "Earned Points\n  11. 700", "Redeemed Points\n13. 300", "Balance Points\n15. 400", "list (10 items)",
                 "Available balance\n    34. 400", "web: Double points week", "New products in the programme", "Top earners of the last 90 days", "chart: 1000, 450", "Goal Quest",
                 "Manager View", "My Awards", "Claim Form", "Programme rules" })
             {
