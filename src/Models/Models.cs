@@ -29,6 +29,7 @@ namespace FendaRex.Solmeza.Models
                 };
 
                 myAward.DateOfSale_OnlyDateAsString = myAward.DateOfSale_DateTimeOffset.ToString("d");
+                myAward.DateOfClaim_OnlyDateAsString = myAward.DateOfClaim_DateTimeOffset.ToString("d");
                 if (item.Attributes != null)
                 {
                     foreach (var attribute in item.Attributes)

@@ -157,6 +157,7 @@ namespace FendaRex.Solmeza.Pages
             } catch (Exception ex) {
                 scancouponcalled = false;
                 UserDialogs.Instance.HideLoading();
+                UserDialogs.Instance.Alert("Something went wrong.. Please try later", "Ok");
             }
         }
 

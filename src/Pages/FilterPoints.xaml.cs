@@ -191,12 +191,12 @@ namespace FendaRex.Solmeza.Pages
 
         private void TxtStartDate_Clicked(object sender, EventArgs e)
         {
-            Device.BeginInvokeOnMainThread(() =>
+            Device.BeginInvokeOnMainThread(async () =>
             {
                 startDatePicker.IsVisible = false;
                 startDatePicker.IsVisible = true;
                 startDatePicker.Focus();
-                Task.Delay(1000);
+                await Task.Delay(1000);
                 startDatePicker.Focus();
                 StartEnabled = true;
             });

@@ -60,6 +60,7 @@ namespace FendaRex.Solmeza.Pages
             }
             else
             {
+                DisplayErrorUI();
                 Device.BeginInvokeOnMainThread(async () => {
                     await DisplayAlert(AppStrings.General.NotConnectedAlertTitle, AppStrings.General.NotConnectedAlertText,             
                                 AppStrings.General.NotConnectedAlertButtonText);

@@ -119,7 +119,7 @@ namespace FendaRex.Solmeza.Pages
                     MobileNumberEntry.Text = prefs.MobileNo;
                     MemberNameEntry.Text = prefs.MemberName;
 
-                    if (!string.IsNullOrEmpty(prefs.Region))
+                    if (!string.IsNullOrEmpty(prefs.Region) && RegionPicker.ItemsSource != null)
                     {
                         foreach (Region rg in RegionPicker.ItemsSource)
                         {
@@ -131,7 +131,7 @@ namespace FendaRex.Solmeza.Pages
                         }
                     }
 
-                    if (!string.IsNullOrEmpty(prefs.MemberRole))
+                    if (!string.IsNullOrEmpty(prefs.MemberRole) && MemberRolePicker.ItemsSource != null)
                     {
                         foreach (JobRole jb in MemberRolePicker.ItemsSource)
                         {
@@ -143,7 +143,7 @@ namespace FendaRex.Solmeza.Pages
                         }
                     }
 
-                    if (!string.IsNullOrEmpty(prefs.ShopName))
+                    if (!string.IsNullOrEmpty(prefs.ShopName) && ShopNamePicker.ItemsSource != null)
                     {
                         foreach (Organisation og in ShopNamePicker.ItemsSource)
                         {

@@ -48,6 +48,7 @@ namespace FendaRex.Solmeza.Pages
             }
             catch (Exception)
             {
+                progress.IsVisible = false;
                 Device.BeginInvokeOnMainThread(async() =>
                 {
                     await DisplayAlert(AppStrings.General.CatchAllAlertTitle, AppStrings.General.CatchAllAlertText, AppStrings.General.CatchAllAlertButtonText);

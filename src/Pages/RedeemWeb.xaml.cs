@@ -41,6 +41,7 @@ namespace FendaRex.Solmeza.Pages
                     // No Reward data found
                     else
                     {
+                        LoadUrl = string.Empty;
                         Device.BeginInvokeOnMainThread(async () =>
                         {
                             progress.IsVisible = false;
